@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class Ads : MonoBehaviour
+{
+	public static bool AdShown;
+    public static float AdTimePeriod=0.5f;
+    public static float AdTime;
+
+    public static void InstantiateAds()
+    {               
+        HeyzapAds.start("YOUR_HEYZAP_PUBLISHER_ID", HeyzapAds.FLAG_NO_OPTIONS);
+        HZVideoAd.fetch("default");
+    }
+
+    public static void UpdateAds()
+    {
+        if (AdShown==false)
+        {
+            AdTime += Time.deltaTime;
+            if (AdTime == 0 || AdTime >= AdTimePeriod)
+            {
+                AdTime = 0;
+                bool o = HZVideoAd.isAvailable("default");
+                if (o == true)
+                {
+                    HZVideoAd.show("default");
+                    HZVideoAd.fetch("default");
+                    AdShown = true;
+                }
+            }
+        }        
+    }    
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class DayNightSelectionMenu : KTMenu
+{
+    [SerializeField] private DayNightButton dayNightButtonPrefab;
+    [SerializeField] private DayNightInfo[] dayNightInfo;
+    [SerializeField] private Transform buttonsParentTransform;
+    void Start()
+    {
+        for (int i = 0; i < dayNightInfo.Length; i++)
+        {
+            DayNightInfo currentInfo = dayNightInfo[i];
+            DayNightButton newObj = Instantiate(dayNightButtonPrefab, buttonsParentTransform);
+            newObj.transform.localScale = dayNightButtonPrefab.transform.localScale;
+            newObj.Init(currentInfo.sprite, currentInfo.isNight);
+        }
+    }
+
+    public override void OnBackAction()
+    {
+        SoundManager.PlayButtonSound();
+        IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("EnvironmentSelectScene");
+    }
+}

@@ -1,0 +1,475 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Owns the round: countdown clock, score, bomb limit and the labels shown during play. Reached
+/// through SharedController().
+/// </summary>
+public class GameController : MonoBehaviour 
+{
+	[HideInInspector] public bool isUsingControls;
+
+	public UILabel scoreLabel;
+	public UILabel timeLabel;
+	public UILabel msgLabel;
+	public UILabel bonusLabel;
+	public UILabel cheerLabel;
+	public UILabel loadingLabel;
+	public UILabel countingLabel;
+
+	public GameObject explosionEffect;
+	public GameObject goatBomb;
+	public GameObject coinsSprite;
+
+	/// <summary>
+	/// First instance to wake wins; a later GameController never replaces it, so SharedController()
+	/// returns the first one.
+	/// </summary>
+	private static GameController sharedInstance = null;
+
+	private float time = 0;
+	private int score = 0;
+
+	/// <summary>
+	/// Bombs left this round; -1 when unlimited, and PlaceBomb then keeps decrementing it below
+	/// zero without blocking.
+	/// </summary>
+	private int maxBombCount = 0;
+	/// <summary>
+	/// Only one bomb may exist at a time; cleared by PlaceBomb and set again by TogglePlaceBomb
+	/// when the bomb object is destroyed.
+	/// </summary>
+	private bool canPlaceBomb = true;
+
+	// Use this for initialization
+	void Awake ()
+	{
+		if(sharedInstance == null) { sharedInstance = this; }
+	}
+
+	void Start () 
+	{
+		isUsingControls = false;
+		canPlaceBomb = true;
+
+		// Defaults used when no Controller exists; unlimited purchase raises time to 300, and
+		// missions override it again.
+		time = 150;
+		maxBombCount = 5;
+
+		if(Controller.SharedController())
+		{
+			int missionNumber = Controller.SharedController().missionNumber;
+			// Stays empty for an unknown environment or mission, so the loading text then names no
+			// item.
+			string itemName = string.Empty;
+
+			if(Controller.SharedController().environmentNumber == 1)
+			{
+				// set its respective item
+				switch(missionNumber)
+				{
+					case 1:	itemName = "Trees"; break;
+					case 2: itemName = "Hydrants"; break;
+					case 3: itemName = "Cars"; break;
+					case 4: itemName = "People"; break;
+					case 5: itemName = "Streetlights"; break;
+					case 6: itemName = "Carrots"; break;
+					case 7: itemName = "Gas Tanks"; break;
+					case 8: itemName = "Trains"; break;
+					default: break;
+				}
+			}
+			else if(Controller.SharedController().environmentNumber == 2)
+			{
+				// set its respective item
+				switch(missionNumber)
+				{
+					case 1:	itemName = "Helicopters"; break;
+					case 2: itemName = "F-14s"; break;
+					case 3: itemName = "AN2s"; break;
+					case 4: itemName = "AC130s"; break;
+					case 5: itemName = "Gas Tanks"; break;
+					case 6: itemName = "Cars"; break;
+					case 7: itemName = "People"; break;
+					case 8: itemName = "Rockets"; break;
+					default: break;
+				}
+			}
+
+			// Unlimited owners get 300 seconds, but mission mode below still replaces time with
+			// the mission time.
+			if(Controller.SharedController().IsUnlimitedDynamitePurchased()||Controller.SharedController().isProVersion)
+			{	
+				time = 300;
+				maxBombCount = -1;
+			}
+
+			if(Controller.SharedController().isMissions)
+			{
+				loadingLabel.text = "Loading...\n Find " + Controller.SharedController().GetMissionCount() + " " + itemName + " to Unlock\n Next Mission";
+				time = Controller.SharedController().GetMissionTime();
+			}
+			else
+			{
+				loadingLabel.text = "Loading...";
+				coinsSprite.SetActive(false);
+			}
+		}
+
+		if(explosionEffect)	{ explosionEffect.SetActive(false); }
+
+		// set timer
+		int minutes = (int)time / 60;
+		int seconds = (int)time % 60;
+		string groupName = minutes.ToString("00");
+		string countName = seconds.ToString("00");
+
+		timeLabel.text = "Time: " + groupName + ":" + countName;
+
+		// set score to 0
+		score = 0;
+
+		// deactivate extra labels
+		msgLabel.gameObject.SetActive(false);
+		bonusLabel.gameObject.SetActive(false);
+		cheerLabel.gameObject.SetActive(false);
+
+		// On device the loading label stays up for a fixed delay; elsewhere it goes at once, which
+		// also starts the clock in Update.
+		if(RuntimePlatform.IPhonePlayer == Application.platform||RuntimePlatform.Android == Application.platform)
+		{
+			StartCoroutine(RemoveLoadingLabel());
+		}
+		else
+		{
+			loadingLabel.gameObject.SetActive(false);
+		}
+
+		countingLabel.text = string.Empty;
+
+		if(AdManager.SharedController())
+		{
+			AdManager.SharedController().ShowChartboost();	
+		}
+	}
+	
+	void Update () 
+	{
+		// jump key
+		if(Input.GetKeyDown(KeyCode.UpArrow))
+		{
+			if(GoatController.SharedController().State != GoatController.GoatState.kGoatStateExploding && 
+				GoatController.SharedController().State != GoatController.GoatState.kGoatStateExplodingDown)
+			{
+				GoatController.SharedController().Jump();
+			}
+		}
+
+		// place a bomb
+		if(Input.GetKeyDown(KeyCode.B))
+		{
+			PlaceBomb();
+		}
+
+		// only update timer if not at the beginning
+		if(!loadingLabel.gameObject.activeSelf) { UpdateTime(); }
+	}
+
+	public static GameController SharedController()
+	{
+		return sharedInstance;
+	}
+
+	// update score
+	public void UpdateScore(int val, string name)
+	{
+		// Points scored after time has run out are ignored; zero or negative values change
+		// nothing.
+		if(time>0)
+		{
+			if(val>0)
+			{
+				bonusLabel.text = name + " +" +  val;
+				score += val;
+				scoreLabel.text = "Score: " + score; 
+
+				bonusLabel.gameObject.SetActive(true);
+				StartCoroutine(HideBonus());
+			}
+		}
+	}
+
+	public void IncreaseTime()
+	{
+		time += 30;
+		msgLabel.text = "Time Extended";
+
+		// Turning the label off then on restarts it even if "Time Extended" is already showing.
+		msgLabel.gameObject.SetActive(false);
+		msgLabel.gameObject.SetActive(true);
+
+		// Despite its name this hides msgLabel, not the loading label, after one second.
+		StartCoroutine(HideLoadingLabel());
+
+		SoundManager.SharedController().PlayTimeIncrementSound();
+	}
+
+	IEnumerator HideLoadingLabel()
+	{
+		yield return new WaitForSeconds(1.0f);
+		msgLabel.gameObject.SetActive(false);
+	}
+
+	IEnumerator RemoveLoadingLabel()
+	{
+		float waitTime = 7.0f;
+		// The second gameplay scene gets 9 seconds instead of 7 before the clock can start.
+		if(Application.loadedLevelName == "GamePlayScene2") { waitTime = 9.0f; }
+
+		yield return new WaitForSeconds(waitTime);
+		if(loadingLabel.gameObject.activeSelf) { loadingLabel.gameObject.SetActive(false); }
+	}
+	
+	IEnumerator HideBonus()
+	{
+		yield return new WaitForSeconds(1.0f);
+		bonusLabel.gameObject.SetActive(false);
+	}
+
+	void On_JoystickTouchStart( MovingJoystick move )
+	{
+		isUsingControls = true;
+	}
+
+	void UpdateTime()
+	{
+		// lose time
+		time-=Time.deltaTime;
+
+		// Once time goes below zero the label keeps its last value, 00:00.
+		if(time>=0)
+		{
+			// set timer
+			int minutes = (int)time / 60;
+			int seconds = (int)time % 60;
+			string groupName = minutes.ToString("00");
+			string countName = seconds.ToString("00");
+
+			timeLabel.text = "Time: " + groupName + ":" + countName;
+		}
+		else
+		{
+			// msgLabel doubles as a guard so the round end runs once; if "Time Extended" is still
+			// showing when time runs out, the end is delayed until it hides.
+			if(!msgLabel.gameObject.activeSelf)
+			{
+				msgLabel.text = "Dinosour is Tired, Please Restart";
+				msgLabel.gameObject.SetActive(true);
+
+				GoatController.SharedController().CreateRagdoll();
+
+				if(Controller.SharedController())
+				{
+					CalculateAndSubmitScore();
+				}
+			}
+		}
+	}
+
+	public void CalculateAndSubmitScore()
+	{
+		bool hasNewScore = Controller.SharedController().SetScore(score);
+		if(hasNewScore)
+		{	
+			cheerLabel.gameObject.SetActive(true);
+			SoundManager.SharedController().PlayCheerSound();
+		}
+
+		// Only positive scores go to the leaderboard, and only on iPhone.
+		if(score > 0)
+		{
+			if(RuntimePlatform.IPhonePlayer == Application.platform)
+			{	
+				KTGameCenter.SharedCenter().SubmitScore(score, Controller.leaderboardId);
+			}
+		}
+	}
+
+	void On_JoystickMoveStart( MovingJoystick move )
+	{
+		ApplyWalkOrRunAnimation(move);
+		isUsingControls = true;
+	}
+
+	void On_JoystickMove( MovingJoystick move )
+	{
+		ApplyWalkOrRunAnimation(move);
+		isUsingControls = true;
+	}
+
+	void On_JoystickMoveEnd( MovingJoystick move )
+	{
+		if(GoatController.SharedController().State != GoatController.GoatState.kGoatStateExploding && 
+			GoatController.SharedController().State != GoatController.GoatState.kGoatStateExplodingDown &&
+			GoatController.SharedController().State != GoatController.GoatState.kGoatStateDeath)
+		{
+			GoatController.SharedController().BecomeIdle();
+		}
+		isUsingControls = false;
+	}
+
+	void On_JoystickTap( MovingJoystick move )
+	{ }
+
+	void On_JoystickDoubleTap( MovingJoystick move )
+	{ }
+
+	void On_JoystickTouchUp( MovingJoystick move )
+	{
+		isUsingControls = false;
+	}
+
+	void On_ButtonDown(string buttonName)
+	{
+		if(buttonName.Equals("JumpButton"))
+		{
+			if(GoatController.SharedController().State != GoatController.GoatState.kGoatStateExploding &&
+				GoatController.SharedController().State != GoatController.GoatState.kGoatStateExplodingDown &&
+				GoatController.SharedController().State != GoatController.GoatState.kGoatStateDeath)
+			{
+				GoatController.SharedController().Jump();
+			}
+		} 
+		else if(buttonName.Equals("BombButton"))
+		{
+			PlaceBomb();
+		}
+	}
+
+	void ApplyWalkOrRunAnimation(MovingJoystick stick)
+	{
+		if(GoatController.SharedController().State == GoatController.GoatState.kGoatStateDying) { return; }
+		if(Camera.main.GetComponent<CameraScript>().startingRotation) { return; }
+		// While loading, movement input is ignored unless the goat is exploding or dead.
+		if(loadingLabel.gameObject.activeSelf &&
+			GoatController.SharedController().State != GoatController.GoatState.kGoatStateExploding &&
+			GoatController.SharedController().State != GoatController.GoatState.kGoatStateExplodingDown &&
+			GoatController.SharedController().State != GoatController.GoatState.kGoatStateDeath)
+		{
+			return;
+		}
+		else
+		{
+			// Stick pushed at least halfway up runs; anything lower walks.
+			if(stick.joystickAxis.y >= 0.5f)
+			{
+				GoatController.SharedController().Run(stick.joystickValue);
+			}
+			else
+			{
+				GoatController.SharedController().Walk(stick.joystickValue);
+			}
+		}
+	}
+
+	public void PlayExplosion(GameObject obj)
+	{
+		// stop all coroutines
+		StopCoroutine("RemoveExplosion");
+		StopCoroutine("RemoveExplosive");
+
+		// make goat react
+		GoatController.SharedController().Explode();
+
+		// play animation
+		explosionEffect.SetActive(false);
+		explosionEffect.transform.position = obj.transform.position;
+		explosionEffect.SetActive(true);
+
+		// hide after a bit
+		StartCoroutine(RemoveExplosion(3.0f));
+		StartCoroutine(RemoveExplosive(obj, 1.0f));
+	}
+
+	// play for designated time
+	IEnumerator RemoveExplosion(float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		explosionEffect.SetActive(false);
+	}
+
+	// remove explosive
+	IEnumerator RemoveExplosive(GameObject obj, float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		Destroy(obj);
+	}
+	
+	void PlaceBomb()
+	{
+		// place a bomb
+		if(canPlaceBomb)
+		{
+			// Purchase checks are repeated here because maxBombCount may already be below zero.
+			if(maxBombCount > 0 || Controller.SharedController().IsUnlimitedDynamitePurchased()||Controller.SharedController().isProVersion)
+			{
+				maxBombCount--;
+				canPlaceBomb = false;
+				GameObject dynamite = Instantiate(goatBomb, GoatController.SharedController().transform.position, goatBomb.transform.rotation) as GameObject;
+				dynamite.GetComponent<GoatBombScript>().Set();
+				dynamite.GetComponent<GoatBombScript>().InvokeRepeating("StartCount", 1, 1);
+			}
+			else
+			{
+				// Always true here, since the outer check already required it.
+				if(canPlaceBomb)
+				{
+					// Text names 5 to match the limit set in Start.
+					countingLabel.text = "Sorry, you only get\n 5 per round";
+					StartCoroutine(RemoveMsg());	
+				}
+			}
+		}
+	}
+
+	IEnumerator RemoveMsg()
+	{
+		yield return new WaitForSeconds(1.0f);
+		countingLabel.text = string.Empty;
+	}
+
+	public void TogglePlaceBomb()
+	{
+		canPlaceBomb = true;
+	}
+
+	public void EndMissions(bool playSound)
+	{
+		cheerLabel.text = "Mission Complete";
+		cheerLabel.gameObject.SetActive(true);
+
+		SoundManager.SharedController().PlayMissionCompelteSound();
+
+		// unlock mission
+		int missionNumber = Controller.SharedController().missionNumber;
+
+		// Mission 8 is the last in an environment, so finishing it unlocks the next level instead
+		// of a mission.
+		if(missionNumber == 8)
+		{
+			if(Controller.SharedController().environmentNumber == 1)
+			{
+				Controller.SharedController().UnlockLevel(2);
+			}
+			else if(Controller.SharedController().environmentNumber == 2) 
+			{
+				Controller.SharedController().UnlockLevel(3);				
+			}
+		}
+		else 
+		{
+			Controller.SharedController().UnlockMission(Controller.SharedController().isDayMission, missionNumber+1);
+		}
+	}
+}

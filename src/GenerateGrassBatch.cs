@@ -1,0 +1,6 @@
+using UnityEngine;
+using TerrainEngine;
+[ExecuteInEditMode]
+public class GenerateGrassBatch : MonoBehaviour
+{
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class PlatformSpecific : MonoBehaviour
+{
+    [SerializeField] private PlatformType showPlatform;
+
+    private enum PlatformType
+    {
+        kIOS,
+        kAndroid
+    }
+
+    void Start()
+    {
+        gameObject.SetActive(showPlatform == PlatformType.kAndroid);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using TerrainEngine;
+
+[ExecuteInEditMode]
+public class VegetationGenerator : MonoBehaviour
+{
+}
