@@ -13,7 +13,7 @@ public class BushUpdate : MonoBehaviour
     void Start()
     {
         t = transform;
-        Vector3 s = Helpers.GetSummaryBoundsOfAllObjectRenderers(t).size;
+        Vector3 s = ShowObjectRendererBoundsSize.GetSummaryBoundsOfAllObjectRenderers(t).size;
         ColliderSizeMeanK = (s.x + s.z) * 0.5f * 0.5f;
         ColliderSizeMeanKSqr = ColliderSizeMeanK * ColliderSizeMeanK;
     }

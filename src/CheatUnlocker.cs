@@ -184,3 +184,11 @@ public class TapControl
 	public ScreenSide side;
 	public int tapCount;
 }
+
+public enum ScreenSide
+{
+	None,
+	TopLeft, TopCenter, TopRight,
+	MiddleLeft, MiddleCenter, MiddleRight,
+	BottomLeft, BottomCenter, BottomRight
+}

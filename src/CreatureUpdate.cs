@@ -90,7 +90,7 @@ public class CreatureUpdate : MonoBehaviour {
         c = CreatureTransform.GetComponent<CapsuleCollider>();
         LodHigh = CreatureTransform.FindChild("Lod_0");
         Transform Hips = null;
-        if(CreatureType == global::Creatures.CreatureTypes.Human) {
+        if(CreatureType == global::Creatures.CreatureTypes.Allosaurus) {
             Transform Pelvis = LodHigh.FindChild("Bone01");
             LLeg1 = Pelvis.FindChild("Bone12");
             RLeg1 = Pelvis.FindChild("Bone21");

@@ -52,19 +52,17 @@ public class GameController : MonoBehaviour
 		isUsingControls = false;
 		canPlaceBomb = true;
 
-		// Defaults used when no Controller exists; unlimited purchase raises time to 300, and
-		// missions override it again.
+		// Defaults; unlimited purchase raises time to 300, and missions override it again.
 		time = 150;
 		maxBombCount = 5;
 
-		if(Controller.SharedController())
 		{
-			int missionNumber = Controller.SharedController().missionNumber;
+			int missionNumber = KTUtils.MissionNumber;
 			// Stays empty for an unknown environment or mission, so the loading text then names no
 			// item.
 			string itemName = string.Empty;
 
-			if(Controller.SharedController().environmentNumber == 1)
+			if(KTUtils.EnvironmentNumber == 1)
 			{
 				// set its respective item
 				switch(missionNumber)
@@ -80,7 +78,7 @@ public class GameController : MonoBehaviour
 					default: break;
 				}
 			}
-			else if(Controller.SharedController().environmentNumber == 2)
+			else if(KTUtils.EnvironmentNumber == 2)
 			{
 				// set its respective item
 				switch(missionNumber)
@@ -99,16 +97,16 @@ public class GameController : MonoBehaviour
 
 			// Unlimited owners get 300 seconds, but mission mode below still replaces time with
 			// the mission time.
-			if(Controller.SharedController().IsUnlimitedDynamitePurchased()||Controller.SharedController().isProVersion)
+			if(IAPController.SharedController().IsPurchased(IAPController.UNLIMITED_DYNAMITE)||KTUtils.isProVersion)
 			{	
 				time = 300;
 				maxBombCount = -1;
 			}
 
-			if(Controller.SharedController().isMissions)
+			if(KTUtils.IsMissonsGame)
 			{
-				loadingLabel.text = "Loading...\n Find " + Controller.SharedController().GetMissionCount() + " " + itemName + " to Unlock\n Next Mission";
-				time = Controller.SharedController().GetMissionTime();
+				loadingLabel.text = "Loading...\n Find " + GetMissionCount() + " " + itemName + " to Unlock\n Next Mission";
+				time = GetMissionTime();
 			}
 			else
 			{
@@ -148,10 +146,7 @@ public class GameController : MonoBehaviour
 
 		countingLabel.text = string.Empty;
 
-		if(AdManager.SharedController())
-		{
-			AdManager.SharedController().ShowChartboost();	
-		}
+		AdsManager.ShowInterstitial();
 	}
 	
 	void Update () 
@@ -179,6 +174,24 @@ public class GameController : MonoBehaviour
 	public static GameController SharedController()
 	{
 		return sharedInstance;
+	}
+
+	/// <summary>
+	/// Target count and time of the round's mission, from the scene's MissionsData.
+	/// </summary>
+	public static int GetMissionCount()
+	{
+		return GetMission().targetHitCount;
+	}
+
+	public static float GetMissionTime()
+	{
+		return GetMission().missionTime;
+	}
+
+	static MissionInfo GetMission()
+	{
+		return FindObjectOfType<MissionsData>().GetMissions(KTUtils.EnvironmentNumber)[KTUtils.MissionNumber - 1];
 	}
 
 	// update score
@@ -269,7 +282,6 @@ public class GameController : MonoBehaviour
 
 				GoatController.SharedController().CreateRagdoll();
 
-				if(Controller.SharedController())
 				{
 					CalculateAndSubmitScore();
 				}
@@ -279,7 +291,10 @@ public class GameController : MonoBehaviour
 
 	public void CalculateAndSubmitScore()
 	{
-		bool hasNewScore = Controller.SharedController().SetScore(score);
+		// A new best for the round's location; the overall best is kept too.
+		bool hasNewScore = score > KTUtils.GetEnvironmentHighestScore(KTUtils.EnvironmentNumber);
+		KTUtils.SetHighScore(score);
+		KTUtils.SetEnvironmentHighestScore(KTUtils.EnvironmentNumber, score);
 		if(hasNewScore)
 		{	
 			cheerLabel.gameObject.SetActive(true);
@@ -291,7 +306,7 @@ public class GameController : MonoBehaviour
 		{
 			if(RuntimePlatform.IPhonePlayer == Application.platform)
 			{	
-				KTGameCenter.SharedCenter().SubmitScore(score, Controller.leaderboardId);
+				GameServices.SubmitScore(score);
 			}
 		}
 	}
@@ -412,7 +427,7 @@ public class GameController : MonoBehaviour
 		if(canPlaceBomb)
 		{
 			// Purchase checks are repeated here because maxBombCount may already be below zero.
-			if(maxBombCount > 0 || Controller.SharedController().IsUnlimitedDynamitePurchased()||Controller.SharedController().isProVersion)
+			if(maxBombCount > 0 || IAPController.SharedController().IsPurchased(IAPController.UNLIMITED_DYNAMITE)||KTUtils.isProVersion)
 			{
 				maxBombCount--;
 				canPlaceBomb = false;
@@ -452,24 +467,24 @@ public class GameController : MonoBehaviour
 		SoundManager.SharedController().PlayMissionCompelteSound();
 
 		// unlock mission
-		int missionNumber = Controller.SharedController().missionNumber;
+		int missionNumber = KTUtils.MissionNumber;
 
 		// Mission 8 is the last in an environment, so finishing it unlocks the next level instead
 		// of a mission.
 		if(missionNumber == 8)
 		{
-			if(Controller.SharedController().environmentNumber == 1)
+			if(KTUtils.EnvironmentNumber == 1)
 			{
-				Controller.SharedController().UnlockLevel(2);
+				KTUtils.UnlockEnvironment(2, KTUtils.IsMissonsGame);
 			}
-			else if(Controller.SharedController().environmentNumber == 2) 
+			else if(KTUtils.EnvironmentNumber == 2) 
 			{
-				Controller.SharedController().UnlockLevel(3);				
+				KTUtils.UnlockEnvironment(3, KTUtils.IsMissonsGame);				
 			}
 		}
 		else 
 		{
-			Controller.SharedController().UnlockMission(Controller.SharedController().isDayMission, missionNumber+1);
+			KTUtils.UnlockMission(KTUtils.IsNightTime, missionNumber+1, KTUtils.EnvironmentNumber);
 		}
 	}
 }

@@ -61,13 +61,13 @@ public class GoatController : MonoBehaviour {
 			effects[i].SetActive(false);
 		}
 
-		if(Controller.SharedController()) {
-			if(!Controller.SharedController().isMissions) {
+		{
+			if(!KTUtils.IsMissonsGame) {
 				coinLabel.gameObject.SetActive(false);
 			} else {
 				// The mission counter starts at zero out of the mission's target count, e.g.
 				// "0/5".
-				coinLabel.text = "0/" + Controller.SharedController().GetMissionCount();
+				coinLabel.text = "0/" + GameController.GetMissionCount();
 			}
 		}
 	}
@@ -105,14 +105,14 @@ public class GoatController : MonoBehaviour {
 			// Renaming makes later Hit calls match the "Gas_Tank2" branch instead of "Gas_Tank",
 			// and keeps this collision branch from firing twice for one tank.
 			other.gameObject.name = "Gas_Tank2";
-			if(Controller.SharedController().environmentNumber == 1 && Controller.SharedController().missionNumber == 7) {
+			if(KTUtils.EnvironmentNumber == 1 && KTUtils.MissionNumber == 7) {
 				// Layer 13 marks an object as already counted, so each target adds to the mission
 				// count at most once.
 				if(other.gameObject.layer != 13) {
 					other.gameObject.layer = 13;
 					IncreaseAchievementCount();
 				}
-			} else if(Controller.SharedController().environmentNumber == 2 && Controller.SharedController().missionNumber == 5) {
+			} else if(KTUtils.EnvironmentNumber == 2 && KTUtils.MissionNumber == 5) {
 				if(other.gameObject.layer != 13) {
 					other.gameObject.layer = 13;
 					IncreaseAchievementCount();
@@ -125,8 +125,7 @@ public class GoatController : MonoBehaviour {
 			GameController.SharedController().explosionEffect.transform.position = this.transform.position;
 			GameController.SharedController().explosionEffect.SetActive(false);
 			GameController.SharedController().explosionEffect.SetActive(true);
-			if(Controller.SharedController())
-				Controller.SharedController().IncreaseGasTankHit();
+			KTUtils.IncreaseHitCount("GasTanks");
 			StartCoroutine(StartExplosion());
 		}
 	}
@@ -339,9 +338,9 @@ public class GoatController : MonoBehaviour {
 		GameObject showEffect = null;
 
 		int environmentNumber = 0, missionNumber = 0;
-		if(Controller.SharedController()) {
-			environmentNumber = Controller.SharedController().environmentNumber;
-			missionNumber = Controller.SharedController().missionNumber;
+		{
+			environmentNumber = KTUtils.EnvironmentNumber;
+			missionNumber = KTUtils.MissionNumber;
 		}
 
 		if(objName.Contains("Barrel")) {
@@ -415,8 +414,7 @@ public class GoatController : MonoBehaviour {
 			SoundManager.SharedController().PlayShockClip();
 
 			showEffect = effects[2];
-			if(Controller.SharedController())
-				Controller.SharedController().IncreaseStreelights();
+			KTUtils.IncreaseHitCount("Streetlights");
 			if(environmentNumber == 1 && missionNumber == 5) {
 				if(obj.layer != 13) {
 					obj.layer = 13;
@@ -454,8 +452,7 @@ public class GoatController : MonoBehaviour {
 			SoundManager.SharedController().PlayMetalSound();
 			SoundManager.SharedController().PlaySnowClip();
 			showEffect = effects[4];
-			if(Controller.SharedController())
-				Controller.SharedController().IncreaseTrashCans();
+			KTUtils.IncreaseHitCount("TrashCans");
 		} else if(objName.Contains("Tree")) {
 			scoreObtained = 10;
 			hitName = "Tree";
@@ -514,8 +511,7 @@ public class GoatController : MonoBehaviour {
 			SoundManager.SharedController().PlayBoltClip();
 
 			showEffect = effects[5];
-			if(Controller.SharedController())
-				Controller.SharedController().IncreaseMailboxes();
+			KTUtils.IncreaseHitCount("Mailboxes");
 		} else if(objName.Contains("Metal_Fance")) {
 			scoreObtained = 5;
 			hitName = "Metal Fence";
@@ -529,8 +525,7 @@ public class GoatController : MonoBehaviour {
 			SoundManager.SharedController().PlayCarHitClip();
 
 			showEffect = effects[3];
-			if(Controller.SharedController())
-				Controller.SharedController().IncreaseVehicles();
+			KTUtils.IncreaseHitCount("Vehicles");
 
 			if(environmentNumber == 1 && missionNumber == 3) {
 				if(obj.layer != 13) {
@@ -550,8 +545,7 @@ public class GoatController : MonoBehaviour {
 			SoundManager.SharedController().PlayCarHitClip();
 
 			showEffect = effects[3];
-			if(Controller.SharedController())
-				Controller.SharedController().IncreaseTractors();
+			KTUtils.IncreaseHitCount("Tractors");
 		} else if(objName.Contains("Train")) {
 			scoreObtained = 30;
 			hitName = "Train";
@@ -687,8 +681,7 @@ public class GoatController : MonoBehaviour {
 			hitName = "Hydrant";
 			SoundManager.SharedController().PlayMetalSound();
 
-			if(Controller.SharedController())
-				Controller.SharedController().IncreaseHydrants();
+			KTUtils.IncreaseHitCount("Hydrants");
 
 			if(environmentNumber == 1 && missionNumber == 2) {
 				if(obj.layer != 13) {
@@ -711,16 +704,16 @@ public class GoatController : MonoBehaviour {
 	/// target ends the mission, e.g. 5/5.
 	/// </summary>
 	void IncreaseAchievementCount() {
-		if (Controller.SharedController ().isMissions) {
+		if (KTUtils.IsMissonsGame) {
 			achCount++;
 
-			if (achCount > Controller.SharedController ().GetMissionCount ()) {
-				achCount = Controller.SharedController ().GetMissionCount ();
+			if (achCount > GameController.GetMissionCount ()) {
+				achCount = GameController.GetMissionCount ();
 			}
 
-			coinLabel.text = string.Empty + achCount + "/" + Controller.SharedController ().GetMissionCount (); 
+			coinLabel.text = string.Empty + achCount + "/" + GameController.GetMissionCount (); 
 
-			if (achCount == Controller.SharedController ().GetMissionCount ()) {
+			if (achCount == GameController.GetMissionCount ()) {
 				GameController.SharedController ().EndMissions (false);
 			}
 		}

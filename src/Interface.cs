@@ -18,7 +18,7 @@ public class Interface : MonoBehaviour {
 	public static Shader InterfaceTextureShadowedShader;
 	public static Shader InterfaceButtonShader;
 	
-	public enum Screens {Pause, Play, Count};
+	public enum Screens {Pause, Play, Map, Count};
 	public static Screens LastScreen = Screens.Count;
 	public static Screens CurrentScreen = Screens.Pause;
 	

@@ -8,15 +8,16 @@ public static class KTUtils
     private const string iOSFreeBundleId = "com.dinosaur.simulator";
     private const string iOSFreeAppleId = "YOUR_APPLE_APP_ID";
 
-    private const string androidProPackageName = "com.dino.simulator.pro";
+    public const string androidProPackageName = "com.dino.simulator.pro";
     private const string iOSProBundleId = "com.dinosaur.simulator.pro";
-    private const string iOSProAppleId = "YOUR_APPLE_APP_ID";
+    public const string iOSProAppleId = "YOUR_APPLE_APP_ID";
 
     private const string missions1Key = "Mlksal!";
     private const string missions2Key = "Mp2oepqwdo";
 
     private const string highestScoreKey = "HighestScore";
     private const string environmentUnlockedKey = "EnvironmentUnlocked_";
+    private const string hitCountKey = "HitCount_";
 
     public static bool IsMissionUnlocked(bool isNight, int missionNumber, int environmentNumber)
     {
@@ -90,6 +91,41 @@ public static class KTUtils
     {
         PlayerPrefs.SetInt(GetEnvironmentUnlockKey(environmentNumber, isMissionsGame), 1212);
         PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// Counts, over all rounds, the props of one kind the player has hit.
+    /// </summary>
+    public static void IncreaseHitCount(string kind)
+    {
+        PlayerPrefs.SetInt(hitCountKey + kind, PlayerPrefs.GetInt(hitCountKey + kind, 0) + 1);
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// Forgets the choices of the last round, so the menus start over.
+    /// </summary>
+    public static void Reset()
+    {
+        IsMissonsGame = false;
+        IsNightTime = false;
+        EnvironmentNumber = 0;
+        MissionNumber = 0;
+    }
+
+    /// <summary>
+    /// Major version of the device's iOS (from e.g. "iOS 7.1" or "iPhone OS 6.0"); 0 elsewhere.
+    /// </summary>
+    public static int iOSVersion
+    {
+        get
+        {
+            string os = SystemInfo.operatingSystem;
+            int version = 0;
+            if (os.StartsWith("iOS ") || os.StartsWith("iPhone OS "))
+                int.TryParse(os.Substring(os.LastIndexOf(' ') + 1).Split('.')[0], out version);
+            return version;
+        }
     }
 
     public static bool IsMissonsGame

@@ -26,6 +26,7 @@ public class MainMenu : KTMenu
     #region Default Methods
     private void Start()
     {
+        Initializor.Initialize();
         moreFunBitton.gameObject.SetActive(true);
 
         GameServices.Authenticate(false);

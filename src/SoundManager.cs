@@ -31,6 +31,7 @@ public class SoundManager : MonoBehaviour {
 	public AudioClip timeIncrementSound;
 	public AudioClip dinoStartingSound;
 	public AudioClip missionCompleteClip;
+	public AudioClip buttonClip;
 	
 	public AudioClip[] explosionSounds;
 	public AudioClip[] audienceSounds;
@@ -167,6 +168,12 @@ public class SoundManager : MonoBehaviour {
 	public void PlayMissionCompelteSound(){
 		this.missionCompleteSource.clip = this.missionCompleteClip;
 		this.missionCompleteSource.Play ();
+	}
+
+	public static void PlayButtonSound(){
+		if (sharedInstance != null) {
+			sharedInstance.effectsSource.PlayOneShot (sharedInstance.buttonClip);
+		}
 	}
 
 	public static SoundManager SharedController(){

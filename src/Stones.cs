@@ -14,8 +14,6 @@ public class Stones : MonoBehaviour
 
     public static void LoadStonesData()
     {
-        StonesVersionsRandomList = Helpers.GenerateRandomNumbersList(StonesVersionsCount);
-
         StonesTransform = GameObject.Find("Stones").transform;
         StonesVersionsCount = StonesTransform.childCount;
 
@@ -23,6 +21,8 @@ public class Stones : MonoBehaviour
         {
             StonesPrefabs.Add(StonesTransform.GetChild(i).gameObject);
         }
+
+        StonesVersionsRandomList = Helpers.GenerateRandomNumbersList(StonesVersionsCount);
     }
     public static Transform InstantiateStone(Transform p)
     {

@@ -6,7 +6,7 @@ public class TerrainHit : MonoBehaviour
     {
         return Quaternion.FromToRotation(Vector3.up, p.normalized);
     }
-    public static Vector3 GetPositionOnTerrain(Vector3 p, float OffsetY)
+    public static Vector3 GetPositionOnTerrain(Vector3 p, float OffsetY = 0)
     {
         Vector3 n = p.normalized;
 

@@ -13,6 +13,7 @@ public class ToExplode : KTMonoBehaviour
             hasExploded = true;
             explosionEffect.SetActive(true);
             explosionEffect.transform.SetParent(transform.parent);
+            Destroy(gameObject, destroyDelay);
         }
     }
 }

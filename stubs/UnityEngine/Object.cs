@@ -97,7 +97,11 @@ namespace UnityEngine
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             if (!(original is GameObject) && !(original is Component))
-                return (Object)CloneFields(original, new Dictionary<object, object>(), true);
+            {
+                var asset = (Object)CloneFields(original, new Dictionary<object, object>(), true);
+                asset.name = original.name + "(Clone)";
+                return asset;
+            }
 
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>();

@@ -187,3 +187,11 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { progressValue = 1f, isDoneValue = true }; }
     }
 }
+
+namespace UnityEngine
+{
+    public static class SystemInfo
+    {
+        public static int graphicsMemorySize { get; set; } = 1024;
+    }
+}

@@ -78,6 +78,7 @@ namespace IXTADOR.SceneSwitching
         public void Fade(string sceneName, System.Action DestroyCallback)
         {
             this.DestroyCallback = DestroyCallback;
+            DontDestroyOnLoad(gameObject);
             backgroundImage.FadeIn(() =>
             {
                 LoadSceneMethod(sceneName);

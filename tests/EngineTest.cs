@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Base of the tests: a fresh player (no objects, time zero) and PlayerPrefs in a folder of its own.</summary>
+public abstract class EngineTest : IDisposable
+{
+    protected EngineTest()
+    {
+        EngineLoop.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        PlayerPrefs.DeleteAll();
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
+    }
+
+    /// <summary>Sets a serialized field as a scene file would (private ones included).</summary>
+    protected static void Set(object target, string field, object value)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (f != null) { f.SetValue(target, value); return; }
+        }
+        throw new ArgumentException(target.GetType().Name + " has no field " + field);
+    }
+
+    /// <summary>Runs frames of 1/30 s for the given time.</summary>
+    protected static void Frames(float seconds) { EngineLoop.Run(seconds); }
+}

@@ -1,0 +1,447 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using IXTADOR.SceneSwitching;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The menu scenes and the services they start (issue 5), built as the scenes hold them.</summary>
+public class MenuTests : EngineTest
+{
+    public MenuTests()
+    {
+        FreshLaunch();
+        Application.OpenedURLs.Clear();
+        Application.QuitRequested = false;
+        SceneManager.SceneBuilder = BuildScene;
+        Resources.AddPrefab("LoadingCanvas", () =>
+        {
+            var go = new GameObject("LoadingCanvas", typeof(Canvas));
+            Set(go.AddComponent<LoadingCanvas>(), "progressImage", Child<Image>(go, "ProgressBar"));
+            return go;
+        });
+        Resources.AddPrefab("KTLoadingPanel", () => new GameObject("KTLoadingPanel", typeof(KTLoadingPanel)));
+        Resources.AddPrefab("PasswordCanvas", () =>
+        {
+            var go = new GameObject("PasswordCanvas", typeof(Canvas));
+            GameObject bg = Child<Image>(go, "Background").gameObject;
+            Child<Button>(bg, "OkButton");
+            Child<Button>(bg, "CancelButton");
+            Child<InputField>(bg, "PasswordInputField");
+            return go;
+        });
+    }
+
+    // ---- the jobs ----
+
+    [Fact]
+    public void MainMenuShowsHighScoreAndStartsTheServices()
+    {
+        KTUtils.SetHighScore(42);
+        SceneManager.Load("MainMenuScene");
+        Frames(0.3f);
+        Assert.Equal("High Score: 42", Find<Text>("HighScore").text);
+        Assert.Equal("https://example.com/privacy-policy", RemoteConfigManager.PrivacyPolicyURL);
+        Assert.True(AdsManager.IsRewardedVideoAvailable());
+    }
+
+    [Fact]
+    public void MenuButtonsAndTheBackKeyRoute()
+    {
+        SceneManager.Load("MainMenuScene");
+        Frames(0.1f);
+        Tap("Missions");
+        Assert.Equal("EnvironmentSelectScene", ActiveScene());
+        Assert.True(KTUtils.IsMissonsGame);
+        Back();
+        Assert.Equal("MainMenuScene", ActiveScene());
+        Tap("Maps");
+        Assert.Equal("EnvironmentSelectScene", ActiveScene());
+        Assert.False(KTUtils.IsMissonsGame);
+        Back();
+        Tap("MoreFun");
+        Assert.Equal("MoreFunScene", ActiveScene());
+        Back();
+        Assert.Equal("MainMenuScene", ActiveScene());
+        Assert.False(Application.QuitRequested);
+        Back();
+        Assert.True(Application.QuitRequested);
+    }
+
+    [Fact]
+    public void RemoveAdsAndRestoreShowLoadingUntilTheStoreAnswersUnpaid()
+    {
+        SceneManager.Load("MainMenuScene");
+        Frames(0.2f);
+        Find<Button>("RemoveAds").Press();
+        Assert.NotNull(Object.FindObjectOfType<KTLoadingPanel>());
+        Frames(0.1f);
+        Assert.Null(Object.FindObjectOfType<KTLoadingPanel>());
+
+        Tap("MoreFun");
+        Application.platform = RuntimePlatform.IPhonePlayer; // Apple's restore answers later; elsewhere it fails at once
+        try
+        {
+            Find<Button>("Restore").Press();
+            Assert.NotNull(Object.FindObjectOfType<KTLoadingPanel>());
+            Frames(0.1f);
+            Assert.Null(Object.FindObjectOfType<KTLoadingPanel>());
+        }
+        finally { Application.platform = RuntimePlatform.LinuxPlayer; }
+        Assert.False(AdsManager.AreAdsRemoved());
+    }
+
+    [Fact]
+    public void LockedLocationOffersARewardedAdAndAWatchedAdUnlocksIt()
+    {
+        SceneManager.Load("MainMenuScene");
+        Frames(0.3f);
+        Tap("Maps");
+        EnvironmentButton second = Object.FindObjectsOfType<EnvironmentButton>()[1];
+        GameObject lockImage = second.transform.Find("Lock").gameObject;
+        Assert.True(lockImage.activeSelf);
+        Assert.True(second.GetComponent<Button>().Press());
+        Assert.Equal("Do you want to watch an Ad to unlock this location ?", AlertMessage());
+        Tap("Yes");
+        Assert.Null(AlertMessage());
+        Assert.True(KTUtils.IsEnvironmentUnlocked(2, false));
+        Assert.False(lockImage.activeSelf);
+        second.GetComponent<Button>().Press();
+        Frames(0.1f);
+        Assert.Equal("DayNightSelectionScene", ActiveScene());
+        Assert.Equal(2, KTUtils.EnvironmentNumber);
+    }
+
+    [Fact]
+    public void DayNightAndMissionChoicesLoadGamePlayBehindTheLoadingBar()
+    {
+        KTUtils.IsMissonsGame = false;
+        SceneManager.Load("DayNightSelectionScene");
+        Frames(0.1f);
+        Object.FindObjectsOfType<DayNightButton>()[1].GetComponent<Button>().Press();
+        Assert.True(KTUtils.IsNightTime);
+        AssertGamePlayLoadsBehindTheBar();
+
+        KTUtils.IsMissonsGame = true;
+        KTUtils.IsNightTime = false;
+        KTUtils.EnvironmentNumber = 1;
+        SceneManager.Load("MissionSelectScene");
+        Frames(0.1f);
+        MissionSelectButton[] missions = Object.FindObjectsOfType<MissionSelectButton>();
+        Assert.Equal("10", missions[1].transform.Find("Counter").GetComponent<Text>().text);
+        missions[1].GetComponent<Button>().Press(); // mission 2 is still locked
+        Assert.Null(Object.FindObjectOfType<LoadingCanvas>());
+        missions[0].GetComponent<Button>().Press();
+        Assert.Equal(1, KTUtils.MissionNumber);
+        AssertGamePlayLoadsBehindTheBar();
+    }
+
+    [Fact]
+    public void PromoPrivacyPolicyAndReviewLinksOpen()
+    {
+        SceneManager.Load("MainMenuScene");
+        Frames(0.2f);
+        Tap("MoreFun");
+        Object.FindObjectOfType<PromoButton>().GetComponent<Button>().Press();
+        Find<Button>("PrivacyPolicy").Press();
+        Find<Button>("WriteReview").Press();
+        Assert.Equal(new[] { KTUtils.GetAndroidBaseURL + "com.example.other", "https://example.com/privacy-policy", KTUtils.GetRateURL }, Application.OpenedURLs);
+    }
+
+    [Fact]
+    public void RatePromptAppearsOnItsLaunchCountsAndAcceptingOpensTheStoreOnce()
+    {
+        // The scene asks on launch 2 and every 4th launch, until the player rates.
+        Assert.Null(Launch());
+        Assert.Equal("Enjoying the game?\nPlease rate us.", Launch());
+        Find<Button>("Later").Press();
+        Assert.Null(Launch());
+        Assert.NotNull(Launch());
+        Find<Button>("Rate Now").Press();
+        for (int launch = 5; launch <= 8; launch++) Assert.Null(Launch());
+        Assert.Equal(new[] { KTUtils.GetRateURL }, Application.OpenedURLs);
+    }
+
+    [Fact]
+    public void CheatTapSequenceOpensThePasswordPopupThatChecksThePassword()
+    {
+        int fired = 0;
+        var errors = new List<string>();
+        var go = new GameObject("Cheats");
+        go.SetActive(false);
+        var unlocker = go.AddComponent<CheatUnlocker>();
+        unlocker.unlockSeq = new[] { new TapControl { side = ScreenSide.BottomLeft, tapCount = 2 }, new TapControl { side = ScreenSide.TopRight, tapCount = 1 } };
+        var target = new UnityEvent();
+        target.AddListener(() => fired++);
+        go.AddComponent<AllInOneCheats>().cheatsData = new[] { new CheatData { password = "goat", targetMethod = target } };
+        go.SetActive(true);
+        unlocker.OnCheatFailed += errors.Add;
+
+        Screen.width = 1280;
+        Screen.height = 720;
+        TapScreen(60, 60);
+        TapScreen(1240, 700); // too soon: the first step wants two taps
+        Assert.Equal(new[] { "Wrong Sequence. Try again." }, errors);
+        Assert.Null(Object.FindObjectOfType<InputField>());
+        TapScreen(60, 60);
+        TapScreen(60, 60);
+        TapScreen(1240, 700);
+        InputField password = Object.FindObjectOfType<InputField>();
+        password.text = "kid";
+        Find<Button>("OkButton").Press();
+        Assert.Equal("Wrong Password.", errors.Last());
+        Assert.Equal(0, fired);
+        password.text = "goat";
+        Find<Button>("OkButton").Press();
+        Assert.Equal(1, fired);
+        Assert.Null(Object.FindObjectOfType<InputField>());
+    }
+
+    [Fact]
+    public void SceneSwitchingCanvasFadesInLoadsActivatesAndFadesOut()
+    {
+        SceneManager.Load("MoreFunScene");
+        bool done = false;
+        var canvas = new GameObject("SceneSwitchingCanvas", typeof(Canvas)).AddComponent<SceneSwitchingCanvas>();
+        canvas.backgroundImage = Child<AnimatingImage>(canvas.gameObject, "Background");
+        Animator animator = canvas.backgroundImage.GetComponent<Animator>();
+        canvas.Fade("GamePlayScene", () => done = true);
+        Assert.True(animator.GetTriggerSet("FadeIn"));
+        Frames(1f);
+        Assert.Equal("MoreFunScene", ActiveScene()); // loading waits for the fade-in
+        canvas.backgroundImage.SendMessage("OnFadeInComplete"); // the fade-in clip's event
+        Frames(0.4f);
+        Assert.Equal("GamePlayScene", ActiveScene());
+        Assert.False(animator.GetTriggerSet("FadeOut"));
+        Frames(0.3f);
+        Assert.True(animator.GetTriggerSet("FadeOut"));
+        canvas.backgroundImage.SendMessage("OnFadeOutComplete"); // the fade-out clip's event
+        Frames(0.1f);
+        Assert.True(done);
+        Assert.True(canvas == null);
+    }
+
+    [Fact]
+    public void InfoTextShowsUntilHiddenForATimeOrBlinking()
+    {
+        var info = new GameObject("Info").AddComponent<InfoText>();
+        info.ShowTempMessage("Soon gone");
+        info.ShowMessage("Stays"); // a new message cancels the pending hide
+        Frames(3f);
+        Assert.True(info.gameObject.activeSelf);
+        Assert.Equal("Stays", info.GetComponent<Text>().text);
+        info.ShowTempMessage("Soon gone", 2);
+        Frames(1.9f);
+        Assert.True(info.gameObject.activeSelf);
+        Frames(0.2f);
+        Assert.False(info.gameObject.activeSelf);
+        info.ShowBlinkingMessage("Blink", 0.5f, 4);
+        var shown = new List<bool>();
+        for (int i = 0; i < 5; i++) { Frames(0.5f); shown.Add(info.gameObject.activeSelf); }
+        Assert.Equal(new[] { false, true, false, false, false }, shown);
+    }
+
+    [Fact]
+    public void PulsateScalesWithinItsRangeAndRestoresWhenDisabled()
+    {
+        var go = new GameObject("Pulse");
+        go.SetActive(false);
+        var pulse = go.AddComponent<Pulsate>();
+        Set(pulse, "pulseRange", 0.2f);
+        Set(pulse, "playAtLaunch", true);
+        go.SetActive(true);
+        Assert.Equal(0.8f, go.transform.localScale.x, 3);
+        Frames(0.5f);
+        Assert.Equal(1.2f, go.transform.localScale.x, 2);
+        Frames(0.75f);
+        Assert.Equal(1.0f, go.transform.localScale.x, 2); // back down to 0.8, then halfway up again
+        go.SetActive(false);
+        Assert.Equal(Vector3.one, go.transform.localScale);
+    }
+
+    [Fact]
+    public void DayNightAndPlatformObjectsShowOnlyWhereTheyFit()
+    {
+        KTUtils.IsNightTime = true;
+        GameObject day = new GameObject("Sun"), night = new GameObject("Moon");
+        var hideShow = new GameObject("TimeObjects").AddComponent<TimeSpecificHideShow>();
+        Set(hideShow, "dayObjects", new[] { day });
+        Set(hideShow, "nightObjects", new[] { night });
+        Type platformType = typeof(PlatformSpecific).GetNestedType("PlatformType", BindingFlags.NonPublic);
+        var ios = new GameObject("iOSOnly").AddComponent<PlatformSpecific>();
+        Set(ios, "showPlatform", Enum.Parse(platformType, "kIOS"));
+        var android = new GameObject("AndroidOnly").AddComponent<PlatformSpecific>();
+        Set(android, "showPlatform", Enum.Parse(platformType, "kAndroid"));
+        Frames(0.1f);
+        Assert.False(day.activeSelf);
+        Assert.True(night.activeSelf);
+        Assert.False(ios.gameObject.activeSelf);
+        Assert.True(android.gameObject.activeSelf);
+    }
+
+    // ---- the scenes, as the host builds them ----
+
+    void BuildScene(string scene)
+    {
+        GameObject canvas = new GameObject("Canvas", typeof(Canvas));
+        switch (scene)
+        {
+            case "MainMenuScene":
+                var menu = canvas.AddComponent<MainMenu>();
+                Set(menu, "leaderboardsButton", MenuButton(canvas, "Leaderboards", menu.OnLeaderboardsPressed));
+                Set(menu, "achievementsButton", MenuButton(canvas, "Achievements", menu.OnAchievementsPressed));
+                Set(menu, "moreFunBitton", MenuButton(canvas, "MoreFun", menu.OnMoreFunPressed));
+                MenuButton(canvas, "Missions", menu.OnMissionsPressed);
+                MenuButton(canvas, "Maps", menu.OnMapsPressed);
+                MenuButton(canvas, "RemoveAds", menu.OnRemoveAdsPressed);
+                Set(menu, "highScoreText", Child<Text>(canvas, "HighScore"));
+                var rate = new GameObject("RateDialog").AddComponent<RateNativeDialog>();
+                Set(rate, "appLaunchesToShowReview", new[] { 2 });
+                Set(rate, "reviewEveryAppLaunch", 4);
+                Set(rate, "rateTitle", "Enjoying the game?");
+                Set(rate, "rateMessage", "Please rate us.");
+                Set(rate, "rateButtonTitle", "Rate Now");
+                Set(rate, "rateRejectButtonTitle", "Later");
+                break;
+            case "MoreFunScene":
+                var more = canvas.AddComponent<MoreFunMenu>();
+                Set(more, "promoButtonPrefab", Prefab<PromoButton>("PromoButton", null));
+                Set(more, "info", new[] { new PromoInfo { googlePackageName = "com.example.other" } });
+                Set(more, "buttonsParentTransform", Child<Transform>(canvas, "Promos"));
+                MenuButton(canvas, "PrivacyPolicy", more.OnPrivacyPolicyPressed);
+                MenuButton(canvas, "WriteReview", more.OnWriteReviewPressed);
+                MenuButton(canvas, "Restore", more.OnRestorePressed);
+                break;
+            case "EnvironmentSelectScene":
+                var locations = canvas.AddComponent<EnvironmentSelectMenu>();
+                Set(locations, "environmentButtonPrefab", Prefab<EnvironmentButton>("EnvironmentButton", (go, b) =>
+                {
+                    Set(b, "highScoreText", Child<Text>(go, "HighScore"));
+                    Set(b, "unlockInfoImage", Child<Image>(go, "Lock"));
+                }));
+                Set(locations, "info", new[] { new EnvironmentInfo { environmentNumber = 1 }, new EnvironmentInfo { environmentNumber = 2 } });
+                Set(locations, "environmentButtonsParent", Child<Transform>(canvas, "Locations"));
+                break;
+            case "DayNightSelectionScene":
+                var times = canvas.AddComponent<DayNightSelectionMenu>();
+                Set(times, "dayNightButtonPrefab", Prefab<DayNightButton>("DayNightButton", null));
+                Set(times, "dayNightInfo", new[] { new DayNightInfo { isNight = false }, new DayNightInfo { isNight = true } });
+                Set(times, "buttonsParentTransform", Child<Transform>(canvas, "Times"));
+                break;
+            case "MissionSelectScene":
+                var missions = canvas.AddComponent<MissionSelectMenu>();
+                Set(missions, "missionSelectButtonPrefab", Prefab<MissionSelectButton>("MissionSelectButton", (go, b) =>
+                {
+                    Set(b, "tickImage", Child<Image>(go, "Tick"));
+                    Set(b, "iconImage", Child<Image>(go, "Icon"));
+                    Set(b, "counterText", Child<Text>(go, "Counter"));
+                }));
+                var data = new GameObject("MissionsData").AddComponent<MissionsData>();
+                Set(data, "environments", new[] { new MissionsData.EnvironmentMissions { missions = new[] { new MissionInfo { targetHitCount = 5 }, new MissionInfo { targetHitCount = 10 } } } });
+                Set(missions, "missionsData", data);
+                Set(missions, "buttonsParentTransform", Child<Transform>(canvas, "Missions"));
+                break;
+        }
+    }
+
+    static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    static Button MenuButton(GameObject canvas, string name, UnityAction pressed)
+    {
+        Button button = Child<Button>(canvas, name);
+        button.onClick.AddListener(pressed);
+        return button;
+    }
+
+    static T Prefab<T>(string name, Action<GameObject, T> build) where T : Component
+    {
+        return Resources.AddPrefab("Prefabs/" + name, () =>
+        {
+            var go = new GameObject(name);
+            build?.Invoke(go, go.AddComponent<T>());
+            return go;
+        }).GetComponent<T>();
+    }
+
+    // ---- driving the player ----
+
+    // A fresh app run: the services' once-per-run guards and the store's state start over.
+    static void FreshLaunch()
+    {
+        foreach (Type type in new[] { typeof(Initializor), typeof(RemoteConfigManager), typeof(IAPController) })
+            SetStatic(type, "isInitialized", false);
+        SetStatic(typeof(RateNativeDialog), "hasCheckedForPrompt", false);
+        SetStatic(typeof(Purchaser), "m_StoreController", null);
+        SetStatic(typeof(Purchaser), "m_StoreExtensionProvider", null);
+        typeof(RemoteConfigManager).GetProperty("PrivacyPolicyURL").SetValue(null, null);
+    }
+
+    static void SetStatic(Type type, string field, object value)
+    {
+        type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+    }
+
+    // Quits and starts the app again at the main menu (PlayerPrefs stay); returns the open alert's message.
+    string Launch()
+    {
+        EngineLoop.Reset();
+        FreshLaunch();
+        SceneManager.Load("MainMenuScene");
+        Frames(0.1f);
+        return AlertMessage();
+    }
+
+    static string ActiveScene() { return SceneManager.GetActiveScene().name; }
+
+    static T Find<T>(string name) where T : Component
+    {
+        return Object.FindObjectsOfType<T>().Single(c => c.name == name);
+    }
+
+    static string AlertMessage()
+    {
+        return Object.FindObjectsOfType<Text>().FirstOrDefault(t => t.name == "Message")?.text;
+    }
+
+    static void Tap(string button)
+    {
+        Assert.True(Find<Button>(button).Press());
+        Frames(0.1f);
+    }
+
+    static void Back()
+    {
+        Input.PressKey(KeyCode.Escape);
+        Frames(1f / 30f);
+        Input.ReleaseKey(KeyCode.Escape);
+        Frames(0.1f);
+    }
+
+    static void TapScreen(float x, float y)
+    {
+        Input.PressMouse(0, new Vector3(x, y, 0));
+        Frames(1f / 30f);
+        Input.ReleaseMouse(0, new Vector3(x, y, 0));
+    }
+
+    static void AssertGamePlayLoadsBehindTheBar()
+    {
+        Image bar = Object.FindObjectOfType<LoadingCanvas>().transform.Find("ProgressBar").GetComponent<Image>();
+        Frames(1f);
+        Assert.NotEqual("GamePlayScene", ActiveScene());
+        Assert.InRange(bar.fillAmount, 0.1f, 0.9f);
+        Frames(4f);
+        Assert.Equal("GamePlayScene", ActiveScene());
+        Assert.Equal(1f, bar.fillAmount);
+    }
+}
