@@ -44,6 +44,11 @@ public class IAPController : MonoBehaviour
     #region Variables
 
     public const string REMOVE_ADS = "RemoveAds";
+    /// <summary>
+    /// Items of the earlier version that the catalog below does not sell.
+    /// </summary>
+    public const string UNLIMITED_DYNAMITE = "UnlimitedDynamite";
+    public const string UNLIMITED_TIME = "UnlimitedTime";
     public event IAPPurchaseCompleteDelegate OnPurchaseComplete = null;
 
     /// <summary>
@@ -161,6 +166,16 @@ public class IAPController : MonoBehaviour
     public Product GetProductInfo(string productId)
     {
         return purchaser.GetProductInfo(productId);
+    }
+
+    /// <summary>
+    /// Owned only when the store holds a receipt for the product, so an id outside the catalog
+    /// never is.
+    /// </summary>
+    public bool IsPurchased(string productId)
+    {
+        Product product = purchaser.IsInitialized() ? purchaser.GetProductInfo(productId) : null;
+        return product != null && product.receipt != null;
     }
 
     public void RestorePurchases()

@@ -1,5 +1,5 @@
 /*
- * Sets up the mission-select screen from Controller state: each lock icon is shown for a locked
+ * Sets up the mission-select screen from KTUtils state: each lock icon is shown for a locked
  * mission and each tick icon for an unlocked one.
  */
 using UnityEngine;
@@ -18,7 +18,7 @@ public class LoadingRef : MonoBehaviour {
 		for (int i = 0; i < lockButtons.Length; i++) {
 			GameObject lb = lockButtons [i];
 			// Array index 0 maps to mission 2, so index i checks mission i + 2.
-			if (Controller.SharedController().IsMissionUnlocked(Controller.SharedController().isDayMission,i + 2)) {
+			if (KTUtils.IsMissionUnlocked(KTUtils.IsNightTime, i + 2, KTUtils.EnvironmentNumber)) {
 				lb.SetActive(false);
 			} else {
 				lb.SetActive(true);
@@ -26,7 +26,7 @@ public class LoadingRef : MonoBehaviour {
 		}
 		for (int i = 0; i < tickButtons.Length; i++) {
 			GameObject lb = tickButtons [i];
-			if (Controller.SharedController().IsMissionUnlocked(Controller.SharedController().isDayMission,i + 2)) {
+			if (KTUtils.IsMissionUnlocked(KTUtils.IsNightTime, i + 2, KTUtils.EnvironmentNumber)) {
 				lb.SetActive(true);
 
 			} else {
@@ -34,16 +34,16 @@ public class LoadingRef : MonoBehaviour {
 			}
 		}
 		int levelNumber = 0;
-		// Environment 1 maps to level 2 and environment 2 to level 3; any other environment checks
-		// level 0.
-		if (Controller.SharedController().environmentNumber == 1) {
+		// Environment 1 checks location 2 and environment 2 location 3, the location its mission 8
+		// unlocks; any other environment checks 0.
+		if (KTUtils.EnvironmentNumber == 1) {
 			levelNumber = 2;
-		} else if (Controller.SharedController().environmentNumber == 2) {
+		} else if (KTUtils.EnvironmentNumber == 2) {
 			levelNumber = 3;
 		}
 		// Together with the day-mission flag, this shows the last tick whether or not the loop
 		// above lit it.
-		if (Controller.SharedController().IsMissionUnlocked(true,8) && Controller.SharedController().IsLevelUnlocked(levelNumber) && Controller.SharedController().isDayMission) {
+		if (KTUtils.IsMissionUnlocked(false, 8, KTUtils.EnvironmentNumber) && KTUtils.IsEnvironmentUnlocked(levelNumber, KTUtils.IsMissonsGame) && !KTUtils.IsNightTime) {
 			tickButtons[tickButtons.Length - 1].SetActive(true);
 		}
 	}

@@ -1,5 +1,5 @@
 /*
- * When the main menu opens, it resets the shared Controller and hides the game-centre,
+ * When the main menu opens, it resets the round choices in KTUtils and hides the game-centre,
  * achievements and restore buttons on Android.
  */
 using UnityEngine;
@@ -14,15 +14,13 @@ public class MainMenuScript : MonoBehaviour {
 	public UIImageButton timeButton;
 	// Use this for initialization
 	void Start () {
-		if (Controller.SharedController()) {
-			Controller.SharedController().Reset ();
-		}
+		KTUtils.Reset ();
 		if (Application.platform == RuntimePlatform.Android) {
 			this.gameCenterButton.SetActive(false);
 			this.achivementsButton.SetActive(false);
 			this.restoreButton.SetActive(false);
 		}
-		if (Controller.SharedController().isProVersion) {
+		if (KTUtils.isProVersion) {
 		}
 	}
 }

@@ -8,6 +8,7 @@ public class MissionInfo
 {
     public Sprite iconSprite;
     public int targetHitCount;
+    public float missionTime;
 }
 
 public class MissionsData : MonoBehaviour

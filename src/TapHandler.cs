@@ -1,7 +1,7 @@
 /*
  * Routes button clicks to scene loads, gameplay starts, purchases, store pages and Game Center
  * screens, using the clicked GameObject's name to pick the action. Choices made on earlier screens
- * are stored on the shared Controller (isMissions, environmentNumber, isDayMission, missionNumber)
+ * are stored in KTUtils (IsMissonsGame, EnvironmentNumber, IsNightTime, MissionNumber)
  * and read by buttons on later screens. Those screens must therefore be passed in order: map or
  * missions, then environment, then day/night or mission. On iPhone the pro-version prompt is an
  * alert with tag 10, and its answer returns later through AlertViewDelegate.
@@ -54,10 +54,10 @@ public class TapHandler : MonoBehaviour
 	    print("CS Alertview tag= "+tag+ " clicked= "+clickedIndex);
 		if(tag == 10 && clickedIndex == 1)
 		{
-			if(Controller.SharedController().iOSVersion >= 7)
-				Application.OpenURL("itms-apps://itunes.apple.com/app/id"+Controller.SharedController().iosProAppleId);
+			if(KTUtils.iOSVersion >= 7)
+				Application.OpenURL("itms-apps://itunes.apple.com/app/id"+KTUtils.iOSProAppleId);
 			else
-				Application.OpenURL("itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews?type=Purple+Software&id="+Controller.SharedController().iosProAppleId);
+				Application.OpenURL("itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews?type=Purple+Software&id="+KTUtils.iOSProAppleId);
 		}
 	}
 
@@ -67,51 +67,53 @@ public class TapHandler : MonoBehaviour
 		// disconnects it.
 		switch(transform.name)
 		{
-			// StartGamePlay is chosen by environment and mode: city (1) plays 1 by day and 2 by
-			// night, airport (2) plays 3 and 4; any other environmentNumber starts nothing.
+			// The gameplay scene plays the chosen environment by day or night; any other
+			// EnvironmentNumber starts nothing.
 			case "DayButton":
 				Resources.UnloadUnusedAssets();
+				KTUtils.IsNightTime = false;
 				
-				if(Controller.SharedController().environmentNumber == 1)
+				if(KTUtils.EnvironmentNumber == 1)
 				{
-					Controller.SharedController().StartGamePlay(1);
+					IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("GamePlayScene", true);
 				}
-				else if(Controller.SharedController().environmentNumber == 2)
+				else if(KTUtils.EnvironmentNumber == 2)
 				{
-					Controller.SharedController().StartGamePlay(3);
+					IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("GamePlayScene", true);
 				}
 			break;
 
 			case "NightButton":
 				Resources.UnloadUnusedAssets();
+				KTUtils.IsNightTime = true;
 				
-				if(Controller.SharedController().environmentNumber == 1)
+				if(KTUtils.EnvironmentNumber == 1)
 				{
-					Controller.SharedController().StartGamePlay(2);
+					IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("GamePlayScene", true);
 				}
-				else if(Controller.SharedController().environmentNumber == 2)
+				else if(KTUtils.EnvironmentNumber == 2)
 				{
-					Controller.SharedController().StartGamePlay(4);
+					IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("GamePlayScene", true);
 				}
 			break;
 
 			case "MissionsButton":
-				// isDayMission is reset to true here, so missions chosen afterwards are checked
+				// IsNightTime is reset to false here, so missions chosen afterwards are checked
 				// against the day unlock state.
-				Controller.SharedController().isMissions = true;
-				Controller.SharedController().isDayMission = true;
+				KTUtils.IsMissonsGame = true;
+				KTUtils.IsNightTime = false;
 				Resources.UnloadUnusedAssets();
 				Application.LoadLevel("EnvironmentsScene");
 			break;
 
 			case "MapButton":
-				Controller.SharedController().isMissions = false;
+				KTUtils.IsMissonsGame = false;
 				Resources.UnloadUnusedAssets();
 				Application.LoadLevel("EnvironmentsScene");
 			break;
 			
 			case "Map1Button":
-					Controller.SharedController().StartGamePlay(1);
+					IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("GamePlayScene", true);
 			break;
 
 			case "BackButton":
@@ -124,13 +126,13 @@ public class TapHandler : MonoBehaviour
 				Application.LoadLevel("EnvironmentsScene");
 			break;	
 
-			// The environmentNumber set here is what the Day, Night and mission buttons read on
-			// the next scene; isMissions decides which scene follows.
+			// The EnvironmentNumber set here is what the Day, Night and mission buttons read on
+			// the next scene; IsMissonsGame decides which scene follows.
 			case "CityButton":
-				Controller.SharedController().environmentNumber = 1;
+				KTUtils.EnvironmentNumber = 1;
 				Resources.UnloadUnusedAssets();
 				
-				if(Controller.SharedController().isMissions)
+				if(KTUtils.IsMissonsGame)
 				{
 					Application.LoadLevel("CityMissionsScene");
 				}
@@ -141,10 +143,10 @@ public class TapHandler : MonoBehaviour
 			break;
 			
 			case "AirportButton":
-				Controller.SharedController().environmentNumber = 2;
+				KTUtils.EnvironmentNumber = 2;
 				Resources.UnloadUnusedAssets();
 				
-				if(Controller.SharedController().isMissions)
+				if(KTUtils.IsMissonsGame)
 				{
 					Application.LoadLevel("AirportMissionsScene");
 				}
@@ -157,12 +159,12 @@ public class TapHandler : MonoBehaviour
 			case "Map2Button":
 				// Without pro, Android opens the pro listing and iPhone asks through a tag-10
 				// alert; other platforms do nothing.
-				if(Controller.SharedController().isProVersion)
-					Controller.SharedController().StartGamePlay(2);
+				if(KTUtils.isProVersion)
+					IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("GamePlayScene", true);
 				else
 				{
 					if(Application.platform == RuntimePlatform.Android)
-						Application.OpenURL("market://details?id="+Controller.SharedController().androidProPackageName);
+						Application.OpenURL("market://details?id="+KTUtils.androidProPackageName);
 					else if(Application.platform == RuntimePlatform.IPhonePlayer)
 					{
 						string[] buttons = {"Yes"};
@@ -175,7 +177,7 @@ public class TapHandler : MonoBehaviour
 			case "HomeButton":
 				// Scores are submitted only with unlimited time or the pro version; the menu loads
 				// either way.
-				if(Controller.SharedController().IsUnlimitedTimePurchased() || Controller.SharedController().isProVersion)
+				if(IAPController.SharedController().IsPurchased(IAPController.UNLIMITED_TIME) || KTUtils.isProVersion)
 				{
 					GameController.SharedController().CalculateAndSubmitScore();
 				}
@@ -185,22 +187,22 @@ public class TapHandler : MonoBehaviour
 			break;
 			
 			case "RestartButton":
-				if(Controller.SharedController().IsUnlimitedTimePurchased() || Controller.SharedController().isProVersion)
+				if(IAPController.SharedController().IsPurchased(IAPController.UNLIMITED_TIME) || KTUtils.isProVersion)
 				{
 					GameController.SharedController().CalculateAndSubmitScore();
 				}
 				
-				AdManager.SharedController().ShowLeadboltRandom();
+				AdsManager.ShowInterstitial();
 				
 				// Reloading by the current scene's name restarts the same map and mode, since the
-				// Controller state is left as it is.
+				// KTUtils state is left as it is.
 				Application.LoadLevel(Application.loadedLevelName);
 			break;
 				
 			case "GameCenterButton":
 				if(Application.platform == RuntimePlatform.IPhonePlayer)
 				{
-					KTGameCenter.SharedCenter().ShowLeaderboard();			
+					GameServices.ShowLeaderboards();			
 				}
 				else if(Application.platform == RuntimePlatform.Android)
 				{
@@ -210,7 +212,7 @@ public class TapHandler : MonoBehaviour
 			case "AchievementsButton":
 				if(Application.platform == RuntimePlatform.IPhonePlayer)
 				{
-					KTGameCenter.SharedCenter().ShowAchievements();			
+					GameServices.ShowAchievements();			
 				}
 				else if(Application.platform == RuntimePlatform.Android)
 				{
@@ -218,30 +220,30 @@ public class TapHandler : MonoBehaviour
 			break;
 
 			case "RestoreButton":
-				Controller.SharedController().RestorePurchases();
+				IAPController.SharedController().RestorePurchases();
 			break;
 
 			case "DynamiteUnlimited":
 				// Android always opens the pro listing; on other platforms the purchase starts
 				// only if it is not already owned.
 				if(Application.platform == RuntimePlatform.Android)
-					Application.OpenURL("market://details?id="+Controller.SharedController().androidProPackageName);
-				else if(!Controller.SharedController().IsUnlimitedDynamitePurchased())
-					Controller.SharedController().PurchaseUnlimitedDynamite();
+					Application.OpenURL("market://details?id="+KTUtils.androidProPackageName);
+				else if(!IAPController.SharedController().IsPurchased(IAPController.UNLIMITED_DYNAMITE))
+					IAPController.SharedController().PurchaseProduct(IAPController.UNLIMITED_DYNAMITE);
 			break;
 
 			case "TimeUnlimited":
 				if(Application.platform == RuntimePlatform.Android)
-					Application.OpenURL("market://details?id="+Controller.SharedController().androidProPackageName);
-				else if(!Controller.SharedController().IsUnlimitedTimePurchased())
-					Controller.SharedController().PurchaseUnlimitedTime();
+					Application.OpenURL("market://details?id="+KTUtils.androidProPackageName);
+				else if(!IAPController.SharedController().IsPurchased(IAPController.UNLIMITED_TIME))
+					IAPController.SharedController().PurchaseProduct(IAPController.UNLIMITED_TIME);
 			break;
 			
 			// City missions: Trees is mission 1 and starts without an unlock check; the rest go
 			// through CheckForMission with numbers 2 to 8.
 			case "TreesButton":
-					Controller.SharedController().missionNumber = 1;
-					Controller.SharedController().StartGamePlay(1);
+					KTUtils.MissionNumber = 1;
+					IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("GamePlayScene", true);
 			break;
 			
 			case "HydrantsButton":
@@ -275,10 +277,10 @@ public class TapHandler : MonoBehaviour
 			
 			
 			// Airport missions reuse numbers 1 to 8, so the same missionNumber means a different
-			// mission depending on environmentNumber.
+			// mission depending on EnvironmentNumber.
 			case "HelicopterButton":
-					Controller.SharedController().missionNumber = 1;
-					Controller.SharedController().StartGamePlay(3);
+					KTUtils.MissionNumber = 1;
+					IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("GamePlayScene", true);
 			break;
 			
 			case "F-14Button":
@@ -315,22 +317,22 @@ public class TapHandler : MonoBehaviour
 	
 	/// <summary>
 	/// Locked missions, and environments other than 1 or 2, do nothing. An unlocked mission stores
-	/// missionNumber first and then starts the day map of its environment; for example, mission 4
-	/// at the airport sets missionNumber 4 and calls StartGamePlay(3).
+	/// MissionNumber first and then starts the gameplay scene; for example, mission 4 at the
+	/// airport sets MissionNumber 4.
 	/// </summary>
 	void CheckForMission(int missionNumber)
 	{
-		if(Controller.SharedController().IsMissionUnlocked(Controller.SharedController().isDayMission, missionNumber))
+		if(KTUtils.IsMissionUnlocked(KTUtils.IsNightTime, missionNumber, KTUtils.EnvironmentNumber))
 		{
-			Controller.SharedController().missionNumber = missionNumber;
+			KTUtils.MissionNumber = missionNumber;
 			
-			if(Controller.SharedController().environmentNumber == 1)
+			if(KTUtils.EnvironmentNumber == 1)
 			{
-				Controller.SharedController().StartGamePlay(1);
+				IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("GamePlayScene", true);
 			}
-			else if(Controller.SharedController().environmentNumber == 2)
+			else if(KTUtils.EnvironmentNumber == 2)
 			{
-				Controller.SharedController().StartGamePlay(3);
+				IXTADOR.SceneSwitching.SceneSwitcher.LoadScene("GamePlayScene", true);
 			}
 		}
 		else

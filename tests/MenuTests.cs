@@ -71,6 +71,7 @@ public class MenuTests : EngineTest
         Assert.False(Application.QuitRequested);
         Back();
         Assert.True(Application.QuitRequested);
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     [Fact]
@@ -115,6 +116,7 @@ public class MenuTests : EngineTest
         Frames(0.1f);
         Assert.Equal("DayNightSelectionScene", ActiveScene());
         Assert.Equal(2, KTUtils.EnvironmentNumber);
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     [Fact]
@@ -211,15 +213,15 @@ public class MenuTests : EngineTest
         canvas.backgroundImage = Child<AnimatingImage>(canvas.gameObject, "Background");
         Animator animator = canvas.backgroundImage.GetComponent<Animator>();
         canvas.Fade("GamePlayScene", () => done = true);
-        Assert.True(animator.GetTriggerSet("FadeIn"));
+        Assert.True(animator.GetBool("FadeIn"));
         Frames(1f);
         Assert.Equal("MoreFunScene", ActiveScene()); // loading waits for the fade-in
         canvas.backgroundImage.SendMessage("OnFadeInComplete"); // the fade-in clip's event
-        Frames(0.4f);
+        Frames(0.6f);
         Assert.Equal("GamePlayScene", ActiveScene());
-        Assert.False(animator.GetTriggerSet("FadeOut"));
+        Assert.False(animator.GetBool("FadeOut"));
         Frames(0.3f);
-        Assert.True(animator.GetTriggerSet("FadeOut"));
+        Assert.True(animator.GetBool("FadeOut"));
         canvas.backgroundImage.SendMessage("OnFadeOutComplete"); // the fade-out clip's event
         Frames(0.1f);
         Assert.True(done);
@@ -258,8 +260,8 @@ public class MenuTests : EngineTest
         Assert.Equal(0.8f, go.transform.localScale.x, 3);
         Frames(0.5f);
         Assert.Equal(1.2f, go.transform.localScale.x, 2);
-        Frames(0.75f);
-        Assert.Equal(1.0f, go.transform.localScale.x, 2); // back down to 0.8, then halfway up again
+        Frames(0.8f);
+        Assert.Equal(1.04f, go.transform.localScale.x, 2); // back down to 0.8, then 0.3 s of the way up again
         go.SetActive(false);
         Assert.Equal(Vector3.one, go.transform.localScale);
     }
@@ -368,7 +370,8 @@ public class MenuTests : EngineTest
         return Resources.AddPrefab("Prefabs/" + name, () =>
         {
             var go = new GameObject(name);
-            build?.Invoke(go, go.AddComponent<T>());
+            T component = go.AddComponent<T>();
+            build?.Invoke(go, component);
             return go;
         }).GetComponent<T>();
     }

@@ -127,7 +127,8 @@ namespace UnityEngine
         {
             StopAllCoroutines();
             CancelInvoke();
-            if (awoken) Receive("OnDestroy", null);
+            // Once only: a script may Destroy itself again from its OnDestroy, which Unity ignores.
+            if (awoken) { awoken = false; Receive("OnDestroy", null); }
             EngineLoop.behaviours.Remove(this);
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop (Unity is not here): the host calls EngineLoop.Tick once per frame.
 // It advances Time, runs fixed steps (FixedUpdate, then the physics stand-in), Start before a script's
-// first Update, Update, Invoke, coroutines, LateUpdate, OnGUI, end-of-frame coroutines and delayed
+// first FixedUpdate or Update, Update, Invoke, coroutines, LateUpdate, OnGUI, end-of-frame coroutines and delayed
 // destroys. Also Time and the yield instructions.
 using System;
 using System.Collections;
@@ -164,6 +164,8 @@ namespace UnityEngine
                 Time.realtimeSinceStartup += seconds;
                 Time.deltaTime = seconds * Time.timeScale;
                 fixedTimeAccumulator += Time.deltaTime;
+                // Start also comes before a script's first FixedUpdate, as in Unity.
+                ForEachLive(mb => { if (!mb.started) { mb.started = true; mb.Receive("Start", null); } });
                 while (fixedTimeAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
                 {
                     fixedTimeAccumulator -= Time.fixedDeltaTime;
@@ -207,7 +209,8 @@ namespace UnityEngine
             {
                 if (i.time > Time.time + 1e-5f || !invokes.Contains(i)) continue;
                 if (i.repeat > 0) i.time += i.repeat; else invokes.Remove(i);
-                if (!i.target.destroyed && i.target.gameObject.activeInHierarchy) i.target.Receive(i.method, null);
+                // As in Unity, an invoke still fires while its object is inactive.
+                if (!i.target.destroyed) i.target.Receive(i.method, null);
             }
         }
 

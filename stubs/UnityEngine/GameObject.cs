@@ -205,11 +205,10 @@ namespace UnityEngine
             if (destroyed) return;
             foreach (Transform child in transformValue.children.ToArray()) child.gameObject.DestroyNow();
             if (IsLive) Deactivate();
+            // Every script's OnDestroy runs while its siblings can still be reached, as in Unity.
             foreach (Component c in components.ToArray())
-            {
                 if (c is MonoBehaviour mb) mb.Destroyed();
-                c.destroyed = true;
-            }
+            foreach (Component c in components.ToArray()) c.destroyed = true;
             transformValue.SetParent(null, false);
             sceneObjects.Remove(this);
             base.DestroyNow();

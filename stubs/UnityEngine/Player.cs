@@ -193,5 +193,6 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static int graphicsMemorySize { get; set; } = 1024;
+        public static string operatingSystem { get; set; } = "Linux";
     }
 }
