@@ -117,7 +117,6 @@ public class GameplayTests : EngineTest
             Assert.True(barrel.rigidbody.velocity.z > 0f);
             Frames(0.5f);
             Assert.Empty(Object.FindObjectsOfType<GoatBombScript>());
-            barrel.rigidbody.velocity = Vector3.zero;
             Frames(2f);
             barrel.rigidbody.velocity = Vector3.zero;
             barrel.transform.position = new Vector3(100f, 0.5f, 103f);
