@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,22 @@ public abstract class EngineTest : IDisposable
             if (f != null) { f.SetValue(target, value); return; }
         }
         throw new ArgumentException(target.GetType().Name + " has no field " + field);
+    }
+
+    /// <summary>The app's static start-once guards back to a fresh launch (PlayerPrefs stay).</summary>
+    protected static void FreshLaunch()
+    {
+        foreach (Type type in new[] { typeof(Initializor), typeof(RemoteConfigManager), typeof(IAPController) })
+            SetStatic(type, "isInitialized", false);
+        SetStatic(typeof(RateNativeDialog), "hasCheckedForPrompt", false);
+        SetStatic(typeof(Purchaser), "m_StoreController", null);
+        SetStatic(typeof(Purchaser), "m_StoreExtensionProvider", null);
+        typeof(RemoteConfigManager).GetProperty("PrivacyPolicyURL").SetValue(null, null);
+    }
+
+    static void SetStatic(Type type, string field, object value)
+    {
+        type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
     }
 
     /// <summary>Runs frames of 1/30 s for the given time.</summary>

@@ -379,21 +379,6 @@ public class MenuTests : EngineTest
     // ---- driving the player ----
 
     // A fresh app run: the services' once-per-run guards and the store's state start over.
-    static void FreshLaunch()
-    {
-        foreach (Type type in new[] { typeof(Initializor), typeof(RemoteConfigManager), typeof(IAPController) })
-            SetStatic(type, "isInitialized", false);
-        SetStatic(typeof(RateNativeDialog), "hasCheckedForPrompt", false);
-        SetStatic(typeof(Purchaser), "m_StoreController", null);
-        SetStatic(typeof(Purchaser), "m_StoreExtensionProvider", null);
-        typeof(RemoteConfigManager).GetProperty("PrivacyPolicyURL").SetValue(null, null);
-    }
-
-    static void SetStatic(Type type, string field, object value)
-    {
-        type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
-    }
-
     // Quits and starts the app again at the main menu (PlayerPrefs stay); returns the open alert's message.
     string Launch()
     {
