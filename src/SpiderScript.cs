@@ -17,7 +17,7 @@ public class SpiderScript : MonoBehaviour {
 	void Update () {
 		if (!this.isHit) {
 			// The spider moves at 4 units per second, every frame unless it is hit.
-			transform.Translate (-transform.forward * Time.deltaTime * 4, Space.World);
+			transform.Translate (-transform.forward * Time.deltaTime * 4);
 		}
 	}
 
