@@ -165,7 +165,7 @@ namespace UnityEngine
                 Time.deltaTime = seconds * Time.timeScale;
                 fixedTimeAccumulator += Time.deltaTime;
                 // Start also comes before a script's first FixedUpdate, as in Unity.
-                ForEachLive(mb => { if (!mb.started) { mb.started = true; mb.Receive("Start", null); } });
+                ForEachLive(StartOnce);
                 while (fixedTimeAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
                 {
                     fixedTimeAccumulator -= Time.fixedDeltaTime;
@@ -177,10 +177,7 @@ namespace UnityEngine
                 }
                 Time.time += Time.deltaTime;
 
-                ForEachLive(mb =>
-                {
-                    if (!mb.started) { mb.started = true; mb.Receive("Start", null); }
-                });
+                ForEachLive(StartOnce);
                 ForEachLive(mb => mb.Receive("Update", null));
                 RunInvokes();
                 foreach (Coroutine co in coroutines.ToArray())
@@ -195,6 +192,11 @@ namespace UnityEngine
                 EndFrame?.Invoke();
             }
             finally { inFrame = false; }
+        }
+
+        static void StartOnce(MonoBehaviour mb)
+        {
+            if (!mb.started) { mb.started = true; mb.Receive("Start", null); }
         }
 
         static void ForEachLive(Action<MonoBehaviour> call)

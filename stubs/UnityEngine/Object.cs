@@ -191,9 +191,9 @@ namespace UnityEngine
 
         static object CloneFields(object value, Dictionary<object, object> map, bool allFields)
         {
-            if (value.GetType().IsPrimitive) return value;
+            // Primitives and the engine's own structs (vectors, colours ...) are copied by value as they are.
+            if (value.GetType().IsPrimitive || value.GetType().IsValueType && value.GetType().Assembly == typeof(Object).Assembly) return value;
             object copy = value.GetType().IsValueType ? value : Activator.CreateInstance(value.GetType(), true);
-            if (value.GetType().IsValueType && value.GetType().Assembly == typeof(Object).Assembly) return value;
             foreach (FieldInfo f in Fields(value.GetType()))
                 if (!f.IsStatic && !f.IsInitOnly) f.SetValue(copy, CopyValue(f.GetValue(value), map, allFields));
             return copy;
