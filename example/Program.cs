@@ -38,7 +38,7 @@ static class Program
         switch (words[0])
         {
             case "wait":
-                Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                Run(Number(words[1]));
                 return;
             case "back":
                 Press(KeyCode.Escape);
@@ -47,7 +47,7 @@ static class Program
                 Press(Enum.Parse<KeyCode>(words[1], true));
                 break;
             case "stick":
-                Stick(new Vector2(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture)));
+                Stick(new Vector2(Number(words[1]), Number(words[2])));
                 break;
             default:
                 Button button = Buttons().Where(b => Shows(b, words[0])).Skip(words.Length > 1 ? int.Parse(words[1]) - 1 : 0).FirstOrDefault();
@@ -57,6 +57,8 @@ static class Program
         }
         Run(1f);
     }
+
+    static float Number(string word) { return float.Parse(word, System.Globalization.CultureInfo.InvariantCulture); }
 
     static Button[] Buttons() { return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.interactable).ToArray(); }
 
