@@ -20,6 +20,7 @@ static partial class Scenes
         sounds.goatSounds = new[] { Sound("Goat") };
         sounds.explosionSounds = new[] { Sound("Explosion") };
         sounds.audienceSounds = new[] { Sound("Audience") };
+        sounds.cheerSound = Sound("Cheer");
 
         GameObject terrain = New("Terrain");
         terrain.tag = "TerrainTag";
@@ -34,6 +35,7 @@ static partial class Scenes
         game.msgLabel = Label("MsgLabel", hud);
         game.bonusLabel = Label("BonusLabel", hud);
         game.cheerLabel = Label("CheerLabel", hud);
+        game.cheerLabel.text = "New High Score!";
         game.loadingLabel = Label("LoadingLabel", hud);
         game.countingLabel = Label("CountingLabel", hud);
         game.coinsSprite = New("CoinsSprite", hud);
@@ -52,8 +54,8 @@ static partial class Scenes
         GameObject goatObject = New("Goat");
         goatObject.tag = "Player";
         goatObject.transform.position = new Vector3(100, 0.95f, 100);
-        // No collision response in the stand-in: the goat keeps to the ground without gravity.
-        goatObject.AddComponent<Rigidbody>().useGravity = false;
+        // Heavy enough that the jump's upward force lifts it about a metre before its fall.
+        goatObject.AddComponent<Rigidbody>().mass = 40;
         goatObject.AddComponent<CapsuleCollider>();
         GoatController goat = goatObject.AddComponent<GoatController>();
         goat.model = New("Model", goatObject.transform);
@@ -79,7 +81,9 @@ static partial class Scenes
         Prop<ObjectScript>("Barrel_01", 100, 110);
         Prop<ObjectScript>("Tree_02", 100, 114);
         Prop<ObjectScript>("Streetlight_01", 104, 118);
-        Animation man = Prop<HumanScript>("Man_01", 96, 118).AddComponent<Animation>();
+        GameObject manObject = Prop<HumanScript>("Man_01", 96, 118);
+        manObject.collider.isTrigger = true;
+        Animation man = manObject.AddComponent<Animation>();
         man.clip = new AnimationClip { name = "idle", length = 1 };
         man.AddClip(man.clip, "idle");
         Prop<VehicleScript>("Car_01", 300, 300);

@@ -2,7 +2,8 @@
 // tables, fills the Resources table, builds each scene when the SceneManager loads it (Scenes.cs),
 // starts at MainMenuScene and runs frames. Each input line is a tap on the active button of that
 // name, `back`, `key NAME`, `stick X Y`, or `wait SECONDS`; after each line it prints the active
-// scene and the texts on screen.
+// scene and the texts on screen. An open alert takes the taps until it is answered, and a line it
+// cannot read gets a one-line note.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -27,7 +28,11 @@ static class Program
             line = line.Trim();
             if (line.Length == 0) continue;
             Console.WriteLine("> " + line);
-            Handle(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            try { Handle(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("(cannot read " + line + ")");
+            }
             Print();
             if (Application.QuitRequested) break;
         }
@@ -52,7 +57,7 @@ static class Program
             default:
                 Button button = Buttons().Where(b => Shows(b, words[0])).Skip(words.Length > 1 ? int.Parse(words[1]) - 1 : 0).FirstOrDefault();
                 if (button != null) button.Press();
-                else if (!Scenes.Tap(words[0])) Console.WriteLine("(no active button " + words[0] + ")");
+                else if (Alert() != null || !Scenes.Tap(words[0])) Console.WriteLine("(no active button " + words[0] + ")");
                 break;
         }
         Run(1f);
@@ -60,7 +65,18 @@ static class Program
 
     static float Number(string word) { return float.Parse(word, System.Globalization.CultureInfo.InvariantCulture); }
 
-    static Button[] Buttons() { return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.interactable).ToArray(); }
+    // An open alert is the device's own dialog: until it is answered, only its buttons take taps.
+    static Button[] Buttons()
+    {
+        Transform alert = Alert();
+        return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.interactable && (alert == null || b.transform.IsChildOf(alert))).ToArray();
+    }
+
+    static Transform Alert()
+    {
+        KTAlertView view = UnityEngine.Object.FindObjectOfType<KTAlertView>();
+        return view != null && view.transform.childCount > 0 ? view.transform : null;
+    }
 
     static string Name(Button button)
     {

@@ -37,6 +37,7 @@ public class Bullet : MonoBehaviour
             {
                 Destroy(Instantiate(impact, hit.point, Quaternion.LookRotation(-t.forward)), 2f);
             }
+            enabled = false; // the object goes at the end of the frame; no second hit before then
             Destroy(gameObject);
         }
         else

@@ -116,7 +116,9 @@ public static class Helpers
     }
 
     /// <summary>
-    /// A width by length grid in the XZ plane, centred on the origin and facing up.
+    /// A width by length grid in the XZ plane, centred on the origin and facing down, its texture's
+    /// u running along -X and v along +Z: rotated by Euler(-90, 0, 180), as Interface does, it faces
+    /// a camera looking along +Z and its texture reads left to right.
     /// </summary>
     public static Mesh InstantiatePlaneMesh(float width, float length, int xSegments, int zSegments, bool twoSided)
     {
@@ -126,7 +128,7 @@ public static class Helpers
             for (int x = 0; x <= xSegments; x++, i++)
             {
                 uv[i] = new Vector2((float)x / xSegments, (float)z / zSegments);
-                v[i] = new Vector3((uv[i].x - 0.5f) * width, 0, (uv[i].y - 0.5f) * length);
+                v[i] = new Vector3((0.5f - uv[i].x) * width, 0, (uv[i].y - 0.5f) * length);
             }
         List<int> tr = new List<int>();
         for (int z = 0; z < zSegments; z++)

@@ -22,17 +22,6 @@ public abstract class EngineTest : IDisposable
         if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
     }
 
-    /// <summary>Sets a serialized field as a scene file would (private ones included).</summary>
-    protected static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new ArgumentException(target.GetType().Name + " has no field " + field);
-    }
-
     /// <summary>The app's static start-once guards back to a fresh launch (PlayerPrefs stay).</summary>
     protected static void FreshLaunch()
     {

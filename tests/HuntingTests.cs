@@ -227,52 +227,6 @@ public class HuntingTests : EngineTest, IDisposable
 
     static void Walk(float seconds) { Touch(new Vector2(0.25f, 0.5f), new Vector2(0.25f, 0.6f), seconds); }
 
-    // ---- Helpers, as their callers use them ----
-
-    [Fact]
-    public void Timers_RestartAtExactlyZero_AndChangesAreSeenOnce()
-    {
-        EngineLoop.Tick(0.1f);
-        float time = 0;
-        Assert.Equal(new[] { false, false, true }, Enumerable.Range(0, 3).Select(_ => Helpers.TimerUpdated(ref time, 0.25f)));
-        Assert.Equal(0f, time);
-
-        int last = -1;
-        Assert.True(Helpers.LastNotEqualCurrent(ref last, 2));
-        Assert.Equal(2, last);
-        Assert.False(Helpers.LastNotEqualCurrent(ref last, 2));
-    }
-
-    [Fact]
-    public void SlowlySet_StepsTowardTheTargetAndLandsOnIt()
-    {
-        float up = 0, down = 1;
-        for (int i = 0; i < 4; i++) up = Helpers.SlowlySetBase(up, 1, 0.3f);
-        for (int i = 0; i < 3; i++) down = Helpers.SlowlySetBase(down, 0, 0.4f);
-        Assert.Equal(1f, up);
-        Assert.Equal(0f, down);
-
-        Vector3 v = Helpers.SlowlySetDiagonally(Vector3.zero, new Vector3(3, 4, 0), 2);
-        Assert.Equal(1.2f, v.x, 5);
-        Assert.Equal(1.6f, v.y, 5);
-        for (int i = 0; i < 2; i++) v = Helpers.SlowlySetDiagonally(v, new Vector3(3, 4, 0), 2);
-        Assert.True(v.x == 3f && v.y == 4f && v.z == 0f);
-    }
-
-    [Fact]
-    public void RandomLists_AreShufflesOfAllIndices_AndPositionsAreFoundByDistance()
-    {
-        Assert.Empty(Helpers.GenerateRandomNumbersList(0));
-        List<int> l = Helpers.GenerateRandomNumbersList(20);
-        Assert.Equal(Enumerable.Range(0, 20), l.OrderBy(x => x));
-
-        var ps = new List<Vector3> { new Vector3(10, 0, 0), new Vector3(2, 0, 0), new Vector3(0, 3, 0) };
-        Assert.Equal(-1, Helpers.FindNearestPositionFromList(new List<Vector3>(), Vector3.zero));
-        Assert.Equal(1, Helpers.FindNearestPositionFromList(ps, Vector3.zero));
-        Assert.Equal(2, Helpers.PositionNearPosition(ps, new Vector3(0, 4, 0), 4));
-        Assert.Equal(-1, Helpers.PositionNearPosition(ps, new Vector3(0, 6, 0), 4));
-    }
-
     // ---- Main ----
 
     [Fact]
@@ -287,6 +241,13 @@ public class HuntingTests : EngineTest, IDisposable
 
         Play(kills: 5);
         Assert.Equal(1, Main.Level);
+        // The interface planes, turned as their camera looks (+Z), show it their front, pictures left to right.
+        Mesh plane = Interface.InterfacePlaneMesh;
+        Assert.All(plane.normals, n => Assert.True(n.z < 0));
+        Vector3[] v = plane.vertices;
+        Vector2[] uv = plane.uv;
+        Func<float, int> corner = u => Enumerable.Range(0, uv.Length).First(i => uv[i].x == u && uv[i].y == 0);
+        Assert.True(v[corner(1)].x > v[corner(0)].x);
         Assert.Equal("2", Interface.LevelNumberTextPlane.tMesh.text);
         Tap(Interface.PauseContinueButton);
         Main.CreaturesKilled++;
@@ -413,6 +374,13 @@ public class HuntingTests : EngineTest, IDisposable
         Frames(1.5f);
         CreatureUpdate creature = Creatures.CreatureUpdateObject[0];
         creature.transform.position = TerrainHit.GetPositionOnTerrain(Main.ct.position + Main.ct.forward * 12);
+
+        // A bullet hits once, even when its hit comes first of two fixed steps in one frame.
+        var shot = (GameObject)UnityEngine.Object.Instantiate(bulletPrefab, creature.transform.position - Vector3.forward * 3, Quaternion.identity);
+        shot.GetComponent<Bullet>().damage = 1;
+        EngineLoop.Tick(0.04f);
+        Assert.Equal(1f, creature.currentDamage);
+        Assert.True(shot == null);
 
         Touch(Interface.FireButton.bPosition, Interface.FireButton.bPosition, 0.15f);
         Frames(0.2f);

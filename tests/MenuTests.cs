@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The menu scenes and the services they start (issue 5), built as the scenes hold them.</summary>
+/// <summary>The menu scenes and the services they start (issue 5), built by the host's scenes.</summary>
 public class MenuTests : EngineTest
 {
     public MenuTests()
@@ -18,23 +18,7 @@ public class MenuTests : EngineTest
         FreshLaunch();
         Application.OpenedURLs.Clear();
         Application.QuitRequested = false;
-        SceneManager.SceneBuilder = BuildScene;
-        Resources.AddPrefab("LoadingCanvas", () =>
-        {
-            var go = new GameObject("LoadingCanvas", typeof(Canvas));
-            Set(go.AddComponent<LoadingCanvas>(), "progressImage", Child<Image>(go, "ProgressBar"));
-            return go;
-        });
-        Resources.AddPrefab("KTLoadingPanel", () => new GameObject("KTLoadingPanel", typeof(KTLoadingPanel)));
-        Resources.AddPrefab("PasswordCanvas", () =>
-        {
-            var go = new GameObject("PasswordCanvas", typeof(Canvas));
-            GameObject bg = Child<Image>(go, "Background").gameObject;
-            Child<Button>(bg, "OkButton");
-            Child<Button>(bg, "CancelButton");
-            Child<InputField>(bg, "PasswordInputField");
-            return go;
-        });
+        Scenes.Setup();
     }
 
     // ---- the jobs ----
@@ -85,15 +69,8 @@ public class MenuTests : EngineTest
         Assert.Null(Object.FindObjectOfType<KTLoadingPanel>());
 
         Tap("MoreFun");
-        Application.platform = RuntimePlatform.IPhonePlayer; // Apple's restore answers later; elsewhere it fails at once
-        try
-        {
-            Find<Button>("Restore").Press();
-            Assert.NotNull(Object.FindObjectOfType<KTLoadingPanel>());
-            Frames(0.1f);
-            Assert.Null(Object.FindObjectOfType<KTLoadingPanel>());
-        }
-        finally { Application.platform = RuntimePlatform.LinuxPlayer; }
+        Find<Button>("Restore").Press(); // Google Play has no restore: it fails, and the panel goes, at once
+        Assert.Null(Object.FindObjectOfType<KTLoadingPanel>());
         Assert.False(AdsManager.AreAdsRemoved());
     }
 
@@ -135,7 +112,7 @@ public class MenuTests : EngineTest
         SceneManager.Load("MissionSelectScene");
         Frames(0.1f);
         MissionSelectButton[] missions = Object.FindObjectsOfType<MissionSelectButton>();
-        Assert.Equal("10", missions[1].transform.Find("Counter").GetComponent<Text>().text);
+        Assert.Equal("4", missions[5].transform.Find("Target").GetComponent<Text>().text);
         missions[1].GetComponent<Button>().Press(); // mission 2 is still locked
         Assert.Null(Object.FindObjectOfType<LoadingCanvas>());
         missions[0].GetComponent<Button>().Press();
@@ -152,20 +129,22 @@ public class MenuTests : EngineTest
         Object.FindObjectOfType<PromoButton>().GetComponent<Button>().Press();
         Find<Button>("PrivacyPolicy").Press();
         Find<Button>("WriteReview").Press();
-        Assert.Equal(new[] { KTUtils.GetAndroidBaseURL + "com.example.other", "https://example.com/privacy-policy", KTUtils.GetRateURL }, Application.OpenedURLs);
+        Assert.Equal(new[] { KTUtils.GetAndroidBaseURL + "com.example.promo.one", "https://example.com/privacy-policy", KTUtils.GetRateURL }, Application.OpenedURLs);
     }
 
     [Fact]
     public void RatePromptAppearsOnItsLaunchCountsAndAcceptingOpensTheStoreOnce()
     {
-        // The scene asks on launch 2 and every 4th launch, until the player rates.
+        // The scene asks on launches 3 and 6 and every 10th launch, until the player rates.
         Assert.Null(Launch());
-        Assert.Equal("Enjoying the game?\nPlease rate us.", Launch());
+        Assert.Null(Launch());
+        Assert.Equal("Enjoying the game?\nPlease rate it in the store.", Launch());
         Find<Button>("Later").Press();
         Assert.Null(Launch());
+        Assert.Null(Launch());
         Assert.NotNull(Launch());
-        Find<Button>("Rate Now").Press();
-        for (int launch = 5; launch <= 8; launch++) Assert.Null(Launch());
+        Find<Button>("Rate").Press();
+        for (int launch = 7; launch <= 10; launch++) Assert.Null(Launch());
         Assert.Equal(new[] { KTUtils.GetRateURL }, Application.OpenedURLs);
     }
 
@@ -210,7 +189,9 @@ public class MenuTests : EngineTest
         SceneManager.Load("MoreFunScene");
         bool done = false;
         var canvas = new GameObject("SceneSwitchingCanvas", typeof(Canvas)).AddComponent<SceneSwitchingCanvas>();
-        canvas.backgroundImage = Child<AnimatingImage>(canvas.gameObject, "Background");
+        var background = new GameObject("Background");
+        background.transform.SetParent(canvas.transform, false);
+        canvas.backgroundImage = background.AddComponent<AnimatingImage>();
         Animator animator = canvas.backgroundImage.GetComponent<Animator>();
         canvas.Fade("GamePlayScene", () => done = true);
         Assert.True(animator.GetBool("FadeIn"));
@@ -254,8 +235,8 @@ public class MenuTests : EngineTest
         var go = new GameObject("Pulse");
         go.SetActive(false);
         var pulse = go.AddComponent<Pulsate>();
-        Set(pulse, "pulseRange", 0.2f);
-        Set(pulse, "playAtLaunch", true);
+        Scenes.Set(pulse, "pulseRange", 0.2f);
+        Scenes.Set(pulse, "playAtLaunch", true);
         go.SetActive(true);
         Assert.Equal(0.8f, go.transform.localScale.x, 3);
         Frames(0.5f);
@@ -272,108 +253,18 @@ public class MenuTests : EngineTest
         KTUtils.IsNightTime = true;
         GameObject day = new GameObject("Sun"), night = new GameObject("Moon");
         var hideShow = new GameObject("TimeObjects").AddComponent<TimeSpecificHideShow>();
-        Set(hideShow, "dayObjects", new[] { day });
-        Set(hideShow, "nightObjects", new[] { night });
+        Scenes.Set(hideShow, "dayObjects", new[] { day });
+        Scenes.Set(hideShow, "nightObjects", new[] { night });
         Type platformType = typeof(PlatformSpecific).GetNestedType("PlatformType", BindingFlags.NonPublic);
         var ios = new GameObject("iOSOnly").AddComponent<PlatformSpecific>();
-        Set(ios, "showPlatform", Enum.Parse(platformType, "kIOS"));
+        Scenes.Set(ios, "showPlatform", Enum.Parse(platformType, "kIOS"));
         var android = new GameObject("AndroidOnly").AddComponent<PlatformSpecific>();
-        Set(android, "showPlatform", Enum.Parse(platformType, "kAndroid"));
+        Scenes.Set(android, "showPlatform", Enum.Parse(platformType, "kAndroid"));
         Frames(0.1f);
         Assert.False(day.activeSelf);
         Assert.True(night.activeSelf);
         Assert.False(ios.gameObject.activeSelf);
         Assert.True(android.gameObject.activeSelf);
-    }
-
-    // ---- the scenes, as the host builds them ----
-
-    void BuildScene(string scene)
-    {
-        GameObject canvas = new GameObject("Canvas", typeof(Canvas));
-        switch (scene)
-        {
-            case "MainMenuScene":
-                var menu = canvas.AddComponent<MainMenu>();
-                Set(menu, "leaderboardsButton", MenuButton(canvas, "Leaderboards", menu.OnLeaderboardsPressed));
-                Set(menu, "achievementsButton", MenuButton(canvas, "Achievements", menu.OnAchievementsPressed));
-                Set(menu, "moreFunBitton", MenuButton(canvas, "MoreFun", menu.OnMoreFunPressed));
-                MenuButton(canvas, "Missions", menu.OnMissionsPressed);
-                MenuButton(canvas, "Maps", menu.OnMapsPressed);
-                MenuButton(canvas, "RemoveAds", menu.OnRemoveAdsPressed);
-                Set(menu, "highScoreText", Child<Text>(canvas, "HighScore"));
-                var rate = new GameObject("RateDialog").AddComponent<RateNativeDialog>();
-                Set(rate, "appLaunchesToShowReview", new[] { 2 });
-                Set(rate, "reviewEveryAppLaunch", 4);
-                Set(rate, "rateTitle", "Enjoying the game?");
-                Set(rate, "rateMessage", "Please rate us.");
-                Set(rate, "rateButtonTitle", "Rate Now");
-                Set(rate, "rateRejectButtonTitle", "Later");
-                break;
-            case "MoreFunScene":
-                var more = canvas.AddComponent<MoreFunMenu>();
-                Set(more, "promoButtonPrefab", Prefab<PromoButton>("PromoButton", null));
-                Set(more, "info", new[] { new PromoInfo { googlePackageName = "com.example.other" } });
-                Set(more, "buttonsParentTransform", Child<Transform>(canvas, "Promos"));
-                MenuButton(canvas, "PrivacyPolicy", more.OnPrivacyPolicyPressed);
-                MenuButton(canvas, "WriteReview", more.OnWriteReviewPressed);
-                MenuButton(canvas, "Restore", more.OnRestorePressed);
-                break;
-            case "EnvironmentSelectScene":
-                var locations = canvas.AddComponent<EnvironmentSelectMenu>();
-                Set(locations, "environmentButtonPrefab", Prefab<EnvironmentButton>("EnvironmentButton", (go, b) =>
-                {
-                    Set(b, "highScoreText", Child<Text>(go, "HighScore"));
-                    Set(b, "unlockInfoImage", Child<Image>(go, "Lock"));
-                }));
-                Set(locations, "info", new[] { new EnvironmentInfo { environmentNumber = 1 }, new EnvironmentInfo { environmentNumber = 2 } });
-                Set(locations, "environmentButtonsParent", Child<Transform>(canvas, "Locations"));
-                break;
-            case "DayNightSelectionScene":
-                var times = canvas.AddComponent<DayNightSelectionMenu>();
-                Set(times, "dayNightButtonPrefab", Prefab<DayNightButton>("DayNightButton", null));
-                Set(times, "dayNightInfo", new[] { new DayNightInfo { isNight = false }, new DayNightInfo { isNight = true } });
-                Set(times, "buttonsParentTransform", Child<Transform>(canvas, "Times"));
-                break;
-            case "MissionSelectScene":
-                var missions = canvas.AddComponent<MissionSelectMenu>();
-                Set(missions, "missionSelectButtonPrefab", Prefab<MissionSelectButton>("MissionSelectButton", (go, b) =>
-                {
-                    Set(b, "tickImage", Child<Image>(go, "Tick"));
-                    Set(b, "iconImage", Child<Image>(go, "Icon"));
-                    Set(b, "counterText", Child<Text>(go, "Counter"));
-                }));
-                var data = new GameObject("MissionsData").AddComponent<MissionsData>();
-                Set(data, "environments", new[] { new MissionsData.EnvironmentMissions { missions = new[] { new MissionInfo { targetHitCount = 5 }, new MissionInfo { targetHitCount = 10 } } } });
-                Set(missions, "missionsData", data);
-                Set(missions, "buttonsParentTransform", Child<Transform>(canvas, "Missions"));
-                break;
-        }
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
-
-    static Button MenuButton(GameObject canvas, string name, UnityAction pressed)
-    {
-        Button button = Child<Button>(canvas, name);
-        button.onClick.AddListener(pressed);
-        return button;
-    }
-
-    static T Prefab<T>(string name, Action<GameObject, T> build) where T : Component
-    {
-        return Resources.AddPrefab("Prefabs/" + name, () =>
-        {
-            var go = new GameObject(name);
-            T component = go.AddComponent<T>();
-            build?.Invoke(go, component);
-            return go;
-        }).GetComponent<T>();
     }
 
     // ---- driving the player ----

@@ -143,12 +143,12 @@ public class PlayFieldTests : EngineTest
         GameObject model = Child(goat, "Model");
         var callback = model.AddComponent<CollideableAnimationsCallback>();
         var runAway = goat.AddComponent<RunAwayCollideable>();
-        Set(runAway, "startingAnimTrigger", "Graze");
-        Set(runAway, "afraidAnimTrigger", "Afraid");
-        Set(runAway, "raycasterLocation", model.transform);
-        Set(runAway, "myAudioSource", source);
-        Set(runAway, "myAfraidClips", new[] { Clip() });
-        Set(runAway, "animatorCallback", callback);
+        Scenes.Set(runAway, "startingAnimTrigger", "Graze");
+        Scenes.Set(runAway, "afraidAnimTrigger", "Afraid");
+        Scenes.Set(runAway, "raycasterLocation", model.transform);
+        Scenes.Set(runAway, "myAudioSource", source);
+        Scenes.Set(runAway, "myAfraidClips", new[] { Clip() });
+        Scenes.Set(runAway, "animatorCallback", callback);
         GameObject player = Hitter(new Vector3(0, 0, -20), 3f);
         Frames(0.1f);
 
@@ -174,7 +174,7 @@ public class PlayFieldTests : EngineTest
         var boneCollider = bone.AddComponent<BoxCollider>();
         var boneBody = bone.AddComponent<Rigidbody>();
         boneBody.useGravity = false;
-        Set(dummy.gameObject.AddComponent<RagdollCollideable>(), "ragdollSwitcher", rig.AddComponent<RagdollSwitcher>());
+        Scenes.Set(dummy.gameObject.AddComponent<RagdollCollideable>(), "ragdollSwitcher", rig.AddComponent<RagdollSwitcher>());
         GameObject hitter = Hitter(new Vector3(0, 0, -20));
         Frames(0.1f);
         Assert.True(boneBody.isKinematic);
@@ -215,15 +215,15 @@ public class PlayFieldTests : EngineTest
         trigger.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         var sounds = root.AddComponent<PlayerSoundManager>();
         foreach (string clips in new[] { "playerJumpClips", "playerIdleClips", "playerBeginClips", "playerTimeUpClips" })
-            Set(sounds, clips, new[] { Clip() });
+            Scenes.Set(sounds, clips, new[] { Clip() });
         var effects = root.AddComponent<PlayerEffectsManager>();
-        Set(effects, "effectsInfo", new EffectInfo[0]);
-        Set(player, "playerAnimator", animator);
-        Set(player, "ragdollSwitcher", ragdoll.AddComponent<RagdollSwitcher>());
-        Set(player, "mySoundsManager", sounds);
-        Set(player, "myEffectsManager", effects);
-        Set(player, "ragdollDragBody", hips);
-        Set(player, "physicsTriggerTransform", trigger);
+        Scenes.Set(effects, "effectsInfo", new EffectInfo[0]);
+        Scenes.Set(player, "playerAnimator", animator);
+        Scenes.Set(player, "ragdollSwitcher", ragdoll.AddComponent<RagdollSwitcher>());
+        Scenes.Set(player, "mySoundsManager", sounds);
+        Scenes.Set(player, "myEffectsManager", effects);
+        Scenes.Set(player, "ragdollDragBody", hips);
+        Scenes.Set(player, "physicsTriggerTransform", trigger);
         return player;
     }
 
@@ -239,9 +239,9 @@ public class PlayFieldTests : EngineTest
         path.moveToPath = true;
         path.onStart = moving;
         var follower = target.gameObject.AddComponent<WaypointFollowingCollideable>();
-        Set(follower, "collideAction", action);
-        Set(follower, "dependentAnimators", new Animator[0]);
-        Set(follower, "dependentObjects", new[] { dependent });
+        Scenes.Set(follower, "collideAction", action);
+        Scenes.Set(follower, "dependentAnimators", new Animator[0]);
+        Scenes.Set(follower, "dependentObjects", new[] { dependent });
         return follower;
     }
 
@@ -254,7 +254,7 @@ public class PlayFieldTests : EngineTest
         var starter = Follower("Starter", 10, CollideActionType.kStartMovement, false, startShow);
         var external = Follower("External", 20, CollideActionType.kStartMovementExternal, false, externalShow);
         Collideable button = Target("Button", new Vector3(30, 0, 0));
-        Set(button.gameObject.AddComponent<WaypointMovementTrigger>(), "toTriggerCollideable", external);
+        Scenes.Set(button.gameObject.AddComponent<WaypointMovementTrigger>(), "toTriggerCollideable", external);
         GameObject hitter = Hitter(new Vector3(0, 0, -20));
         Frames(0.1f);
         Assert.True(stopper.GetComponent<SWS.splineMove>().IsMoving);
@@ -282,9 +282,9 @@ public class PlayFieldTests : EngineTest
         GameObject blast = Child(tank, "Explosion");
         blast.SetActive(false);
         var toExplode = tank.AddComponent<ToExplode>();
-        Set(toExplode, "explosionEffect", blast);
+        Scenes.Set(toExplode, "explosionEffect", blast);
         Collideable barrel = Target("Barrel", Vector3.zero);
-        Set(barrel.gameObject.AddComponent<Exploder>(), "toExplodeObj", toExplode);
+        Scenes.Set(barrel.gameObject.AddComponent<Exploder>(), "toExplodeObj", toExplode);
         GameObject hitter = Hitter(new Vector3(0, 0, -20));
         Frames(0.1f);
 
@@ -319,13 +319,13 @@ public class PlayFieldTests : EngineTest
     {
         Collideable gate = Target("Gate", Vector3.zero);
         var mover = gate.gameObject.AddComponent<CollideableMoveVertical>();
-        Set(mover, "dir", Vector3.up);
-        Set(mover, "targetPosY", 5f);
-        Set(mover, "speed", 10f);
+        Scenes.Set(mover, "dir", Vector3.up);
+        Scenes.Set(mover, "targetPosY", 5f);
+        Scenes.Set(mover, "speed", 10f);
         GameObject dust = Child(gate.gameObject, "Dust");
         dust.SetActive(false);
-        Set(mover, "effect", dust);
-        Set(gate.gameObject.AddComponent<CollideableMoveTrigger>(), "collideableMoveObj", mover);
+        Scenes.Set(mover, "effect", dust);
+        Scenes.Set(gate.gameObject.AddComponent<CollideableMoveTrigger>(), "collideableMoveObj", mover);
         GameObject hitter = Hitter(new Vector3(0, 0, -20));
         Frames(0.1f);
 
@@ -376,10 +376,10 @@ public class PlayFieldTests : EngineTest
         cameraObj.transform.position = new Vector3(0, 5, -10);
         cameraObj.transform.eulerAngles = new Vector3(20, 0, 0);
         var movement = cameraObj.AddComponent<CameraMovement>();
-        Set(movement, "targetLocalPosition", new Vector3(0, 5, -10));
-        Set(movement, "targetLocalAngles", new Vector3(20, 0, 0));
-        Set(movement, "cameraRotateSpeed", 10f);
-        Set(movement, "targetTransform", target.transform);
+        Scenes.Set(movement, "targetLocalPosition", new Vector3(0, 5, -10));
+        Scenes.Set(movement, "targetLocalAngles", new Vector3(20, 0, 0));
+        Scenes.Set(movement, "cameraRotateSpeed", 10f);
+        Scenes.Set(movement, "targetTransform", target.transform);
         bool done = false;
         Frames(0.1f);
         movement.StartRotation(() => done = true);

@@ -229,7 +229,9 @@ namespace UnityEngine
         /// <summary>Back to a fresh player: no objects, time zero (for tests and the host's start).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in GameObject.sceneObjects.ToArray()) go.DestroyNow();
+            // Twice: an OnDestroy may make an object (a shared instance asked for again), which goes too.
+            for (int pass = 0; pass < 2; pass++)
+                foreach (GameObject go in GameObject.sceneObjects.ToArray()) go.DestroyNow();
             GameObject.sceneObjects.Clear();
             behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear(); Exceptions.Clear();
             Time.time = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1; fixedTimeAccumulator = 0; levelLoadTime = 0;

@@ -4,7 +4,9 @@
 // world bounds from their transform; when two enabled colliders' bounds begin or stop overlapping,
 // OnTriggerEnter/Exit (a trigger involved, a Rigidbody on either side) or OnCollisionEnter/Exit (a
 // non-kinematic Rigidbody on either side) go to both. Raycast and OverlapSphere answer from the bounds.
-// No collision response.
+// The only collision response: a body moving down does not pass into a solid collider that has no
+// Rigidbody (the ground); it comes to rest on its top with its downward speed zeroed, and while it
+// rests there its horizontal speed falls off as with Unity's default friction (0.6).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -58,11 +60,39 @@ namespace UnityEngine
             Vector3 v = velocity;
             if (useGravity) v += Physics.gravity * dt;
             v *= Mathf.Clamp01(1f - drag * dt);
+            if (resting)
+            {
+                var flat = new Vector3(v.x, 0, v.z);
+                float speed = flat.magnitude;
+                if (speed > 0) flat *= Mathf.Max(0f, speed - Friction * Physics.gravity.magnitude * dt) / speed;
+                v = new Vector3(flat.x, v.y, flat.z);
+            }
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
             velocity = v;
             transform.position += v * dt;
+        }
+
+        const float Friction = 0.6f;
+        internal bool resting;
+
+        // Lifts the body out of the ground it moved down into; whether it rests on it.
+        internal bool Land(List<Collider> ground)
+        {
+            bool landed = false;
+            if (velocity.y > 0) return false;
+            foreach (Collider own in Physics.colliders.Where(c => c.Live && !c.isTrigger && c.attachedRigidbody == this).ToList())
+                foreach (Collider solid in ground)
+                {
+                    Bounds a = own.bounds, b = solid.bounds;
+                    float depth = b.max.y - a.min.y;
+                    if (!a.Intersects(b) || depth > Mathf.Min(a.max.x, b.max.x) - Mathf.Max(a.min.x, b.min.x) || depth > Mathf.Min(a.max.z, b.max.z) - Mathf.Max(a.min.z, b.min.z)) continue;
+                    transform.position += Vector3.up * depth;
+                    velocity = new Vector3(velocity.x, 0, velocity.z);
+                    landed = true;
+                }
+            return landed;
         }
     }
 
@@ -207,8 +237,13 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             bodies.RemoveAll(b => b.destroyed);
+            List<Collider> ground = LiveColliders().Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (Rigidbody rb in bodies.ToArray())
-                if (!rb.destroyed && rb.gameObject != null && rb.gameObject.IsLive && !rb.isKinematic) rb.Integrate(dt);
+                if (!rb.destroyed && rb.gameObject != null && rb.gameObject.IsLive && !rb.isKinematic)
+                {
+                    rb.Integrate(dt);
+                    rb.resting = rb.Land(ground);
+                }
 
             List<Collider> live = LiveColliders();
             var box = live.ToDictionary(c => c, c => c.bounds);
