@@ -91,7 +91,6 @@ static class Program
     {
         Input.PressKey(key);
         EngineLoop.Tick(Frame);
-        Input.ReleaseKey(key);
     }
 
     // The stick stays where it was pushed until `stick 0 0`, as a thumb holding it would.

@@ -1,11 +1,10 @@
 /*
  * Main menu screen: starts the app's services (Initializor), shows the saved high score, signs in
- * to game services while keeping the
- * leaderboard and achievement buttons hidden, and sends each button to its scene after a click
- * sound. Missions and maps lead to the same location-select scene and differ only in the
- * IsMissonsGame flag they set first. The remove-ads button shows a loading panel and starts a
- * purchase; the result handler, subscribed in Start and removed in OnDestroy, turns ads off on
- * success and always hides the panel.
+ * to game services while keeping the leaderboard and achievement buttons hidden, and sends each
+ * button to its scene after a click sound. Missions and maps lead to the same location-select
+ * scene and differ only in the IsMissonsGame flag they set first. The remove-ads button shows a
+ * loading panel and starts a purchase; the result handler, subscribed in Start and removed in
+ * OnDestroy, turns ads off on success and always hides the panel.
  */
 using UnityEngine;
 using UnityEngine.UI;

@@ -148,18 +148,10 @@ public class GameplayTests : EngineTest
     [Fact]
     public void MissionTargetsCountAndCompletingOneUnlocksTheNextMissionThenTheNextLocation()
     {
-        KTUtils.IsMissonsGame = true;
-        KTUtils.EnvironmentNumber = 1;
-        SceneManager.Load("MissionSelectScene");
-        Frames(0.1f);
-        Assert.False(MissionButton(1).transform.Find("Tick").gameObject.activeSelf);
-        Assert.True(MissionButton(1).Press());
-        Frames(5f);
-        Assert.Equal("GamePlayScene", SceneManager.GetActiveScene().name);
-
+        StartRound(missions: true, environment: 1, mission: 1);
+        Frames(7.5f);
         UILabel coins = Label("CoinLabel");
         Assert.Equal("0/2", coins.text);
-        Frames(7.5f);
         MovingJoystick.Send("On_JoystickMove", new Vector2(0f, 0.4f), StickSpeed);
         Frames(1f);
         Assert.Equal("1/2", coins.text);
@@ -254,6 +246,5 @@ public class GameplayTests : EngineTest
     {
         Input.PressKey(key);
         Frames(1f / 30f);
-        Input.ReleaseKey(key);
     }
 }

@@ -301,8 +301,6 @@ public class MenuTests : EngineTest
     static void Back()
     {
         Input.PressKey(KeyCode.Escape);
-        Frames(1f / 30f);
-        Input.ReleaseKey(KeyCode.Escape);
         Frames(0.1f);
     }
 

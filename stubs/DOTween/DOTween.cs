@@ -8,7 +8,7 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public enum Ease { Linear }
-    public enum LoopType { Restart, Yoyo }
+    public enum LoopType { Restart }
 
     public static class DOTween
     {
@@ -28,7 +28,6 @@ namespace DG.Tweening
     {
         internal Ease ease = Ease.Linear;
         int loops = 1;
-        LoopType loopType;
         float elapsed;
 
         internal abstract float Duration { get; }
@@ -38,7 +37,8 @@ namespace DG.Tweening
 
         // Linear, the only ease the scripts use, leaves time as it is, so the ease is only kept.
         public Tween SetEase(Ease ease) { this.ease = ease; return this; }
-        public Tween SetLoops(int loops, LoopType loopType) { this.loops = loops; this.loopType = loopType; return this; }
+        // Each loop starts afresh: Restart is the only loop type the scripts use.
+        public Tween SetLoops(int loops, LoopType loopType) { this.loops = loops; return this; }
 
         public void Kill()
         {
@@ -53,15 +53,12 @@ namespace DG.Tweening
             bool done = loops >= 0 && elapsed >= d * Math.Max(loops, 1);
             if (d <= 0 || done)
             {
-                int last = Math.Max(loops, 1) - 1;
-                Goto(loopType == LoopType.Yoyo && last % 2 == 1 ? 0f : d);
+                Goto(d);
                 Kill();
                 return;
             }
             int loop = (int)(elapsed / d);
-            float t = elapsed - loop * d;
-            if (loopType == LoopType.Yoyo && loop % 2 == 1) t = d - t;
-            Goto(t);
+            Goto(elapsed - loop * d);
         }
     }
 

@@ -2,22 +2,19 @@
 // PathMover is this stand-in's shared part, not a package type: the scene gives the waypoints and
 // the speed; StartMove sets off from the first waypoint (or, with moveToPath, from where the object
 // is), and each Update the object moves toward the next waypoint at its speed, facing its way.
-// At the path's end it stops, or with loopType goes round again or back.
+// At the path's end it stops.
 using UnityEngine;
 
 namespace SWS
 {
-    public enum LoopType { none, loop, pingPong }
-
     public abstract class PathMover : MonoBehaviour
     {
         public Transform[] waypoints = new Transform[0];
         public float speed = 5f;
         public bool onStart;
         public bool moveToPath;
-        public LoopType loopType = LoopType.none;
 
-        int next, step = 1;
+        int next;
         bool moving;
 
         public bool IsMoving { get { return moving; } }
@@ -27,7 +24,7 @@ namespace SWS
         public void StartMove()
         {
             if (waypoints.Length == 0) return;
-            next = 0; step = 1;
+            next = 0;
             if (!moveToPath) { transform.position = waypoints[0].position; next = 1; }
             moving = next < waypoints.Length;
         }
@@ -45,11 +42,9 @@ namespace SWS
                 if (d > budget) { transform.position = here + (target - here) * (budget / d); return; }
                 transform.position = target;
                 budget -= d;
-                next += step;
-                if (next >= 0 && next < waypoints.Length) continue;
-                if (loopType == LoopType.loop) next = 0;
-                else if (loopType == LoopType.pingPong && waypoints.Length > 1) { step = -step; next += 2 * step; }
-                else moving = false;
+                next++;
+                if (next < waypoints.Length) continue;
+                moving = false;
             }
         }
     }

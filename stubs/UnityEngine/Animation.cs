@@ -7,13 +7,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Once = 1, Loop = 2 }
 
     public class AnimationClip : Object
     {
         /// <summary>Seconds; settable here so the host can make clips (Unity derives it from the curves).</summary>
         public float length { get; set; }
-        public WrapMode wrapMode { get; set; }
     }
 
     public class Animator : Behaviour
@@ -34,7 +33,6 @@ namespace UnityEngine
     {
         public string name { get; internal set; }
         public AnimationClip clip { get; internal set; }
-        public float length { get { return clip.length; } }
         public bool enabled { get; set; }
     }
 
@@ -44,7 +42,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool isPlaying { get { return states.Exists(s => s.enabled); } }
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
 
         public void AddClip(AnimationClip clip, string newName)

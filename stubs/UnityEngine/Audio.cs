@@ -1,11 +1,11 @@
 // Stand-in for UnityEngine's AudioClip and AudioSource (Unity is not here): nothing is heard. A clip
 // has a name and a length (AudioClip.Create, as in Unity, makes one); a source keeps its settings,
-// and Play / PlayOneShot / Stop set isPlaying.
+// and Play / PlayOneShot set isPlaying.
 using System;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Linear }
 
     public sealed class AudioClip : Object
     {
@@ -31,6 +31,5 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
         public void PlayOneShot(AudioClip clip) { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad { get { return time - EngineLoop.levelLoadTime; } }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -35,12 +34,10 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         internal readonly string methodName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         Func<bool> waitUntil;
@@ -50,7 +47,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
             string[] parts = routine.GetType().Name.Split('<', '>');
             methodName = parts.Length > 1 ? parts[1] : parts[0];
             stack.Push(routine);
@@ -83,7 +79,6 @@ namespace UnityEngine
                     case WaitForEndOfFrame _: atEndOfFrame = true; break;
                     case Coroutine c: waitUntil = () => c.done; break;
                     case AsyncOperation op: waitUntil = () => op.isDone; break;
-                    case CustomYieldInstruction custom: waitUntil = () => !custom.keepWaiting; break;
                     default: waitUntil = () => Time.frameCount > frame; break;
                 }
                 return;
@@ -91,14 +86,6 @@ namespace UnityEngine
             done = true;
             EngineLoop.coroutines.Remove(this);
         }
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
 
     public static class EngineLoop
@@ -115,7 +102,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object target, float time)> destroys = new List<(Object, float)>();
         static float fixedTimeAccumulator;
-        internal static float levelLoadTime;
         static bool inFrame;
 
         /// <summary>Exceptions thrown by scripts; Unity logs them and goes on, so does this loop.</summary>
@@ -234,7 +220,7 @@ namespace UnityEngine
                 foreach (GameObject go in GameObject.sceneObjects.ToArray()) go.DestroyNow();
             GameObject.sceneObjects.Clear();
             behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear(); Exceptions.Clear();
-            Time.time = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1; fixedTimeAccumulator = 0; levelLoadTime = 0;
+            Time.time = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1; fixedTimeAccumulator = 0;
         }
     }
 }

@@ -11,7 +11,7 @@ using System.Text;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
@@ -118,7 +118,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) { Set(name, value); }
         public void SetMatrix(string name, Matrix4x4 value) { Set(name, value); }
         public Color GetColor(string name) { int i = keys.IndexOf(name); return i >= 0 && values[i] is Color c ? c : Color.clear; }
-        public float GetFloat(string name) { int i = keys.IndexOf(name); return i >= 0 && values[i] is float f ? f : 0f; }
 
         void Set(string name, object value)
         {
@@ -166,7 +165,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGBA32 = 4 }
 
     public sealed class Texture2D : Object
     {

@@ -20,13 +20,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
@@ -41,7 +39,6 @@ namespace UnityEngine.SceneManagement
         static string pending;
         static readonly List<(string scene, AsyncOperation op)> loading = new List<(string, AsyncOperation)>();
 
-        public static int sceneCountInBuildSettings { get { return BuildScenes.Count; } }
         public static Scene GetActiveScene() { return active; }
 
         public static void LoadScene(string sceneName) { pending = sceneName; }
@@ -53,7 +50,6 @@ namespace UnityEngine.SceneManagement
             loading.Add((sceneName, op));
             return op;
         }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(BuildScenes[sceneBuildIndex]); }
 
         /// <summary>Called by EngineLoop at the start of each frame.</summary>
         internal static void ProcessPending()
@@ -82,8 +78,7 @@ namespace UnityEngine.SceneManagement
         {
             foreach (GameObject root in GameObject.Roots())
                 if (!root.dontDestroyOnLoad) root.DestroyNow();
-            active = new Scene { name = sceneName, buildIndex = BuildScenes.IndexOf(sceneName) };
-            EngineLoop.levelLoadTime = Time.time;
+            active = new Scene { name = sceneName };
             SceneBuilder?.Invoke(sceneName);
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }

@@ -9,10 +9,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
     public enum PurchaseFailureReason { PaymentDeclined }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { }
 
     public static class AppleAppStore { public const string Name = "AppleAppStore"; }
     public static class GooglePlay { public const string Name = "GooglePlay"; }
@@ -80,8 +80,6 @@ namespace UnityEngine.Purchasing
     public class PurchaseEventArgs
     {
         public Product purchasedProduct { get; }
-        /// <summary>The store never raises a purchase; a test may build one to drive ProcessPurchase.</summary>
-        public PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
     }
 
     public interface IStoreListener

@@ -1,10 +1,9 @@
 /*
- * Runs a faded scene change: Fade keeps this object across the load and plays the image's
- * fade-in, and only when that finishes does
- * loading start, with activation held back. SceneLoaded is called from the fade-in callback and
- * again 0.25 s after the load reaches 0.9. It proceeds only when both flags are set, activating
- * the scene and, 0.25 s later, fading out, running the caller's callback and destroying this
- * object.
+ * Runs a faded scene change: Fade keeps this object across the load and plays the image's fade-in,
+ * and only when that finishes does loading start, with activation held back. SceneLoaded is called
+ * from the fade-in callback and again 0.25 s after the load reaches 0.9. It proceeds only when
+ * both flags are set, activating the scene and, 0.25 s later, fading out, running the caller's
+ * callback and destroying this object.
  */
 using System.Collections;
 using System.Collections.Generic;

@@ -42,8 +42,6 @@ namespace UnityEngine
             return new Vector3(Mathf.Clamp(p.x, mn.x, mx.x), Mathf.Clamp(p.y, mn.y, mx.y), Mathf.Clamp(p.z, mn.z, mx.z));
         }
 
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
-
         // Slab test; distance is where the ray enters the box (0 when it starts inside).
         public bool IntersectRay(Ray ray, out float distance)
         {

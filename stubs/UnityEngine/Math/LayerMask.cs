@@ -14,8 +14,6 @@ namespace UnityEngine
             null, null, null, null, null, null, null, null
         };
 
-        public int value { get => mask; set => mask = value; }
-
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
 
@@ -25,8 +23,5 @@ namespace UnityEngine
                 if (!string.IsNullOrEmpty(layerNames[i]) && layerNames[i] == layerName) return i;
             return -1;
         }
-
-        public static string LayerToName(int layer) =>
-            layer >= 0 && layer < layerNames.Length ? layerNames[layer] ?? "" : "";
     }
 }

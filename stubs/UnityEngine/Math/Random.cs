@@ -1,12 +1,10 @@
-// Stand-in for UnityEngine's Random (Unity is not here): a seeded generator; int Range excludes
-// max, float Range includes both ends, as in Unity.
+// Stand-in for UnityEngine's Random (Unity is not here): int Range excludes max, float Range
+// includes both ends, as in Unity.
 namespace UnityEngine
 {
     public static class Random
     {
         static System.Random rng = new System.Random();
-
-        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         // Uniform in [0, 1], both ends included.
         public static float value => (float)(rng.NextInt64(0, (1L << 24) + 1) / (double)(1 << 24));
