@@ -4,7 +4,6 @@
 // allowSceneActivation.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
