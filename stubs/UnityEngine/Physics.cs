@@ -77,12 +77,12 @@ namespace UnityEngine
         const float Friction = 0.6f;
         internal bool resting;
 
-        // Lifts the body out of the ground it moved down into; whether it rests on it.
-        internal bool Land(List<Collider> ground)
+        // Lifts the body (its solid colliders given) out of the ground it moved down into; whether it rests on it.
+        internal bool Land(IEnumerable<Collider> solids, List<Collider> ground)
         {
             bool landed = false;
             if (velocity.y > 0) return false;
-            foreach (Collider own in Physics.colliders.Where(c => c.Live && !c.isTrigger && c.attachedRigidbody == this).ToList())
+            foreach (Collider own in solids)
                 foreach (Collider solid in ground)
                 {
                     Bounds a = own.bounds, b = solid.bounds;
@@ -237,17 +237,18 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             bodies.RemoveAll(b => b.destroyed);
-            List<Collider> ground = LiveColliders().Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
+            // Moving bodies changes no collider's life or body, only the bounds taken after.
+            List<Collider> live = LiveColliders();
+            var body = live.ToDictionary(c => c, c => c.attachedRigidbody);
+            List<Collider> ground = live.Where(c => !c.isTrigger && body[c] == null).ToList();
             foreach (Rigidbody rb in bodies.ToArray())
                 if (!rb.destroyed && rb.gameObject != null && rb.gameObject.IsLive && !rb.isKinematic)
                 {
                     rb.Integrate(dt);
-                    rb.resting = rb.Land(ground);
+                    rb.resting = rb.Land(live.Where(c => !c.isTrigger && body[c] == rb), ground);
                 }
 
-            List<Collider> live = LiveColliders();
             var box = live.ToDictionary(c => c, c => c.bounds);
-            var body = live.ToDictionary(c => c, c => c.attachedRigidbody);
             var now = new Dictionary<(Collider, Collider), bool>();
             foreach (Collider a in live)
             {
