@@ -29,7 +29,7 @@ public class CollideableComboMovement : KTMonoBehaviour
         if (shouldMove)
         {
             var moveDirection = shouldMoveForward ? myTransform.TransformDirection(forwardDir) : myTransform.TransformDirection(backDir);
-            myTransform.Translate(moveDirection * Time.deltaTime * speed);
+            myTransform.Translate(moveDirection * Time.deltaTime * speed, Space.World);
 
             var distToTarget = shouldMoveForward ? Vector3.Distance(forwardTargetPos, myTransform.position) : Vector3.Distance(backTargetPos, myTransform.position);
 

@@ -122,11 +122,11 @@ public class EnvironmentButton : KTMonoBehaviour
 
     public void UpdateStatus()
     {
-        // When unlocked, the high score shows and the lock overlay hides; when locked, it is the
-        // reverse.
+        // When unlocked, the high score shows (outside missions mode) and the lock overlay hides;
+        // when locked, it is the reverse.
         bool isUnlocked = (KTUtils.IsEnvironmentUnlocked(environmentNumber, KTUtils.IsMissonsGame) || AdsManager.AreAdsRemoved());
         unlockInfoImage.gameObject.SetActive(!isUnlocked);
-        highScoreText.gameObject.SetActive(isUnlocked);
+        highScoreText.gameObject.SetActive(isUnlocked && !KTUtils.IsMissonsGame);
     }
     #endregion
 }

@@ -403,7 +403,7 @@ public class GameController : MonoBehaviour
 		explosionEffect.SetActive(true);
 
 		// hide after a bit
-		StartCoroutine(RemoveExplosion(3.0f));
+		StartCoroutine("RemoveExplosion", 3.0f);
 		StartCoroutine(RemoveExplosive(obj, 1.0f));
 	}
 

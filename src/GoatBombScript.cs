@@ -32,12 +32,12 @@ public class GoatBombScript : MonoBehaviour
 		{
 			counterLabel.text = string.Empty;
 			CancelInvoke("StartCount");
-			// Reparented so the effect survives when this object is destroyed at 1.5 seconds; a
-			// delayed Destroy, which does not die with this object, removes it at 2.5.
+			// Reparented so the effect survives when this object is destroyed at 1.5 seconds; the
+			// round's controller, which outlives this object, runs its removal at 2.5.
 			effect.transform.parent = transform.parent;
 			effect.SetActive(true);
 			StartCoroutine(RemoveObject(1.5f));
-			Destroy(effect, 2.5f);
+			GameController.SharedController().StartCoroutine(EndExplosion(2.5f));
 			StartCoroutine(StartExplosion());
 		}
 	}
@@ -75,5 +75,11 @@ public class GoatBombScript : MonoBehaviour
 		// Re-enables bomb placement only when this bomb is gone.
 		GameController.SharedController().TogglePlaceBomb();
 		Destroy(this.gameObject);
+	}
+
+	IEnumerator EndExplosion(float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		Destroy(effect);
 	}
 }

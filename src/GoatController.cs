@@ -273,8 +273,7 @@ public class GoatController : MonoBehaviour {
 
 	IEnumerator HowlAgain(float delay) {
 		yield return new WaitForSeconds(delay);
-		// HowlAgain is started with a method reference, so stopping it by name here may not cancel
-		// the pending call.
+		// HowlAgain is started by name, so stopping it by name here cancels any other pending call.
 		StopCoroutine("HowlAgain");
 		Howl();
 	}
@@ -313,15 +312,16 @@ public class GoatController : MonoBehaviour {
 	}
 	
 	public void BecomeIdle() {
-		// Idle is ignored while dying or dead, so recovery coroutines cannot revive the goat.
-		if(state != GoatState.kGoatStateIdle && state != GoatState.kGoatStateDying && state != GoatState.kGoatStateDeath) {
+		// Idle is ignored while dying or after the ragdoll death, so recovery coroutines cannot
+		// revive a dead goat; the fall after an explosion ends in recovery.
+		if(state != GoatState.kGoatStateIdle && state != GoatState.kGoatStateDying && (state != GoatState.kGoatStateDeath || !hasDied)) {
 			state = GoatState.kGoatStateIdle;
 			SoundManager.SharedController().StopGoatMove();
 			if(!hasDied) {
 				PlayAnimation(1);
 				StopCoroutine("HowlAgain");
 				// An idle goat howls again after 15 seconds unless it moves first.
-				StartCoroutine(HowlAgain(15.0f));
+				StartCoroutine("HowlAgain", 15.0f);
 			}
 		}
 	}

@@ -49,6 +49,7 @@ public class InfoText : KTMonoBehaviour
     public void Hide()
     {
         CancelInvoke("Hide");
+        CancelInvoke("Blink");
         gameObject.SetActive(false);
     }
 

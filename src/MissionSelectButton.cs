@@ -40,6 +40,7 @@ public class MissionSelectButton : KTMonoBehaviour
 
         tickImage.gameObject.SetActive(showTick);
 
+        GetComponent<Button>().onClick.RemoveAllListeners();
         GetComponent<Button>().onClick.AddListener(() =>
         {
             if (isUnlocked)

@@ -12,6 +12,6 @@ public class PlatformSpecific : MonoBehaviour
 
     void Start()
     {
-        gameObject.SetActive(showPlatform == PlatformType.kAndroid);
+        gameObject.SetActive(showPlatform == (Application.platform == RuntimePlatform.IPhonePlayer ? PlatformType.kIOS : PlatformType.kAndroid));
     }
 }

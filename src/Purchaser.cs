@@ -116,7 +116,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
     public Product GetProductInfo(string productId)
     {
-        return m_StoreController.products.WithID(productId);
+        return IsInitialized() ? m_StoreController.products.WithID(productId) : null;
     }
 
     // Call this when a user needs to restore purchases

@@ -67,11 +67,13 @@ public partial class RemoteConfigManager : AdNetworkKeys
 
 	private void ConfigManager_FetchCompleted(ConfigResponse configResponse)
 	{
-		if (ConfigManager.appConfig.GetKeys().Length == 0 && !hasCalledCallback)
+		// A later fetch with no keys keeps the values already filled; the first one fills the
+		// defaults, so the caller waiting on init resumes even offline.
+		if (ConfigManager.appConfig.GetKeys().Length == 0 && hasCalledCallback)
         {
-			hasCalledCallback = true;
 			return;
 		}
+		hasCalledCallback = true;
 
 		switch (configResponse.requestOrigin)
 		{

@@ -92,6 +92,10 @@ public class RunAwayCollideable : KTMonoBehaviour
             //Increment the stuck time
             stuckTime += Time.deltaTime;
         }
+        else
+        {
+            stuckTime = 0.0f;
+        }
 
         bool stuck = stuckTime > 0.5f;
 

@@ -74,6 +74,17 @@ public class GameplayTests : EngineTest
         Frames(2f);
         Assert.Equal(y, goat.transform.position.y, 3);
 
+        // A blast throws it up for 1.5 s; back on the ground it lies two seconds and gets up again.
+        GameController.SharedController().PlayExplosion(new GameObject("Dynamite"));
+        Assert.Equal(GoatController.GoatState.kGoatStateExploding, goat.State);
+        Frames(1.6f);
+        goat.transform.position = new Vector3(100f, y + 0.5f, z);
+        goat.rigidbody.velocity = Vector3.zero;
+        Frames(0.5f);
+        Assert.Equal(GoatController.GoatState.kGoatStateDeath, goat.State);
+        Frames(2f);
+        Assert.Equal(GoatController.GoatState.kGoatStateIdle, goat.State);
+
         // EasyTouch's jump button does the same.
         Object.FindObjectOfType<GameController>().SendMessage("On_ButtonDown", "JumpButton");
         Assert.Equal(GoatController.GoatState.kGoatStateJumpingUp, goat.State);

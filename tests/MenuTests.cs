@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using IXTADOR.SceneSwitching;
@@ -32,6 +33,14 @@ public class MenuTests : EngineTest
         Assert.Equal("High Score: 42", Find<Text>("HighScore").text);
         Assert.Equal("https://example.com/privacy-policy", RemoteConfigManager.PrivacyPolicyURL);
         Assert.True(AdsManager.IsRewardedVideoAvailable());
+
+        // Offline on a launch the fetch brings no keys: the defaults fill in and the ads still start.
+        string config = Path.Combine(AppContext.BaseDirectory, "RemoteConfig", "remote-config.json");
+        File.Move(config, config + ".off");
+        try { Launch(); Frames(0.2f); }
+        finally { File.Move(config + ".off", config); }
+        Assert.Equal("https://privacy-policy.example/home", RemoteConfigManager.PrivacyPolicyURL);
+        Assert.True(AdsManager.IsRewardedVideoAvailable());
     }
 
     [Fact]
@@ -42,11 +51,13 @@ public class MenuTests : EngineTest
         Tap("Missions");
         Assert.Equal("EnvironmentSelectScene", ActiveScene());
         Assert.True(KTUtils.IsMissonsGame);
+        Assert.False(LocationHighScoreShown()); // missions mode shows no high scores
         Back();
         Assert.Equal("MainMenuScene", ActiveScene());
         Tap("Maps");
         Assert.Equal("EnvironmentSelectScene", ActiveScene());
         Assert.False(KTUtils.IsMissonsGame);
+        Assert.True(LocationHighScoreShown());
         Back();
         Tap("MoreFun");
         Assert.Equal("MoreFunScene", ActiveScene());
@@ -115,7 +126,9 @@ public class MenuTests : EngineTest
         Assert.Equal("4", missions[5].transform.Find("Target").GetComponent<Text>().text);
         missions[1].GetComponent<Button>().Press(); // mission 2 is still locked
         Assert.Null(Object.FindObjectOfType<LoadingCanvas>());
+        missions[0].Init(null, 1, 1, 2); // set up again: one tap still loads the round once
         missions[0].GetComponent<Button>().Press();
+        Assert.Single(Object.FindObjectsOfType<LoadingCanvas>());
         Assert.Equal(1, KTUtils.MissionNumber);
         AssertGamePlayLoadsBehindTheBar();
     }
@@ -256,15 +269,26 @@ public class MenuTests : EngineTest
         Scenes.Set(hideShow, "dayObjects", new[] { day });
         Scenes.Set(hideShow, "nightObjects", new[] { night });
         Type platformType = typeof(PlatformSpecific).GetNestedType("PlatformType", BindingFlags.NonPublic);
-        var ios = new GameObject("iOSOnly").AddComponent<PlatformSpecific>();
-        Scenes.Set(ios, "showPlatform", Enum.Parse(platformType, "kIOS"));
-        var android = new GameObject("AndroidOnly").AddComponent<PlatformSpecific>();
-        Scenes.Set(android, "showPlatform", Enum.Parse(platformType, "kAndroid"));
+        GameObject Marked(string platform)
+        {
+            var marked = new GameObject(platform).AddComponent<PlatformSpecific>();
+            Scenes.Set(marked, "showPlatform", Enum.Parse(platformType, platform));
+            return marked.gameObject;
+        }
+        GameObject ios = Marked("kIOS"), android = Marked("kAndroid");
         Frames(0.1f);
         Assert.False(day.activeSelf);
         Assert.True(night.activeSelf);
-        Assert.False(ios.gameObject.activeSelf);
-        Assert.True(android.gameObject.activeSelf);
+        Assert.False(ios.activeSelf);
+        Assert.True(android.activeSelf);
+
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        ios = Marked("kIOS");
+        android = Marked("kAndroid");
+        Frames(0.1f);
+        Application.platform = RuntimePlatform.Android;
+        Assert.True(ios.activeSelf);
+        Assert.False(android.activeSelf);
     }
 
     // ---- driving the player ----
@@ -281,6 +305,11 @@ public class MenuTests : EngineTest
     }
 
     static string ActiveScene() { return SceneManager.GetActiveScene().name; }
+
+    static bool LocationHighScoreShown()
+    {
+        return Object.FindObjectsOfType<EnvironmentButton>()[0].transform.Find("HighScore").gameObject.activeSelf;
+    }
 
     static T Find<T>(string name) where T : Component
     {

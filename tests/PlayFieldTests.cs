@@ -163,6 +163,54 @@ public class PlayFieldTests : EngineTest
         Frames(1f);
         Assert.True(goat.transform.forward.z > 0.99f);
         Assert.True(goat.transform.position.z > 15f);
+
+        // Cornered in a pen, walls all around, it turns on the spot; once out, it runs straight on.
+        var pen = new GameObject("Pen");
+        pen.transform.position = goat.transform.position;
+        foreach (Vector3 side in new[] { Vector3.forward, -Vector3.forward, Vector3.left, Vector3.right })
+        {
+            GameObject wall = Child(pen, "Wall");
+            wall.layer = 8;
+            wall.transform.localPosition = side * 3f;
+            wall.transform.localScale = new Vector3(side.x == 0 ? 10 : 1, 10, side.z == 0 ? 10 : 1);
+            wall.AddComponent<BoxCollider>();
+        }
+        Scenes.Set(runAway, "forwardCheckLayer", (LayerMask)(1 << 8));
+        var body = goat.GetComponent<Rigidbody>();
+        body.isKinematic = true;
+        Frames(1f);
+        Object.Destroy(pen);
+        body.isKinematic = false;
+        Frames(0.5f);
+        Vector3 heading = goat.transform.forward;
+        Frames(0.5f);
+        Assert.True(Vector3.Angle(heading, goat.transform.forward) < 1f);
+    }
+
+    [Fact]
+    public void CollideableComboMovesAlongItsTurnedDirectionUntilAPieceIsHit()
+    {
+        var combo = new GameObject("Combo");
+        combo.transform.rotation = Quaternion.Euler(0, 90, 0); // its forward is +X
+        Collideable car = Target("Car", Vector3.zero);
+        car.transform.SetParent(combo.transform, false);
+        var movement = combo.AddComponent<CollideableComboMovement>();
+        Scenes.Set(movement, "forwardDir", Vector3.forward);
+        Scenes.Set(movement, "forwardTargetPos", new Vector3(100, 0, 0));
+        Scenes.Set(movement, "speed", 10f);
+        Scenes.Set(movement, "movementStartSources", new AudioSource[0]);
+        var comboScript = combo.AddComponent<CollideableCombo>();
+        Scenes.Set(comboScript, "children", new[] { car });
+        Scenes.Set(comboScript, "comboMovement", movement);
+        GameObject hitter = Hitter(new Vector3(0, 0, -20));
+        Frames(1f);
+        Assert.InRange(combo.transform.position.x, 9f, 11f);
+        Assert.Equal(0f, combo.transform.position.z, 3);
+
+        Bump(hitter, car);
+        Vector3 stopped = combo.transform.position;
+        Frames(1f);
+        Assert.Equal(stopped, combo.transform.position);
     }
 
     [Fact]

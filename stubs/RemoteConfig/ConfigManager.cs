@@ -1,8 +1,8 @@
 // Stand-in for Unity Remote Config's Unity.RemoteConfig (the service is not here): FetchConfigs
 // answers on the next frame from RemoteConfig/remote-config.json under the program's folder (the build
 // copies it there from stubs/RemoteConfig/),
-// fills appConfig with its keys and raises FetchCompleted with origin Remote; without that file the
-// config stays empty and the origin is Default.
+// fills appConfig with its keys and raises FetchCompleted with origin Remote; without that file (offline)
+// the config is empty and the origin is Default.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +55,7 @@ namespace Unity.RemoteConfig
             {
                 string path = Path.Combine(AppContext.BaseDirectory, "RemoteConfig", "remote-config.json");
                 var response = new ConfigResponse { requestOrigin = ConfigOrigin.Default };
+                appConfig.values = new Dictionary<string, JsonElement>();
                 if (File.Exists(path))
                 {
                     appConfig.values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path));

@@ -133,9 +133,14 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { EngineLoop.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
 
         // ---- coroutines ----
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
+        public Coroutine StartCoroutine(string methodName, object value)
         {
-            var co = new Coroutine(this, routine);
+            return StartCoroutine((IEnumerator)FindMethod(GetType(), methodName).Invoke(this, new[] { value }), methodName);
+        }
+        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        {
+            var co = new Coroutine(this, routine, methodName);
             EngineLoop.coroutines.Add(co);
             co.Step();
             return co;

@@ -38,17 +38,16 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly string methodName;
+        internal readonly string methodName; // set only when started by name, as StopCoroutine(string) needs
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         Func<bool> waitUntil;
         internal bool atEndOfFrame;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             this.owner = owner;
-            string[] parts = routine.GetType().Name.Split('<', '>');
-            methodName = parts.Length > 1 ? parts[1] : parts[0];
+            this.methodName = methodName;
             stack.Push(routine);
         }
 
