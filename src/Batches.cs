@@ -86,7 +86,7 @@ public class Batches
                         if (Nearest == -1)
                         {
                             a = TerrainHit.GetRotationOnTerrain(r);
-                            ar.Add(a);
+                            ar.Add(Quaternion.Inverse(Quaternion.LookRotation(p.normalized)) * a);
                         }
                         else a = Quaternion.LookRotation(BatchesEntities[Nearest].position.normalized) * ar[oc];                        
                         BatchesToRotations.Add(a);

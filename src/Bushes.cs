@@ -48,5 +48,6 @@ public class Bushes : MonoBehaviour
     public static void RemoveBushesPrefabs()
 	{
         UnityEngine.Object.Destroy(Bushes.BushPrefab);        
+        BushMesh.Clear();
 	}
 }

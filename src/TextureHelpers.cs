@@ -32,7 +32,7 @@ public class TextureHelpers : MonoBehaviour
         for (int y = 0, len = newHeight; y < len; y++)
         {
             // Start index of the source row. Shrinking 4x4 to 2x2 gives ratio 2, so target row 1
-            // reads source row 2 at index 8, and target column 1 then reads index floor(8 + 2 * 1)
+            // reads source row 2 at index 8, and target column 1 then reads index 8 + floor(2 * 1)
             // = 10.
             int colourIndex = Mathf.FloorToInt(ratioY * y) * w;
 
@@ -40,7 +40,7 @@ public class TextureHelpers : MonoBehaviour
 
             for (int x = 0; x < w2; x++)
             {
-                newColors[YW + x] = c[Mathf.FloorToInt((colourIndex + ratioX * x))];
+                newColors[YW + x] = c[colourIndex + Mathf.FloorToInt(ratioX * x)];
             }
         }
 

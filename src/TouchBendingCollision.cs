@@ -64,11 +64,10 @@ public class TouchBendingCollision : MonoBehaviour
 
     void CheckForTouchBendingCollisions()
     {
-        // The second test sees a touch that SetTouched has just set, so a new touch is marked
-        // left, with target 0, in the same call.
+        // A new touch is marked left, with target 0, at the next check.
         if (!touched)
             SetTouched();
-        if (touched)
+        else
             SetLeft();
     }
 

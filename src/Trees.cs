@@ -53,5 +53,6 @@ public class Trees : MonoBehaviour
     public static void RemoveTreesPrefabs()
     {
         Destroy(AcaciaCanopyPrefab);
+        Tree.Clear();
     }
 }

@@ -284,6 +284,63 @@ public class HuntingTests : EngineTest, IDisposable
         var positions = grass.BatchesEntities.Select(b => b.position).ToList();
         Assert.All(positions, p => Assert.Single(positions, q => (p - q).magnitude < grass.BatchWidthHalf));
         Assert.Empty(EngineLoop.Exceptions);
+
+        // Batches set out from another point of the world lie on the ground where they are moved to.
+        var set = new Batches { BatchesRowCountK = 3, BatchObjectWidth = 10, BatchObjectsRowCount = 1 };
+        set.InitValues();
+        set.BatchesEntities = Enumerable.Range(0, set.GetBatchesCount()).Select(i => Go("Batch").transform).ToList();
+        Main.ct.position = Vector3.one.normalized * Settings.worldRadius;
+        set.InitBatchesPositions(Main.ct.position);
+        set.UpdateBatchesPositions();
+        Main.ct.position = set.BatchesEntities[0].position;
+        set.UpdateBatchesPositions();
+        Assert.All(set.BatchesEntities, b => Assert.InRange(Vector3.Angle(b.rotation * Vector3.up, b.position), 0, 1));
+    }
+
+    // ---- prefabs, plants and textures ----
+
+    [Fact]
+    public void Trees_AndBushes_LoadedAgainAfterTheTerrainIsBuilt_CloneTheNewPrefabs()
+    {
+        Play();
+        Go("AcaciaCanopy");
+        Go("Lod_0", Go("Bush").transform);
+        Trees.LoadTreesData();
+        Bushes.LoadBushesData();
+        Transform p = Go("Batch").transform;
+        Assert.Equal("AcaciaCanopy(Clone)", Trees.InstantiateTree(p).name);
+        Assert.Equal("Bush(Clone)", Bushes.InstantiateBush(p).name);
+    }
+
+    [Fact]
+    public void Bush_WalkedThrough_SlowsThePlayer()
+    {
+        Play();
+        Tap(Interface.PauseContinueButton);
+        Frames(1.5f);
+        // A bush the player comes near, its bending turned on as BushUpdate does, while the player walks.
+        TerrainObject.TerrainBatches.BatchesEntities.SelectMany(b => b.Cast<Transform>()).First(o => o.name == "Bush(Clone)" && o.gameObject.activeInHierarchy)
+            .Find("Lod_0").GetComponent<TouchBendingCollision>().enabled = true;
+        Input.touches = new[] { new Touch { fingerId = 1, position = new Vector2(0.25f * Screen.width, 0.5f * Screen.height), phase = TouchPhase.Began } };
+        Frames(1 / 30f);
+        Input.touches = new[] { new Touch { fingerId = 1, position = new Vector2(0.25f * Screen.width, 0.6f * Screen.height), phase = TouchPhase.Moved } };
+        bool slowed = false;
+        for (int i = 0; i < 15; i++)
+        {
+            Frames(1 / 30f);
+            slowed |= CharacterMovement.BushSpeedFactor;
+        }
+        Input.touches = new Touch[0];
+        Assert.True(slowed);
+    }
+
+    [Fact]
+    public void ScaleColors_OfALargeImage_ReadsTheSourcePixelOfEachTargetPixel()
+    {
+        var c = new Color32[3000 * 3000];
+        for (int i = 0; i < c.Length; i++) c[i].r = (byte)(i % 3000);
+        // Two thirds of the size: target column 1 of the last row reads source column 1 of row 2998.
+        Assert.Equal(1, TextureHelpers.ScaleColors(c, 3000, 3000, 2000, 2000)[1999 * 2000 + 1].r);
     }
 
     // ---- CharacterDamage ----
