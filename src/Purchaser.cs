@@ -159,10 +159,9 @@ public class Purchaser : MonoBehaviour, IStoreListener
                         Debug.Log("RestorePurchases continuing: " + result + ". If no further messages, no purchases available to restore.");
                         if (OnPurchaseComplete != null)
                         {
-                            // result is the outcome of the restore request; the error text is the
-                            // same whether it is true or false, so callers should read success
-                            // from the first argument.
-                            OnPurchaseComplete(result, "", "error restoring.");
+                            // result is the outcome of the restore request; the error text is
+                            // empty on success.
+                            OnPurchaseComplete(result, "", result ? "" : "error restoring.");
                         }
                     });
         }
