@@ -321,16 +321,11 @@ public class HuntingTests : EngineTest, IDisposable
         // A bush the player comes near, its bending turned on as BushUpdate does, while the player walks.
         TerrainObject.TerrainBatches.BatchesEntities.SelectMany(b => b.Cast<Transform>()).First(o => o.name == "Bush(Clone)" && o.gameObject.activeInHierarchy)
             .Find("Lod_0").GetComponent<TouchBendingCollision>().enabled = true;
-        Input.touches = new[] { new Touch { fingerId = 1, position = new Vector2(0.25f * Screen.width, 0.5f * Screen.height), phase = TouchPhase.Began } };
-        Frames(1 / 30f);
-        Input.touches = new[] { new Touch { fingerId = 1, position = new Vector2(0.25f * Screen.width, 0.6f * Screen.height), phase = TouchPhase.Moved } };
         bool slowed = false;
-        for (int i = 0; i < 15; i++)
-        {
-            Frames(1 / 30f);
-            slowed |= CharacterMovement.BushSpeedFactor;
-        }
-        Input.touches = new Touch[0];
+        Action watch = () => slowed |= CharacterMovement.BushSpeedFactor;
+        EngineLoop.EndFrame += watch;
+        Walk(0.5f);
+        EngineLoop.EndFrame -= watch;
         Assert.True(slowed);
     }
 
