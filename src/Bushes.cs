@@ -34,7 +34,7 @@ public class Bushes : MonoBehaviour
 
     public static Transform InstantiateBush(Transform p)
 	{
-        Transform b = (UnityEngine.Object.Instantiate(BushMesh[BushesTypesLastNumber]) as GameObject).transform;
+        Transform b = (UnityEngine.Object.Instantiate(BushMesh[BushesTypesRandomList[BushesTypesLastNumber]]) as GameObject).transform;
         b.position = p.position;
         b.eulerAngles = p.eulerAngles;
         b.parent = p;            

@@ -118,9 +118,11 @@ public class CharacterDamage : MonoBehaviour//Получение урона
 		else if (FadeScreen.FadeNextValue != 0f)//возвратить сознание, когда умер и еще можно
 		{
 			// Revival runs once: it sets FadeNextValue back to 0, which keeps this branch from
-			// repeating.
+			// repeating. Damage that fell below the maximum before the screen was black also ends
+			// the blackout here, so the next one starts afresh.
 			FadeScreen.CurrentFadeTimePeriod = CharacterWakedTimePeriod;
 			FadeScreen.FadeNextValue = 0f;
+			CharacterDied = false;
 			CharacterLook.LookX.localRotation = CharacterRotationBeforeDied;
 			
 			//Когда главный герой возвратит сознание, его враги вернутся к своим дефолтным позициям

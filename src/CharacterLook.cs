@@ -59,10 +59,6 @@ public class CharacterLook : MonoBehaviour
 		//Если смещение ненулевое, перевычислить скорость поворота камеры
 		if (Mathf.Abs (d.x) > 0f || Mathf.Abs(d.y) > 0f)
 		{
-			// Rotation uses the CurrentSensitivity computed on the previous call; it starts at
-			// zero, so the first frame with input does not turn the camera.
-			UpdateRotation();
-
 			if (Main.wm.allWeapons [Main.wsn].aimed)//При прицеливании чувствительность ниже
             {
                 AimSensitiveFactor = aimSensitivity;
@@ -77,6 +73,8 @@ public class CharacterLook : MonoBehaviour
             // Aiming while taking damage gives 0.75 * 2 = 1.5, turning sensitivity (1.5, 0.75)
             // into (2.25, 1.125).
             CurrentSensitivity = sensitivity * SensivityFactor;
+
+			UpdateRotation();
 		}
 	}
 }

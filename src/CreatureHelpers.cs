@@ -28,7 +28,7 @@ public class CreatureHelpers : MonoBehaviour {
             c.height = z;
             c.direction = 2;
         }
-        c.radius = localWidthArms > localWidthLegs ? localWidthArms : localWidthLegs;
+        c.radius = (localWidthArms > localWidthLegs ? localWidthArms : localWidthLegs) * 0.5f;
     }
 
     public static void AddAudioSourceToCreature(Transform t) {

@@ -67,7 +67,7 @@ public class Explosion : MonoBehaviour
           fireTransform.name = s;
           fireTransform.position = hitInfo.point;  
           fireTransform.parent = t;
-          fireTransform.up = hitInfo.point.normalized; 
+          fireTransform.up = hitInfo.normal; 
         }
       }
     }

@@ -26,7 +26,7 @@ public class Stones : MonoBehaviour
     }
     public static Transform InstantiateStone(Transform p)
     {
-        GameObject go = (Instantiate(StonesPrefabs[StonesVersionsLastNumber]) as GameObject);
+        GameObject go = (Instantiate(StonesPrefabs[StonesVersionsRandomList[StonesVersionsLastNumber]]) as GameObject);
 
         Transform t = go.transform;
         t.position = p.position;

@@ -78,8 +78,14 @@ public class TextureHelpers : MonoBehaviour
         FileStream fs = File.Open(Application.dataPath + @"/" + fileName, FileMode.Create);
 
         BinaryWriter bw = new BinaryWriter(fs);
-        bw.Write(bytes);
-        fs.Close();
+        try
+        {
+            bw.Write(bytes);
+        }
+        finally
+        {
+            fs.Close();
+        }
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 /*
- * Holds the tree prefabs found in the scene and clones them in turn under a given parent. While
- * Birds is below its batch count, a bird batch is attached to each tree of the first type.
+ * Holds the tree prefabs found in the scene and clones them in turn, in a random order of types,
+ * under a given parent. While Birds is below its batch count, a bird batch is attached to each tree
+ * of the type drawn first.
  * LoadTreesData must run before InstantiateTree, and RemoveTreesPrefabs only after the last clone.
  */
 using UnityEngine;
@@ -29,7 +30,7 @@ public class Trees : MonoBehaviour
 
     public static Transform InstantiateTree(Transform p)
     {
-        Transform tree = ((GameObject)Instantiate(Tree[TreesTypesLastNumber])).transform;
+        Transform tree = ((GameObject)Instantiate(Tree[TreesTypesRandomList[TreesTypesLastNumber]])).transform;
 
         tree.position = p.position;
         tree.eulerAngles = p.eulerAngles;

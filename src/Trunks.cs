@@ -28,7 +28,7 @@ public class Trunks : MonoBehaviour
 
     public static Transform InstantiateTrunk(Transform p)
     {
-        Transform trunk = ((GameObject)Instantiate(TrunksPrefabs[TrunksVersionsLastNumber])).transform;
+        Transform trunk = ((GameObject)Instantiate(TrunksPrefabs[TrunksVersionsRandomList[TrunksVersionsLastNumber]])).transform;
 
         trunk.position = p.position;
         trunk.eulerAngles = p.eulerAngles;
@@ -36,8 +36,8 @@ public class Trunks : MonoBehaviour
 
         TrunksVersionsLastNumber++;
 
-        // Wraps after the last version. The random list has TrunksVersionsCount entries, so clones
-        // cycle through the children in hierarchy order.
+        // Wraps after the last version. The random list has TrunksVersionsCount entries, so each
+        // round of clones takes every child once, in the random list's order.
         if (TrunksVersionsLastNumber >= TrunksVersionsRandomList.Count)
             TrunksVersionsLastNumber = 0;
 

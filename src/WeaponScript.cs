@@ -131,7 +131,7 @@ public class WeaponScript : MonoBehaviour {
 	public int bulletsPerClip = 40;
 	//whole amount of bullets in a full-loaded clip
 	public int clips = 15;
-	//a number of clips that the player can wear
+	//the spare bullets the player can wear; each reload moves into the clip what it lacks, as far as they go
 	public shotGun ShotGun;
 	public GrenadeLauncher grenadeLauncher;
 	public MachineGun machineGun;
@@ -276,7 +276,8 @@ public class WeaponScript : MonoBehaviour {
 					float halfDuration = fullDuration * 0.5f;
 					if (ReloaderSoundActive){
 						ReloaderSoundActive= false;
-						PlaySound(ReloaderSound,ReloaderAudioSource);
+						if (ReloaderSound)
+							PlaySound(ReloaderSound,ReloaderAudioSource);
 					}
 					float lerpVariable = Time.deltaTime/halfDuration;
 					if (fireTimer < ReloaderOneShotAnimationStartAndEnd.x + halfDuration){
@@ -362,7 +363,8 @@ public class WeaponScript : MonoBehaviour {
 					} else {
 						if (ReloaderSoundActive){
 							ReloaderSoundActive= false;
-							PlaySound(ReloaderSound,ReloaderAudioSource);
+							if (ReloaderSound)
+								PlaySound(ReloaderSound,ReloaderAudioSource);
 						}
 						Reloader.localPosition = Vector3.Lerp(Reloader.localPosition,ReloaderBasePosition,lerpVariable);
 					}
@@ -377,8 +379,10 @@ public class WeaponScript : MonoBehaviour {
 					if (clips > ActualBulletsLeft)
 					{
 						bulletsLeft = bulletsLeft + ActualBulletsLeft;
+						clips = clips - ActualBulletsLeft;
 					} else {
 						bulletsLeft = bulletsLeft + clips;
+						clips = 0;
 					}
 				}
 				
@@ -406,6 +410,7 @@ public class WeaponScript : MonoBehaviour {
 	void InstantiateGrenadeLauncherProjectile(){
 		Transform tr = ((GameObject)Instantiate (projectile.gameObject, firePoint.position, firePoint.rotation)).transform;
 		tr.rigidbody.velocity = t.TransformDirection (new Vector3(0, 0, grenadeLauncher.initialSpeed));
+		grenadeLauncher.ammoCount--;
 	}
 
 	bool ReloadTimerUpdated () {
@@ -479,7 +484,7 @@ public class WeaponScript : MonoBehaviour {
 		    Quaternion tmp = firePoint.rotation;
 		    for (int i=0;i<ShotGun.fractions;i++)
 			{
-				firePoint.rotation=Quaternion.Euler(Random.insideUnitSphere * ShotGun.errorAngle) * t.rotation; 
+				firePoint.rotation=Quaternion.Euler(Random.insideUnitSphere * ShotGun.errorAngle) * tmp; 
             Transform BulletTransform = ((GameObject) Instantiate (projectile.gameObject, firePoint.position, firePoint.rotation)).transform;
 				if (BulletTransform)
                 {
@@ -500,7 +505,7 @@ public class WeaponScript : MonoBehaviour {
 		if (GunType == gunType.MACHINE_GUN)
         {
 			Quaternion tmp = firePoint.rotation;
-			firePoint.rotation=Quaternion.Euler(Random.insideUnitSphere * errorAngle) * t.rotation;
+			firePoint.rotation=Quaternion.Euler(Random.insideUnitSphere * errorAngle) * tmp;
 		Transform BulletTransform = ((GameObject) Instantiate (projectile.gameObject, firePoint.position, firePoint.rotation)).transform;
 			BulletTransform.GetComponent<Bullet> ().damage = damage;
 			firePoint.rotation=tmp;

@@ -64,7 +64,7 @@ public class HuntingTests : EngineTest, IDisposable
         return t;
     }
 
-    static GameObject bulletPrefab;
+    static GameObject bulletPrefab, grenadePrefab;
 
     // The project's assets the code loads from Resources (blank stand-ins for the art).
     static void Assets()
@@ -123,6 +123,8 @@ public class HuntingTests : EngineTest, IDisposable
         Creature("Velociraptor", Creatures.CreatureTypes.Velociraptor, null, $"{vs}skeleton:neck2/skeleton:neck3/skeleton:head;{vs}skeleton:Larm;{vs}skeleton:Rarm;{v}skeleton:Lleg1/skeleton:Lleg2;{v}skeleton:Rleg1/skeleton:Rleg2");
 
         bulletPrefab = Resources.AddPrefab("Tests/Bullet", () => new GameObject("Bullet", typeof(Bullet)) { layer = 12 });
+        grenadePrefab = Resources.AddPrefab("Tests/Grenade", () => new GameObject("Grenade", typeof(Rigidbody)));
+        Resources.AddPrefab("Prefabs/Particles/Fire/SmallFire", () => new GameObject("SmallFire"));
     }
 
     // A creature prefab: the bones Creatures and CreatureUpdate walk under Lod_0, and its textured models.
@@ -167,8 +169,8 @@ public class HuntingTests : EngineTest, IDisposable
         return w;
     }
 
-    /// <summary>Builds the hunting scene (with saved kills and hints already seen, as given) and adds Main, whose Awake builds the world.</summary>
-    static void Play(int kills = -1, bool hintsShown = true)
+    /// <summary>Builds the hunting scene (with saved kills and hints already seen, as given, and each weapon armed as given) and adds Main, whose Awake builds the world.</summary>
+    static void Play(int kills = -1, bool hintsShown = true, Action<WeaponScript> arm = null)
     {
         EngineLoop.Reset();
         FreshStatics();
@@ -196,6 +198,7 @@ public class HuntingTests : EngineTest, IDisposable
         wm.index = -1;
         // A weapon for each level: reaching a level takes up the weapon of that number.
         wm.allWeapons = Enumerable.Range(0, Settings.LevelsCount).Select(i => Weapon(weapons.transform, "Weapon" + i)).ToList();
+        if (arm != null) wm.allWeapons.ForEach(arm);
         weapons.SetActive(true);
         cam.AddComponent<CameraShake>();
 
@@ -406,6 +409,10 @@ public class HuntingTests : EngineTest, IDisposable
         Assert.True(rifle.GetComponentInChildren<Animation>().IsPlaying("Reload"));
         Frames(rifle.reloadTime);
         Assert.False(rifle.isReload);
+        // The reload took the three spare bullets; once they are fired the rifle stays empty.
+        Assert.Equal(0, rifle.clips);
+        Touch(Interface.FireButton.bPosition, Interface.FireButton.bPosition, 0.5f);
+        Assert.False(rifle.isReload);
 
         Tap(Interface.ChangeWeaponButton);
         Frames(0.6f);
@@ -418,6 +425,46 @@ public class HuntingTests : EngineTest, IDisposable
     }
 
     [Fact]
+    public void GrenadeLauncher_LaunchesUntilItsAmmoIsSpent()
+    {
+        Play(arm: w =>
+        {
+            w.GunType = WeaponScript.gunType.GRENADE_LAUNCHER;
+            w.UsesClips = w.UsesAim = false;
+            w.grenadeLauncher.ammoCount = 2;
+            w.projectile = grenadePrefab.transform;
+            // A handle that moves back and forth as it reloads, with no sound of its own.
+            w.Reloader = Go("Handle", w.transform).transform;
+            w.ReloaderPositionAmplitude = 0.1f;
+        });
+        Frames(0.6f);
+        Tap(Interface.PauseContinueButton);
+        Frames(1);
+
+        // Held down, it launches one grenade, reloads for a second, launches the last one, then stops.
+        Touch(Interface.FireButton.bPosition, Interface.FireButton.bPosition, 3);
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Rigidbody>().Count(r => r.name == "Grenade(Clone)"));
+        Assert.Equal(0, Main.wm.allWeapons[0].grenadeLauncher.ammoCount);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void Explosion_SetsItsFireOnTheSurfaceItHits()
+    {
+        Play();
+        var rock = Go("Rock");
+        rock.AddComponent<BoxCollider>();
+        rock.transform.position = new Vector3(100, 0, 0);
+        var blast = Go("Blast");
+        blast.transform.position = new Vector3(100, 2, 0.5f);
+        blast.AddComponent<Explosion>();
+        Frames(0.1f);
+        Transform fire = blast.transform.Find("Fire");
+        Assert.Equal(0.5f, fire.position.y, 3);
+        Assert.InRange(Vector3.Angle(fire.up, Vector3.up), 0, 1);
+    }
+
+    [Fact]
     public void Bullets_HittingACreature_DamageItUntilItDies()
     {
         Play();
@@ -425,10 +472,14 @@ public class HuntingTests : EngineTest, IDisposable
         Tap(Interface.PauseContinueButton);
         Frames(1.5f);
         CreatureUpdate creature = Creatures.CreatureUpdateObject[0];
-        creature.transform.position = TerrainHit.GetPositionOnTerrain(Main.ct.position + Main.ct.forward * 12);
+        // The creature is 12 ahead, facing the player, its body across the line of fire.
+        Collider body = creature.GetComponent<Collider>();
+        Vector3 aim = Main.ct.position + Main.ct.forward * 12;
+        creature.transform.rotation = Quaternion.LookRotation(Main.t.position - aim, aim);
+        creature.transform.position += aim - body.bounds.center;
 
         // A bullet hits once, even when its hit comes first of two fixed steps in one frame.
-        var shot = (GameObject)UnityEngine.Object.Instantiate(bulletPrefab, creature.transform.position - Vector3.forward * 3, Quaternion.identity);
+        var shot = (GameObject)UnityEngine.Object.Instantiate(bulletPrefab, body.bounds.center - Vector3.forward * 3, Quaternion.identity);
         shot.GetComponent<Bullet>().damage = 1;
         EngineLoop.Tick(0.04f);
         Assert.Equal(1f, creature.currentDamage);

@@ -127,6 +127,14 @@ namespace UnityEngine
             Bounds b = bounds;
             if (b.Contains(ray.origin) || !b.IntersectRay(ray, out float d) || d > maxDistance) return false;
             hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = this };
+            // The normal of the box face the ray enters: the axis on which the hit point lies farthest out.
+            Vector3 off = hitInfo.point - b.center, e = b.extents;
+            int axis = 0;
+            for (int i = 1; i < 3; i++)
+                if (Mathf.Abs(off[i]) * e[axis] > Mathf.Abs(off[axis]) * e[i]) axis = i;
+            Vector3 normal = Vector3.zero;
+            normal[axis] = Mathf.Sign(off[axis]);
+            hitInfo.normal = normal;
             return true;
         }
     }
@@ -181,6 +189,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
     }
