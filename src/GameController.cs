@@ -120,10 +120,10 @@ public class GameController : MonoBehaviour
 		// set timer
 		int minutes = (int)time / 60;
 		int seconds = (int)time % 60;
-		string groupName = minutes.ToString("00");
-		string countName = seconds.ToString("00");
+		string minutesText = minutes.ToString("00");
+		string secondsText = seconds.ToString("00");
 
-		timeLabel.text = "Time: " + groupName + ":" + countName;
+		timeLabel.text = "Time: " + minutesText + ":" + secondsText;
 
 		// set score to 0
 		score = 0;
@@ -266,10 +266,10 @@ public class GameController : MonoBehaviour
 			// set timer
 			int minutes = (int)time / 60;
 			int seconds = (int)time % 60;
-			string groupName = minutes.ToString("00");
-			string countName = seconds.ToString("00");
+			string minutesText = minutes.ToString("00");
+			string secondsText = seconds.ToString("00");
 
-			timeLabel.text = "Time: " + groupName + ":" + countName;
+			timeLabel.text = "Time: " + minutesText + ":" + secondsText;
 		}
 		else
 		{
