@@ -222,13 +222,13 @@ public class GameController : MonoBehaviour
 		msgLabel.gameObject.SetActive(false);
 		msgLabel.gameObject.SetActive(true);
 
-		// Despite its name this hides msgLabel, not the loading label, after one second.
-		StartCoroutine(HideLoadingLabel());
+		// Hides msgLabel again after one second.
+		StartCoroutine(HideMsgLabel());
 
 		SoundManager.SharedController().PlayTimeIncrementSound();
 	}
 
-	IEnumerator HideLoadingLabel()
+	IEnumerator HideMsgLabel()
 	{
 		yield return new WaitForSeconds(1.0f);
 		msgLabel.gameObject.SetActive(false);
