@@ -431,7 +431,7 @@ public class GameController : MonoBehaviour
 			{
 				maxBombCount--;
 				canPlaceBomb = false;
-				GameObject dynamite = Instantiate(goatBomb, GoatController.SharedController().transform.position, goatBomb.transform.rotation) as GameObject;
+				GameObject dynamite = Instantiate(goatBomb, GoatController.SharedController().transform.position, goatBomb.transform.rotation);
 				dynamite.GetComponent<GoatBombScript>().Set();
 				dynamite.GetComponent<GoatBombScript>().InvokeRepeating("StartCount", 1, 1);
 			}

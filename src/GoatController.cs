@@ -821,7 +821,7 @@ public class GoatController : MonoBehaviour {
     		state = GoatState.kGoatStateDying;
 			rigidbody.velocity = Vector3.zero;
 
-			CapsuleCollider boundsCollider = gameObject.GetComponent<CapsuleCollider>() as CapsuleCollider;
+			CapsuleCollider boundsCollider = gameObject.GetComponent<CapsuleCollider>();
 			boundsCollider.radius = 0.95f;
 
 			model.SetActive(false);
