@@ -761,8 +761,8 @@ public class GoatController : MonoBehaviour {
 	#region ANIMATIONS
 	void GetAllAnimations() {
 		// Records clip names in the model's iteration order, which PlayAnimation indexes into.
-		foreach(AnimationState state in model.animation) {
-			animations.Add(state.name);
+		foreach(AnimationState animationState in model.animation) {
+			animations.Add(animationState.name);
 		}
 	}
 
