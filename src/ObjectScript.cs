@@ -14,13 +14,13 @@ public class ObjectScript : MonoBehaviour
 	/// <summary>
 	/// This holds the Audience child's renderer, not this object's own.
 	/// </summary>
-	private Renderer renderer;
+	private Renderer audienceRenderer;
 
 	void Start ()
 	{
 		if (this.animation) {
 			if (transform.FindChild ("Audience")) {
-				renderer = transform.FindChild ("Audience").renderer;
+				audienceRenderer = transform.FindChild ("Audience").renderer;
 			}
 		}
 		hoMove currentMoveScript = this.gameObject.GetComponent<hoMove> ();
