@@ -4,7 +4,7 @@ public class RagdollSwitcher : KTMonoBehaviour
 {
     public void EnableRagdoll(bool enable)
     {
-        Rigidbody[] ragKnobsTemp = gameObject.GetComponentsInChildren<Rigidbody>();
+        Rigidbody[] rigidbodies = gameObject.GetComponentsInChildren<Rigidbody>();
         Collider[] colliders = gameObject.GetComponentsInChildren<Collider>();
 
         for (int i = 0; i < colliders.Length; i++)
@@ -12,13 +12,13 @@ public class RagdollSwitcher : KTMonoBehaviour
             colliders[i].enabled = enable;
         }
 
-        for (int i = 0; i < ragKnobsTemp.Length; i++)
+        for (int i = 0; i < rigidbodies.Length; i++)
         {
-            ragKnobsTemp[i].isKinematic = !enable;
+            rigidbodies[i].isKinematic = !enable;
 
             if (enable)
             {
-                ragKnobsTemp[i].WakeUp();
+                rigidbodies[i].WakeUp();
             }
         }
     }
