@@ -66,8 +66,7 @@ public class RunAwayCollideable : KTMonoBehaviour
     {
         if (shouldRunAway)
         {
-            Vector3 vel = myTransform.forward * runninngSpeed * Time.fixedDeltaTime * 60.0f;
-            myRigidbody.velocity = vel;
+            myRigidbody.velocity = myTransform.forward * runninngSpeed * Time.fixedDeltaTime * 60.0f;
         }
     }
 
