@@ -285,12 +285,12 @@ public class Interface : MonoBehaviour {
 		InterfacePlaneMesh = Helpers.InstantiatePlaneMesh(1.0f, 1.0f, 1, 1, false);
 		Helpers.RotateMesh(InterfacePlaneMesh, Quaternion.Euler(new Vector3(-90, 0, 180))); // rotationQuaternion
 	
-		TextPrefab = (GameObject)Resources.Load("Prefabs/Text") as GameObject;
+		TextPrefab = Resources.Load("Prefabs/Text") as GameObject;
 
 		UpdateResolutionAspect();
 
-		PauseButtonMaterial    = (Material)Resources.Load("Materials/Interface/PauseButton")    as Material;
-		ContinueButtonMaterial = (Material)Resources.Load("Materials/Interface/ContinueButton") as Material;
+		PauseButtonMaterial    = Resources.Load("Materials/Interface/PauseButton")    as Material;
+		ContinueButtonMaterial = Resources.Load("Materials/Interface/ContinueButton") as Material;
 
 		PauseContinueButton = InterfaceHelpers.InstantiateInterfaceButton("PauseContinueButton", PauseButtonMaterial, true, ButtonColor, ButtonShadowColor, true);
 
@@ -298,14 +298,14 @@ public class Interface : MonoBehaviour {
 		ContinueButtonMaterial.color       = PauseButtonMaterial.color;
 		ContinueButtonMaterial.SetColor("_ShadowColor", ButtonShadowColor);
 
-		AimButton           = InterfaceHelpers.InstantiateInterfaceButton("AimButton",           (Material)Resources.Load("Materials/Interface/AimButton")           as Material, true, ButtonColor, ButtonShadowColor, true);
-		FireButton          = InterfaceHelpers.InstantiateInterfaceButton("FireButton",          (Material)Resources.Load("Materials/Interface/FireButton")          as Material, true, ButtonColor, ButtonShadowColor, true);
-		ReloadButton        = InterfaceHelpers.InstantiateInterfaceButton("ReloadButton",        (Material)Resources.Load("Materials/Interface/ReloadButton")        as Material, true, ButtonColor, ButtonShadowColor, true);
-		ChangeWeaponButton  = InterfaceHelpers.InstantiateInterfaceButton("ChangeWeaponButton",  (Material)Resources.Load("Materials/Interface/ChangeWeaponButton")  as Material, true, ButtonColor, ButtonShadowColor, true);
+		AimButton           = InterfaceHelpers.InstantiateInterfaceButton("AimButton",           Resources.Load("Materials/Interface/AimButton")           as Material, true, ButtonColor, ButtonShadowColor, true);
+		FireButton          = InterfaceHelpers.InstantiateInterfaceButton("FireButton",          Resources.Load("Materials/Interface/FireButton")          as Material, true, ButtonColor, ButtonShadowColor, true);
+		ReloadButton        = InterfaceHelpers.InstantiateInterfaceButton("ReloadButton",        Resources.Load("Materials/Interface/ReloadButton")        as Material, true, ButtonColor, ButtonShadowColor, true);
+		ChangeWeaponButton  = InterfaceHelpers.InstantiateInterfaceButton("ChangeWeaponButton",  Resources.Load("Materials/Interface/ChangeWeaponButton")  as Material, true, ButtonColor, ButtonShadowColor, true);
 
-		CreaturesKilled           = InterfaceHelpers.InstantiateInterfacePlane("CreaturesKilled",               (Material)Resources.Load("Materials/Interface/CreaturesKilled")               as Material, true, ButtonColor, ButtonShadowColor, false);
-		LevelNumberBackground     = InterfaceHelpers.InstantiateInterfacePlane("LevelNumberBackground",         (Material)Resources.Load("Materials/Interface/LevelNumberBackground")         as Material, true, ButtonColor, ButtonShadowColor, false);
-		CreaturesKilledTextBackground = InterfaceHelpers.InstantiateInterfacePlane("CreaturesKilledTextBackground", (Material)Resources.Load("Materials/Interface/CreaturesKilledTextBackground") as Material, true, ButtonColor, ButtonShadowColor, false);
+		CreaturesKilled           = InterfaceHelpers.InstantiateInterfacePlane("CreaturesKilled",               Resources.Load("Materials/Interface/CreaturesKilled")               as Material, true, ButtonColor, ButtonShadowColor, false);
+		LevelNumberBackground     = InterfaceHelpers.InstantiateInterfacePlane("LevelNumberBackground",         Resources.Load("Materials/Interface/LevelNumberBackground")         as Material, true, ButtonColor, ButtonShadowColor, false);
+		CreaturesKilledTextBackground = InterfaceHelpers.InstantiateInterfacePlane("CreaturesKilledTextBackground", Resources.Load("Materials/Interface/CreaturesKilledTextBackground") as Material, true, ButtonColor, ButtonShadowColor, false);
 		
 		CreaturesKilledTextPlane  = InterfaceHelpers.InstantiateTextPlane("CreaturesKilledText",    0.0967f, TextAnchor.MiddleCenter, ButtonColor + new Color(1.0f/16, 1.0f/16, 1.0f/16, 0), ButtonShadowColor, true);
 		LevelNumberTextPlane      = InterfaceHelpers.InstantiateTextPlane((Main.Level + 1).ToString(), 0.04f, TextAnchor.MiddleCenter, ButtonColor + new Color(1.0f/16, 1.0f/16, 1.0f/16, 0), ButtonShadowColor, true);
