@@ -129,9 +129,9 @@ public class Interface : MonoBehaviour {
 			FireButton.bSize     = new Vector2(ButtonSideSize,     ButtonSideSize*ResolutionAspect);
 			FireButton.bPosition = new Vector2(1.0f - (InterfaceOffset*0.5f + ButtonSideSize*0.5f), ((InterfaceOffset * 2) * 0.5f + ButtonSideSize * 1.5f)*ResolutionAspect/Main.DiagonalHalfK);
 			
-			bool buttonUsed_ = InterfaceHelpers.IsButtonPressed(FireButton, !Main.wm.allWeapons[Main.wsn].singleFire);
+			bool buttonUsed = InterfaceHelpers.IsButtonPressed(FireButton, !Main.wm.allWeapons[Main.wsn].singleFire);
 			
-			if (buttonUsed_ == true)
+			if (buttonUsed == true)
 			{
 				Main.wm.allWeapons[Main.wsn].Fire();
 			}
