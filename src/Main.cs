@@ -296,8 +296,7 @@ public class Main : MonoBehaviour
             }
             else if (nl != 0)
             {
-                int wel = Level;
-                wm.SwitchWeapon(wel);
+                wm.SwitchWeapon(Level);
             }
             if (!first && nl != 0 && nl != Settings.LevelsCount - 1)
             {
