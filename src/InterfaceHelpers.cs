@@ -185,9 +185,7 @@ public class InterfaceHelpers : MonoBehaviour
 				upper = p.y;
 		}
 		
-		Vector4 V4 = new Vector4(left,right,lower,upper);
-		
-		return V4;
+		return new Vector4(left,right,lower,upper);
 	}
 
 	public static InterfaceButton InstantiateInterfaceButton(string name, Material m, bool shadowed, Color c, Color ShadowColor, bool Button)
