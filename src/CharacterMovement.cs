@@ -140,14 +140,12 @@ public class CharacterMovement : MonoBehaviour
 	public static Vector3 GetSummaryMovementK()
 	{
 		//Движение вбок и назад медленнее, также замедляют прицеливание и кусты
-		Vector3 tempVec3 = new Vector3(CharacterXMovement * 0.5f, 0f, CharacterZMovement * (CharacterZMovement > 0f ? 1f: 0.5f)) * 0.5f * (Main.wm.allWeapons[Main.wsn].aimed ? 0.5f : 1f) * (BushSpeedFactor ? BushSpeedK : 1f);
-		return tempVec3;
+		return new Vector3(CharacterXMovement * 0.5f, 0f, CharacterZMovement * (CharacterZMovement > 0f ? 1f: 0.5f)) * 0.5f * (Main.wm.allWeapons[Main.wsn].aimed ? 0.5f : 1f) * (BushSpeedFactor ? BushSpeedK : 1f);
 	}
 
 	public static float GetCurrentSummaryMovementKAmplitude()
 	{
-		float tempFloat = CurrentSummaryMovementK.magnitude;
-		return tempFloat;
+		return CurrentSummaryMovementK.magnitude;
 	}
 	#endregion
 }
