@@ -131,8 +131,7 @@ public class CharacterDamage : MonoBehaviour//Получение урона
 			// BatchesToPositions has entries.
 			for(int i = 0, j = 0; j < Creatures.CreaturesBatches.BatchesToPositions.Count && i < Creatures.CreaturesBatches.TempBatches.Count; i++, j++)
 			{
-				int b;
-				Creatures.CreaturesBatches.ResetCreaturesStates (b = Creatures.CreaturesBatches.TempBatches [i]);
+				Creatures.CreaturesBatches.ResetCreaturesStates (Creatures.CreaturesBatches.TempBatches [i]);
 			}
 
 			// The game pauses after revival, so play resumes only when the player chooses.
