@@ -20,8 +20,7 @@ public class Ads : MonoBehaviour
             if (AdTime == 0 || AdTime >= AdTimePeriod)
             {
                 AdTime = 0;
-                bool o = HZVideoAd.isAvailable("default");
-                if (o == true)
+                if (HZVideoAd.isAvailable("default"))
                 {
                     HZVideoAd.show("default");
                     HZVideoAd.fetch("default");
