@@ -4,8 +4,8 @@ public class GravityForce : MonoBehaviour
 {
   public static void UpdateGravity()
   {
-    Vector3 planetCenter = Main.ct.position.normalized;
-    Vector3 newGravity = 9.81f * planetCenter;
+    Vector3 up = Main.ct.position.normalized;
+    Vector3 newGravity = 9.81f * up;
     Physics.gravity = -newGravity;
   }
 }
