@@ -35,12 +35,12 @@ public class CharacterDamage : MonoBehaviour//Получение урона
 			{		
 				if (Creatures.CreatureUpdateObject [i].CreatureTransform)//Если объект - существо существует
 				{
-					Vector3 precursor = Creatures.CreatureUpdateObject[i].CreatureTransform.position - Main.t.position;//Вычислить расстояние до существа
+					Vector3 toCreature = Creatures.CreatureUpdateObject[i].CreatureTransform.position - Main.t.position;//Вычислить расстояние до существа
 
 					// Squared lengths are compared to avoid a square root; the first match ends
 					// the scan, so ArrowCreatureN is the lowest-index close creature, not
 					// necessarily the nearest.
-					if (!Creatures.CreatureUpdateObject[i].Died && precursor.sqrMagnitude <= Creatures.CreatureUpdateObject[i].SmallDistanceSqr)//если существо живо и находится достаточно близко
+					if (!Creatures.CreatureUpdateObject[i].Died && toCreature.sqrMagnitude <= Creatures.CreatureUpdateObject[i].SmallDistanceSqr)//если существо живо и находится достаточно близко
 					{
 						// Off the Play screen a close creature still ends the scan and sets the
 						// arrow index, but no damage is dealt.
