@@ -30,16 +30,16 @@ public class CharacterDamageArrow : MonoBehaviour//Стрелочка, указ�
 		{
 			// Converting into LookX space makes the bearing relative to where the camera faces; x
 			// is right and z is forward.
-			Vector3 dirPrecursor = CharacterLook.LookX.InverseTransformPoint (Creatures.CreatureUpdateObject[ArrowCreatureN].CreatureTransform.position).normalized;
-			Vector2 dirPrecursor2 = new Vector2 (dirPrecursor.x, dirPrecursor.z).normalized;
+			Vector3 direction = CharacterLook.LookX.InverseTransformPoint (Creatures.CreatureUpdateObject[ArrowCreatureN].CreatureTransform.position).normalized;
+			Vector2 flatDirection = new Vector2 (direction.x, direction.z).normalized;
 			// A creature straight ahead has yaw 0, giving -45; one directly to the right gives 90
 			// - 45 = 45.
-			float angle = -45 + Quaternion.LookRotation(dirPrecursor).eulerAngles.y;
+			float angle = -45 + Quaternion.LookRotation(direction).eulerAngles.y;
 			
 			// A creature straight to the right gives (1, 0), putting the arrow at (0.5 +
 			// ArrowSize, 0.5); the vertical offset is scaled by ResolutionAspect like the plane's
 			// height.
-			Vector2 Position = new Vector2(0.5f, 0.5f) + new Vector2(dirPrecursor2.x, dirPrecursor2.y * Interface.ResolutionAspect) * ArrowSize;
+			Vector2 Position = new Vector2(0.5f, 0.5f) + new Vector2(flatDirection.x, flatDirection.y * Interface.ResolutionAspect) * ArrowSize;
 			InterfaceHelpers.UpdateInterfacePlane (Arrow.tPlane, Position, new Vector2 (ArrowSize, ArrowSize * Interface.ResolutionAspect), 3f);
 			Arrow.tPlane.eulerAngles += new Vector3(0f, 0f, angle);
 		}
