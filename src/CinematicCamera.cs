@@ -8,8 +8,8 @@ using UnityEngine;
 
 public class CinematicCamera : MonoBehaviour
 {
-	private static Transform lt;
-	private static Rigidbody ltr;
+	private static Transform helicopter;
+	private static Rigidbody helicopterRigidbody;
 
 	private static Transform mt;
 
@@ -17,13 +17,13 @@ public class CinematicCamera : MonoBehaviour
 
 	public static void Init()
 	{
-		if (!lt)
+		if (!helicopter)
 		{
-			lt = GameObject.Find("Helicopter").transform;
+			helicopter = GameObject.Find("Helicopter").transform;
 		}
-		if (!ltr)
+		if (!helicopterRigidbody)
 		{
-			ltr = lt.rigidbody;
+			helicopterRigidbody = helicopter.rigidbody;
 		}
 
 		FadeScreen.FadeNextValue = 0f;
@@ -34,12 +34,12 @@ public class CinematicCamera : MonoBehaviour
 
 	public static void SetTrToBasePosition()
 	{
-		TerrainHit.SetTransformOnTerrain(lt, new Vector3(0, 0, Settings.worldRadius) + CharacterLook.LookY.rotation * new Vector3(0f, 0f, 15f), 1.5f);
-		lt.localRotation *= Quaternion.Euler(0f, 180f, -90f);
-		ltr.isKinematic = true;
-		ltr.useGravity = true;
-		ltr.drag = 2f;
-		ltr.freezeRotation = true;
+		TerrainHit.SetTransformOnTerrain(helicopter, new Vector3(0, 0, Settings.worldRadius) + CharacterLook.LookY.rotation * new Vector3(0f, 0f, 15f), 1.5f);
+		helicopter.localRotation *= Quaternion.Euler(0f, 180f, -90f);
+		helicopterRigidbody.isKinematic = true;
+		helicopterRigidbody.useGravity = true;
+		helicopterRigidbody.drag = 2f;
+		helicopterRigidbody.freezeRotation = true;
 
 		Main.ct.position = Main.t.position;
 		Main.ct.localPosition = new Vector3 (0, CameraControl.CameraHeight, 0);
