@@ -19,18 +19,18 @@ public class VCTouchWrapper
 	{
 		get
 		{
-			bool temp = false;
+			bool justEnded = false;
 			// The getter updates lastPhase, so a second read in the same frame after Ended returns
 			// false.
 			if (lastPhase != phase)
 			{
 				if (phase == TouchPhase.Ended)
-					temp = true;
+					justEnded = true;
 
 				lastPhase = phase;
 			}
 		
-			return phase == TouchPhase.Began || phase == TouchPhase.Moved || phase == TouchPhase.Stationary || temp== true;
+			return phase == TouchPhase.Began || phase == TouchPhase.Moved || phase == TouchPhase.Stationary || justEnded== true;
 		}
 	}
 
