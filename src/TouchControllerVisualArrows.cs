@@ -73,7 +73,7 @@ public class TouchControllerVisualArrows : MonoBehaviour//Стрелки-под�
 
 			for (int i = 0; i < VisualArrows.Count; i++)
 			{
-				VisualArrows [i].tPlane = InterfaceHelpers.InstantiateInterfacePlane ("VisualArrow", mat, false, new Color (0.5f, 0.5f, 0.5f, 0f), new Color (1f, 1f, 1f, 1f), false);
+				VisualArrows [i].tPlane = InterfaceHelpers.InstantiateInterfacePlane ("VisualArrow", mat, false, aColor, new Color (1f, 1f, 1f, 1f), false);
 			}
 
 		}
