@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>A round of GamePlayScene (issue 3), built by the host's scene: a Tree at z 106, a Barrel at
+/// <summary>A round of GamePlayScene, built by the host's scene: a Tree at z 106, a Barrel at
 /// 110, a Tree at 114 and a Man at (96, 118) ahead of the goat at (100, 100).</summary>
 public class GameplayTests : EngineTest
 {

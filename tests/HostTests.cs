@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The example host (issue 7): input lines become taps, keys, the stick and waits.</summary>
+/// <summary>The example host: input lines become taps, keys, the stick and waits.</summary>
 public class HostTests : EngineTest
 {
     // The host keeps its PlayerPrefs in its own folder: each test starts with none.

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>The menu scenes and the services they start (issue 5), built by the host's scenes.</summary>
+/// <summary>The menu scenes and the services they start, built by the host's scenes.</summary>
 public class MenuTests : EngineTest
 {
     public MenuTests()

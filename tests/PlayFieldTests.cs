@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The play field's components (issue 6), on objects set up as a scene holds them.</summary>
+/// <summary>The play field's components, on objects set up as a scene holds them.</summary>
 public class PlayFieldTests : EngineTest
 {
     // ---- scene pieces ----
