@@ -107,27 +107,27 @@ public class CheatUnlocker : MonoBehaviour {
 	/// </summary>
 	ScreenSide GetTapSide(Vector2 pos)
 	{
-		int screenHeight = Screen.width;
-		int screenWidth = Screen.height;
+		int screenWidth = Screen.width;
+		int screenHeight = Screen.height;
 
 		ScreenSide side = ScreenSide.None;
-		if (pos.x < screenHeight * 0.15f && pos.y < screenWidth * 0.15f)
+		if (pos.x < screenWidth * 0.15f && pos.y < screenHeight * 0.15f)
 			side = ScreenSide.BottomLeft;
-		else if (pos.x < screenHeight * 0.575f && pos.x > screenHeight * 0.425f && pos.y < screenWidth * 0.15f)
+		else if (pos.x < screenWidth * 0.575f && pos.x > screenWidth * 0.425f && pos.y < screenHeight * 0.15f)
 			side = ScreenSide.BottomCenter;
-		else if (pos.x > screenHeight * 0.85f && pos.y < screenWidth * 0.15f)
+		else if (pos.x > screenWidth * 0.85f && pos.y < screenHeight * 0.15f)
 			side = ScreenSide.BottomRight;
-		else if (pos.x < screenHeight * 0.15f && pos.y < screenWidth * 0.575f && pos.y > screenWidth * 0.425f)
+		else if (pos.x < screenWidth * 0.15f && pos.y < screenHeight * 0.575f && pos.y > screenHeight * 0.425f)
 			side = ScreenSide.MiddleLeft;
-		else if (pos.x < screenHeight * 0.575f && pos.x > screenHeight * 0.425f && pos.y < screenWidth * 0.575f && pos.y > screenWidth * 0.425f)
+		else if (pos.x < screenWidth * 0.575f && pos.x > screenWidth * 0.425f && pos.y < screenHeight * 0.575f && pos.y > screenHeight * 0.425f)
 			side = ScreenSide.MiddleCenter;
-		else if (pos.x > screenHeight * 0.85f && pos.y < screenWidth * 0.575f && pos.y > screenWidth * 0.425f)
+		else if (pos.x > screenWidth * 0.85f && pos.y < screenHeight * 0.575f && pos.y > screenHeight * 0.425f)
 			side = ScreenSide.MiddleRight;
-		else if (pos.x < screenHeight * 0.15f && pos.y > screenWidth * 0.85f)
+		else if (pos.x < screenWidth * 0.15f && pos.y > screenHeight * 0.85f)
 			side = ScreenSide.TopLeft;
-		else if (pos.x < screenHeight * 0.575f && pos.x > screenHeight * 0.425f && pos.y > screenWidth * 0.85f)
+		else if (pos.x < screenWidth * 0.575f && pos.x > screenWidth * 0.425f && pos.y > screenHeight * 0.85f)
 			side = ScreenSide.TopCenter;
-		else if (pos.x > screenHeight * 0.85f && pos.y > screenWidth * 0.85f)
+		else if (pos.x > screenWidth * 0.85f && pos.y > screenHeight * 0.85f)
 			side = ScreenSide.TopRight;
 
 		return side;
@@ -142,13 +142,13 @@ public class CheatUnlocker : MonoBehaviour {
 			isSeqMet = true;
 			GameObject canvasObj = (GameObject) Instantiate(Resources.Load("PasswordCanvas"));
 			Transform bg = canvasObj.transform.Find("Background");
-			Button buttonOk = bg.Find("CancelButton").GetComponent<Button>();
-			Button buttonCancel = bg.Find("OkButton").GetComponent<Button>();
+			Button buttonCancel = bg.Find("CancelButton").GetComponent<Button>();
+			Button buttonOk = bg.Find("OkButton").GetComponent<Button>();
 			InputField passwordInputField = bg.Find("PasswordInputField").GetComponent<InputField>();
 
 			// The button found under CancelButton closes the popup and restarts the sequence
 			// without checking anything.
-			buttonOk.onClick.AddListener(()=>
+			buttonCancel.onClick.AddListener(()=>
 			{
 				Destroy(canvasObj);
 				Reset(true);
@@ -157,7 +157,7 @@ public class CheatUnlocker : MonoBehaviour {
 			// The button found under OkButton fires success only if the typed text is in
 			// AllPasswords; on a wrong password the popup stays open, so another password can be
 			// tried.
-			buttonCancel.onClick.AddListener(()=>
+			buttonOk.onClick.AddListener(()=>
 			{
 				if(AllPasswords!=null && AllPasswords.Length > 0 && AllPasswords.Contains(passwordInputField.text))
 				{
