@@ -10,9 +10,9 @@ public class DayNightSelectionMenu : KTMenu
         for (int i = 0; i < dayNightInfo.Length; i++)
         {
             DayNightInfo currentInfo = dayNightInfo[i];
-            DayNightButton newObj = Instantiate(dayNightButtonPrefab, buttonsParentTransform);
-            newObj.transform.localScale = dayNightButtonPrefab.transform.localScale;
-            newObj.Init(currentInfo.sprite, currentInfo.isNight);
+            DayNightButton dayNightButton = Instantiate(dayNightButtonPrefab, buttonsParentTransform);
+            dayNightButton.transform.localScale = dayNightButtonPrefab.transform.localScale;
+            dayNightButton.Init(currentInfo.sprite, currentInfo.isNight);
         }
     }
 

@@ -23,11 +23,11 @@ public class EnvironmentSelectMenu : KTMenu
     {
         for (int i = 0; i < info.Length; i++)
         {
-            EnvironmentInfo _info = info[i];
-            EnvironmentButton missionButton = Instantiate(environmentButtonPrefab, environmentButtonsParent);
-            missionButton.transform.localScale = environmentButtonPrefab.transform.localScale;
-            missionButton.Init(_info.sprite, _info.environmentNumber);
-            missionButton.OnRewardedVideoShown += OnRewardedVideoShown;
+            EnvironmentInfo environmentInfo = info[i];
+            EnvironmentButton environmentButton = Instantiate(environmentButtonPrefab, environmentButtonsParent);
+            environmentButton.transform.localScale = environmentButtonPrefab.transform.localScale;
+            environmentButton.Init(environmentInfo.sprite, environmentInfo.environmentNumber);
+            environmentButton.OnRewardedVideoShown += OnRewardedVideoShown;
         }
     }
     #endregion

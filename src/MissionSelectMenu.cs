@@ -31,11 +31,11 @@ public class MissionSelectMenu : KTMenu
 
         for (int i = 0; i < missions.Length; i++)
         {
-            MissionInfo _info = missions[i];
+            MissionInfo missionInfo = missions[i];
             MissionSelectButton missionButton = Instantiate(missionSelectButtonPrefab, buttonsParentTransform);
             missionButton.transform.localScale = missionSelectButtonPrefab.transform.localScale;
             // Index 0 becomes mission 1, the numbering that KTUtils.IsMissionUnlocked receives.
-            missionButton.Init(_info.iconSprite, i+1, KTUtils.EnvironmentNumber, _info.targetHitCount);
+            missionButton.Init(missionInfo.iconSprite, i+1, KTUtils.EnvironmentNumber, missionInfo.targetHitCount);
         }
     }
     #endregion

@@ -30,26 +30,26 @@ public class MoreFunMenu : KTMenu
 
         for (int i = 0; i < info.Length; i++)
         {
-            PromoInfo _Info = info[i];
-            PromoButton missionButton = Instantiate(promoButtonPrefab, buttonsParentTransform);
-            missionButton.transform.localScale = promoButtonPrefab.transform.localScale;
+            PromoInfo promoInfo = info[i];
+            PromoButton promoButton = Instantiate(promoButtonPrefab, buttonsParentTransform);
+            promoButton.transform.localScale = promoButtonPrefab.transform.localScale;
 
-            string url = isiOS ? string.Format("https://itunes.apple.com/us/app/goat-commando-3d/id{0}?mt=8", _Info.iOSAppId) : KTUtils.GetAndroidBaseURL + _Info.googlePackageName;
+            string url = isiOS ? string.Format("https://itunes.apple.com/us/app/goat-commando-3d/id{0}?mt=8", promoInfo.iOSAppId) : KTUtils.GetAndroidBaseURL + promoInfo.googlePackageName;
 
-            missionButton.Init(_Info.sprite, url);
+            promoButton.Init(promoInfo.sprite, url);
         }
 
-        IAPController.SharedController().OnPurchaseComplete += MainMenu_OnPurchaseComplete;
+        IAPController.SharedController().OnPurchaseComplete += MoreFunMenu_OnPurchaseComplete;
     }
 
     private void OnDestroy()
     {
-        IAPController.SharedController().OnPurchaseComplete -= MainMenu_OnPurchaseComplete;
+        IAPController.SharedController().OnPurchaseComplete -= MoreFunMenu_OnPurchaseComplete;
     }
     #endregion
 
     #region Private Methods
-    private void MainMenu_OnPurchaseComplete(bool success, string productId, string error)
+    private void MoreFunMenu_OnPurchaseComplete(bool success, string productId, string error)
     {
         if (productId.Equals("RemoveAds") && success)
         {
