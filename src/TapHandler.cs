@@ -8,12 +8,9 @@
  */
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 
 public class TapHandler : MonoBehaviour
 {
-	new static Dictionary<string, int> dm;
-
 	void Start()
 	{
 	}
