@@ -102,9 +102,9 @@ public class AdsManager : AdNetworkKeys, IUnityAdsListener
         adsData.Add(new AdsData(applovinId, applovinInterstitialPriority, applovinRewardedVideoPriority, IsApplovinRewardedVideoAvailable, ShowApplovinInterstitial, ShowApplovinRewardedVideo, IsApplovinInterstitialAvailable));
 
         // Must Configure adcolony before checking for ads and shit :D
-        string[] b = { adColonyInterstitialId, adColonyRewardedVideoId };
+        string[] zoneIds = { adColonyInterstitialId, adColonyRewardedVideoId };
 
-        AdColony.Ads.Configure(adColonyAppid, null, b);
+        AdColony.Ads.Configure(adColonyAppid, null, zoneIds);
         AdColony.Ads.OnConfigurationCompleted      += Ads_OnConfigurationCompleted;
         AdColony.Ads.OnRequestInterstitial         += Ads_OnRequestInterstitial;
         AdColony.Ads.OnExpiring                    += Ads_OnExpiring;

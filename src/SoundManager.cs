@@ -160,8 +160,7 @@ public class SoundManager : MonoBehaviour {
 	void PlayRandomSound(){
 		// The goat clip is picked at random and played on its own source, apart from hit and
 		// effect sounds.
-		AudioClip tempClip = goatSounds [UnityEngine.Random.Range (0, goatSounds.Length)];
-		this.effectsSource.clip = tempClip;
+		this.effectsSource.clip = goatSounds [UnityEngine.Random.Range (0, goatSounds.Length)];
 		this.effectsSource.Play ();
 	}
 
