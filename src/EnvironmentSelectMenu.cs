@@ -56,9 +56,9 @@ public class EnvironmentSelectMenu : KTMenu
 [System.Serializable]
 public class EnvironmentInfo
 {
+    public Sprite sprite = null;
     /// <summary>
     /// Location number handed to the button; 0 or below gives a disabled button.
     /// </summary>
-    public Sprite sprite = null;
     public int environmentNumber = 0;
 }
