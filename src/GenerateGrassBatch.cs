@@ -1,5 +1,4 @@
 using UnityEngine;
-using TerrainEngine;
 [ExecuteInEditMode]
 public class GenerateGrassBatch : MonoBehaviour
 {

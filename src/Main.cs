@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using TerrainEngine;
 
 public class Main : MonoBehaviour
 {
