@@ -90,7 +90,7 @@ public class CreatureUpdate : MonoBehaviour {
         c = CreatureTransform.GetComponent<CapsuleCollider>();
         LodHigh = CreatureTransform.FindChild("Lod_0");
         Transform Hips = null;
-        if(CreatureType == global::Creatures.CreatureTypes.Allosaurus) {
+        if(CreatureType == Creatures.CreatureTypes.Allosaurus) {
             Transform Pelvis = LodHigh.FindChild("Bone01");
             LLeg1 = Pelvis.FindChild("Bone12");
             RLeg1 = Pelvis.FindChild("Bone21");
@@ -202,7 +202,7 @@ public class CreatureUpdate : MonoBehaviour {
             Vector3 BatchPosition = BatchTransform.position;
 
             if(Walk) {
-                if(Collided != -1 && Collided != (int)Layers.TerrainLayerMask && DirectionChangeAfterCollisionTime <= 0) {
+                if(Collided != -1 && Collided != Layers.TerrainLayerMask && DirectionChangeAfterCollisionTime <= 0) {
                     DirectionChangeAfterCollisionTime = DirectionChangeAfterCollisionTimePeriod;
                     int RandNum=Random.Range(0,3);
                     Vector3 Disp = -CreatureTransform.forward;
@@ -219,7 +219,7 @@ public class CreatureUpdate : MonoBehaviour {
                 }
 
                 if(Helpers.TimerUpdated(ref CreatureWalkTime, CreatureWalkTimePeriod)) {
-                    if(Collided == -1 || Collided == (int)Layers.TerrainLayerMask) {
+                    if(Collided == -1 || Collided == Layers.TerrainLayerMask) {
                         Vector3 BaseLerp = Vector3.Lerp(CreatureWalkNextPosition, (Random.insideUnitSphere * Creatures.BatchWidthHalf + BatchPosition), 0.5f).normalized * Settings.worldRadius;
                         CreatureWalkNextPosition = BaseLerp;
                     }

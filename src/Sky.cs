@@ -11,7 +11,7 @@ public class Sky : MonoBehaviour
 
     public static void InstantiateSky()
     {
-        SkyTransform = (Instantiate(Resources.Load("Prefabs/Sky")as GameObject) as GameObject).transform;
+        SkyTransform = (Instantiate(Resources.Load("Prefabs/Sky")) as GameObject).transform;
         SkyTransform.localScale = new Vector3(1, 1, 1) * Settings.worldRadius * 2;
         SkyTransform.eulerAngles = new Vector3(0, 0, 0);
         SkyTransform.position = new Vector3(0, Settings.worldRadius, 0);

@@ -293,7 +293,7 @@ public class TextureHelpers : MonoBehaviour
         // space.
         Texture2D texture = new Texture2D(textureWidth, textureWidth, tf, false, true);
 
-        int textureSize = (int)(textureWidth * textureWidth);
+        int textureSize = textureWidth * textureWidth;
 
         Color32[] newColors = new Color32[textureSize];
 

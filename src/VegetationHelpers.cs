@@ -71,7 +71,7 @@ public class VegetationHelpers : MonoBehaviour
 			Sum += BranchSegmentsLengths[i];
 			if(Length - Sum <= 0f)
 			{
-				YSegmentNumber = (int)(i);
+				YSegmentNumber = i;
 				break;
 			}
 		}
