@@ -102,8 +102,7 @@ public class Batches
         gp.Clear();
         for (int i = 0; i < BatchesEntities.Count; i++)
         {
-            Vector3 p = BatchesEntities[i].position;
-            gp.Add(p);            
+            gp.Add(BatchesEntities[i].position);
         }
     }
 
@@ -137,8 +136,7 @@ public class Batches
 
     public Vector2 GetBatchCentralOffset(int txn, int tzn)
     {        
-        Vector2 offset = new Vector2(txn, tzn) - CentralBatch;
-        return offset;
+        return new Vector2(txn, tzn) - CentralBatch;
     }
     
     public bool IsPositionNumberInsideBatchCircle(int txn, int tzn)
@@ -152,8 +150,7 @@ public class Batches
 
     public int GetOneBatchObjectsCount()
     {
-        int c = BatchObjectsRowCount * BatchObjectsRowCount;
-        return c;
+        return BatchObjectsRowCount * BatchObjectsRowCount;
     }
 
     public void SetBatchesPositionsAndRotations()
@@ -162,9 +159,8 @@ public class Batches
         {
             for (int j = 0, i = 0; i < BatchesToPositions.Count && j < TempBatches.Count; j++, i++)
             {
-                Vector3 p = BatchesToPositions[i];
                 int n = TempBatches[j];
-                BatchesEntities[n].position = p;
+                BatchesEntities[n].position = BatchesToPositions[i];
                 BatchesEntities[n].rotation = BatchesToRotations[i];
                 if (RotateBatchesObjects) RotateBatchObjectsOnTerrain(n);
                 ResetCreaturesStates(n);
@@ -274,8 +270,7 @@ public class Batches
         Nearest = Helpers.FindNearestPositionFromList(gp, Main.ct.position);        
         if (Nearest != -1 && LastBatchNearest != Nearest)
         {
-            Vector3 p = BatchesEntities[Nearest].position;
-            UpdateBatchesDynamically(p);
+            UpdateBatchesDynamically(BatchesEntities[Nearest].position);
             LastBatchNearest = Nearest;
         }
     }    

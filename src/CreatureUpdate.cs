@@ -220,8 +220,7 @@ public class CreatureUpdate : MonoBehaviour {
 
                 if(Helpers.TimerUpdated(ref CreatureWalkTime, CreatureWalkTimePeriod)) {
                     if(Collided == -1 || Collided == Layers.TerrainLayerMask) {
-                        Vector3 BaseLerp = Vector3.Lerp(CreatureWalkNextPosition, (Random.insideUnitSphere * Creatures.BatchWidthHalf + BatchPosition), 0.5f).normalized * Settings.worldRadius;
-                        CreatureWalkNextPosition = BaseLerp;
+                        CreatureWalkNextPosition = Vector3.Lerp(CreatureWalkNextPosition, (Random.insideUnitSphere * Creatures.BatchWidthHalf + BatchPosition), 0.5f).normalized * Settings.worldRadius;
                     }
                 }
                 bool CreatureDidntMove = MoveCreatureToPoint(CreatureWalkNextPosition);
@@ -255,8 +254,7 @@ public class CreatureUpdate : MonoBehaviour {
             CreatureAnimationSet();
             Vector3 CreatureNormal = rb.position.normalized;
             Rotation = Quaternion.LookRotation((Main.t.position - rb.position).normalized, CreatureNormal);
-            float CreatureRotationDeltaTime = Time.deltaTime;
-            rb.MoveRotation(Quaternion.Lerp(rb.rotation, Rotation, CreatureRotationDeltaTime));
+            rb.MoveRotation(Quaternion.Lerp(rb.rotation, Rotation, Time.deltaTime));
         } else if(CreatureState == Creatures.CreatureStates.Walk) {
             CreatureAnimationSet();
         } else if(CreatureState == Creatures.CreatureStates.Idle) {

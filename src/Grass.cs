@@ -44,7 +44,6 @@ public class Grass : MonoBehaviour
     GrassBatches.InitValues();
 
     List<Vector3> offsets = new List<Vector3>();
-    int newBatchesCount = 0;
 
     for (int i = 0; i < GrassBatches.BatchesRowCount; i++)
     {
@@ -52,15 +51,13 @@ public class Grass : MonoBehaviour
       {
         if (GrassBatches.IsPositionNumberInsideBatchCircle(j, i))
         {
-          Transform newBatch = null;
-          newBatch = new GameObject("GrassBatch").transform;
+          Transform newBatch = new GameObject("GrassBatch").transform;
 
           for (int x = 0; x < GrassBatches.BatchObjectsRowCount; x++)
           {
             for (int y = 0; y < GrassBatches.BatchObjectsRowCount; y++)
             {
-              Transform newGrassEntity = null;
-              newGrassEntity = (Instantiate(GrassModel) as GameObject).transform;
+              Transform newGrassEntity = (Instantiate(GrassModel) as GameObject).transform;
               newGrassEntity.parent = newBatch;
 
               Vector3 newOffset = new Vector3(y * GrassBatches.BatchObjectWidth, 0, x * GrassBatches.BatchObjectWidth)
@@ -71,7 +68,6 @@ public class Grass : MonoBehaviour
           }
 
           GrassBatches.BatchesEntities.Add(newBatch);
-          newBatchesCount++;
         }
       }
     }  

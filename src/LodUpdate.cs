@@ -26,9 +26,7 @@ public class LodUpdate : MonoBehaviour
 		for (int i = 0; i < 3; i++)
 		{
 			Transform lod = t.FindChild("Lod_" + i);
-			bool Found = lod != null;
-			
-			if (Found)
+			if (lod != null)
 				Lod.Add(lod.gameObject);
 			else
 				break;
@@ -86,10 +84,7 @@ public class LodUpdate : MonoBehaviour
 	
 	private void UpdateCurrentDistanceData()
 	{
-		Vector3 ctp = ct.position;
-		Vector3 tp = t.position;
-		
-		curDistanceSqr = (tp - ctp).sqrMagnitude;
+		curDistanceSqr = (t.position - ct.position).sqrMagnitude;
 	}
 	
 	private void UpdateLod()

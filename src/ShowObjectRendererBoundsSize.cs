@@ -30,9 +30,7 @@ public class ShowObjectRendererBoundsSize : MonoBehaviour
     public static Bounds GetSummaryBoundsOfAllObjectRenderers(Transform t)
     {
         Renderer[] gRenderers = t.GetComponentsInChildren<Renderer>();
-        Bounds result = GetSummaryBoundsOfAllObjectRenderers(gRenderers);
-        
-        return result;
+        return GetSummaryBoundsOfAllObjectRenderers(gRenderers);
     }
     void Update() {
     }

@@ -100,8 +100,7 @@ public class TerrainObject : MonoBehaviour
                 {
                     BatchAdditionalObjects.Add(new List<Transform>());
 
-                    Transform TerrainBatch = null;
-                    TerrainBatch = new GameObject("TerrainBatch").transform;
+                    Transform TerrainBatch = new GameObject("TerrainBatch").transform;
 
 
                     for (int j = 0; j < TerrainBatches.BatchObjectsRowCount; j++)

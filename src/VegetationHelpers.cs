@@ -22,8 +22,7 @@ public class VegetationHelpers : MonoBehaviour
 	/// </summary>
 	public static float GetYSegmentK(int YSegmentNumber, int YSegmentsCount)
 	{
-		float K = (float)(YSegmentNumber) / (float)(YSegmentsCount);
-		return K;
+		return (float)(YSegmentNumber) / (float)(YSegmentsCount);
 	}
 
 	/// <summary>
@@ -127,8 +126,7 @@ public class VegetationHelpers : MonoBehaviour
         float BranchSummaryLength = GetBranchBaseMeshSummaryLength(BranchBaseMesh, BranchBaseXSegmentsCount, BranchBaseYSegmentsCount);
         float LeavesNumberMultiplier = BranchSummaryLength/BranchBaseLength;
 
-        int LeavesCount = (int)(LeavesCountAtBranchSideK*LeavesNumberMultiplier);
-        return LeavesCount;
+        return (int)(LeavesCountAtBranchSideK*LeavesNumberMultiplier);
     }
 
 	/// <summary>
@@ -138,10 +136,9 @@ public class VegetationHelpers : MonoBehaviour
 	/// </summary>
 	public static Quaternion GetBranchRotationAtKUsingSegmentNumber(Mesh m, int XSegmentsCount, int YSegmentsCount, int YSegmentNumber, float SegmentK)
 	{
-		var BranchSegmentsLocalEulerAngles = GetListOfBranchBaseSegmentsRotations(m, XSegmentsCount, YSegmentsCount);
+		var BranchSegmentsRotations = GetListOfBranchBaseSegmentsRotations(m, XSegmentsCount, YSegmentsCount);
         int Ind = YSegmentNumber + 1;
-		Quaternion ResultEuler = BranchSegmentsLocalEulerAngles[Ind];
-		return ResultEuler;
+		return BranchSegmentsRotations[Ind];
 	}
 
 	/// <summary>
@@ -252,8 +249,7 @@ public class VegetationHelpers : MonoBehaviour
 		var BranchSegmentsPositions = GetListOfBranchBaseSegmentsPositions(m, XSegmentsCount, YSegmentsCount);
         int Ind = YSegmentNumber + 1;
         Vector3 DistanceLocal = (BranchSegmentsPositions[Ind] - BranchSegmentsPositions[YSegmentNumber]) * SegmentK;
-        Vector3 EffectorLocalPoint = BranchSegmentsPositions[YSegmentNumber] + DistanceLocal;
-		return EffectorLocalPoint;
+        return BranchSegmentsPositions[YSegmentNumber] + DistanceLocal;
 	}
 
 	/// <summary>
@@ -281,9 +277,7 @@ public class VegetationHelpers : MonoBehaviour
         }
 
         float PositionK = AdditionalSegmentLength / BranchSegmentsLengths[YSegmentNumber];
-		Vector3 PositionAtK = GetBranchPositionAtKUsingSegmentNumber(m, XSegmentsCount, YSegmentsCount, YSegmentNumber, PositionK);
-
-		return PositionAtK;
+		return GetBranchPositionAtKUsingSegmentNumber(m, XSegmentsCount, YSegmentsCount, YSegmentNumber, PositionK);
 	}
 
 	/// <summary>
@@ -308,9 +302,7 @@ public class VegetationHelpers : MonoBehaviour
         }
 
 		float PositionK = AdditionalSegmentLength / BranchSegmentsLengths[YSegmentNumber];
-		Quaternion RotationAtK = GetBranchRotationAtKUsingSegmentNumber(m, XSegmentsCount, YSegmentsCount, YSegmentNumber, PositionK);
-
-		return RotationAtK;
+		return GetBranchRotationAtKUsingSegmentNumber(m, XSegmentsCount, YSegmentsCount, YSegmentNumber, PositionK);
 	}
 
 	/// <summary>
