@@ -98,7 +98,7 @@ public class Creatures : MonoBehaviour
     CreatureMesh.Add(Resources.Load("Prefabs/Creatures/Velociraptor") as GameObject);
   }
     
-  public static void AddCollidersToAllosaurus(Transform t)
+  public static void AddAudioSourceToAllosaurus(Transform t)
   {
     Transform bone01 = t.FindChild("Bone01");
     Transform bone38 = bone01.FindChild("Bone38");
@@ -108,7 +108,7 @@ public class Creatures : MonoBehaviour
     CreatureHelpers.AddAudioSourceToCreature(bone30);
   }
 
-  public static void AddCollidersToCarnotaurusSpinosaurusTyrannosaurus(Transform t)
+  public static void AddAudioSourceToCarnotaurusSpinosaurusTyrannosaurus(Transform t)
   {
     Transform joint = t.FindChild("Main").FindChild("group17");    
     Transform joint12 = joint.FindChild("joint12").FindChild("joint13");
@@ -118,7 +118,7 @@ public class Creatures : MonoBehaviour
     CreatureHelpers.AddAudioSourceToCreature(joint17);
   }
 
-  public static void AddCollidersToAnkylosaurusStegosaurus(Transform t)
+  public static void AddAudioSourceToAnkylosaurusStegosaurus(Transform t)
   {
     Transform nurbsCircle = t.FindChild("nurbsCircle1");
     Transform bezier8 = nurbsCircle.FindChild("bezier8").FindChild("bezier9");
@@ -128,7 +128,7 @@ public class Creatures : MonoBehaviour
     CreatureHelpers.AddAudioSourceToCreature(bezier3);
   }
 
-  public static void AddCollidersToTriceratops(Transform t)
+  public static void AddAudioSourceToTriceratops(Transform t)
   {
     Transform joint1 = t.FindChild("joint1");
     Transform joint4 = joint1.FindChild("joint2").FindChild("joint3").FindChild("joint4");
@@ -137,7 +137,7 @@ public class Creatures : MonoBehaviour
     CreatureHelpers.AddAudioSourceToCreature(joint5);
   }
 
-  public static void AddCollidersToParasaurolophus(Transform t)
+  public static void AddAudioSourceToParasaurolophus(Transform t)
   {
     Transform joint1 = t.FindChild("joint1");
     Transform joint3 = joint1.FindChild("joint2").FindChild("joint3");
@@ -147,7 +147,7 @@ public class Creatures : MonoBehaviour
     CreatureHelpers.AddAudioSourceToCreature(joint9);
   }
 
-  public static void AddCollidersToApatosaurus(Transform t)
+  public static void AddAudioSourceToApatosaurus(Transform t)
   {
     Transform rigRibcage001 = t.FindChild("CATRigRibcage001");
     Transform spine4 = rigRibcage001.FindChild("CATRigSpineCATRigSpine1").FindChild("CATRigSpine2");
@@ -157,7 +157,7 @@ public class Creatures : MonoBehaviour
     CreatureHelpers.AddAudioSourceToCreature(spine11);
   } 
 
-  public static void AddCollidersToVelociraptor(Transform t)
+  public static void AddAudioSourceToVelociraptor(Transform t)
   {
     Transform pelvis = t.FindChild("Root").FindChild("skeleton:pelvis");
     Transform spine1 = pelvis.FindChild("skeleton:spine1");
@@ -251,22 +251,22 @@ public class Creatures : MonoBehaviour
                   lod0.FindChild("AllosaurusLod0").renderer.sharedMaterial = AllosaurusMaterials[randomVariant];
                   model.renderer.sharedMaterial = AllosaurusMaterials[randomVariant];                  
 
-                  AddCollidersToAllosaurus(lod1);
+                  AddAudioSourceToAllosaurus(lod1);
                 }
                 break;
                 case (int)CreatureTypes.Carnotaurus:
                 {
-                  AddCollidersToCarnotaurusSpinosaurusTyrannosaurus(lod1);
+                  AddAudioSourceToCarnotaurusSpinosaurusTyrannosaurus(lod1);
                 }
                 break;
                 case (int)CreatureTypes.Spinosaurus:
                 {
-                  AddCollidersToCarnotaurusSpinosaurusTyrannosaurus(lod1);
+                  AddAudioSourceToCarnotaurusSpinosaurusTyrannosaurus(lod1);
                 }
                 break;
                 case (int)CreatureTypes.Tyrannosaurus:
                 {
-                  AddCollidersToCarnotaurusSpinosaurusTyrannosaurus(lod1);
+                  AddAudioSourceToCarnotaurusSpinosaurusTyrannosaurus(lod1);
                 }
                 break;
                 case (int)CreatureTypes.Ankylosaurus:
@@ -278,12 +278,12 @@ public class Creatures : MonoBehaviour
                   lod2.renderer.sharedMaterial = AnkylosaurusMaterials[randomVariant];
                   lod0.FindChild("AnkylosaurusLod0").renderer.sharedMaterial = AnkylosaurusMaterials[randomVariant];
                   model.renderer.sharedMaterial = AnkylosaurusMaterials[randomVariant];
-                  AddCollidersToAnkylosaurusStegosaurus(lod1);
+                  AddAudioSourceToAnkylosaurusStegosaurus(lod1);
                 }
                 break;
                 case 5:
                 {                  
-                  AddCollidersToTriceratops(lod1);
+                  AddAudioSourceToTriceratops(lod1);
                 }
                 break;
 
@@ -296,7 +296,7 @@ public class Creatures : MonoBehaviour
                   lod2.renderer.sharedMaterial = StegosaurusMaterials[randomVariant];
                   lod0.FindChild("StegosaurusLod0").renderer.sharedMaterial = StegosaurusMaterials[randomVariant];
                   model.renderer.sharedMaterial = StegosaurusMaterials[randomVariant];
-                  AddCollidersToAnkylosaurusStegosaurus(lod1);
+                  AddAudioSourceToAnkylosaurusStegosaurus(lod1);
                 }
                 break;
                 case 7:
@@ -308,19 +308,19 @@ public class Creatures : MonoBehaviour
                   lod2.renderer.sharedMaterial = ParasaurolophusMaterials[randomVariant];
                   lod0.FindChild("ParasaurolophusLod0").renderer.sharedMaterial = ParasaurolophusMaterials[randomVariant];
                   model.renderer.sharedMaterial = ParasaurolophusMaterials[randomVariant];
-                  AddCollidersToParasaurolophus(lod1);
+                  AddAudioSourceToParasaurolophus(lod1);
                 }
                 break;
 
                 case 8:
                 {
-                  AddCollidersToApatosaurus(lod1);
+                  AddAudioSourceToApatosaurus(lod1);
                 }
                 break;
 
                 case (int)CreatureTypes.Velociraptor:
                 {
-                  AddCollidersToVelociraptor(lod1);
+                  AddAudioSourceToVelociraptor(lod1);
                 }
                 break;
               }
