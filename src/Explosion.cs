@@ -8,7 +8,7 @@ public class Explosion : MonoBehaviour
   private float explosionRadiusSqr;
   private float explosionTimeout = 9;
   private AudioSource _soundComponent;
-  private string s = "Fire";
+  private string FireName = "Fire";
   private Transform t;
 
   public void InitSound()
@@ -54,7 +54,7 @@ public class Explosion : MonoBehaviour
 
     if (colliders.Length > 0)
     {
-      if (t.FindChild(s) == null)
+      if (t.FindChild(FireName) == null)
       {
         Vector3 explosionPos2 = t.position;   
         Ray ray = new Ray();
@@ -64,7 +64,7 @@ public class Explosion : MonoBehaviour
         if (colliders[minColliderId].Raycast(ray, out hitInfo, explosionRadius * 2))
         {      
           Transform fireTransform = (Instantiate(UsesVerySmallFire ? Main.VerySmallFirePrefab : Main.SmallFirePrefab) as GameObject).transform;
-          fireTransform.name = s;
+          fireTransform.name = FireName;
           fireTransform.position = hitInfo.point;  
           fireTransform.parent = t;
           fireTransform.up = hitInfo.normal; 

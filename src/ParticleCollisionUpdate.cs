@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class ParticleCollisionUpdate : MonoBehaviour
 {
-    string s = "Fire";
+    string FireName = "Fire";
     void OnParticleCollision(GameObject o)
     {
         Transform t = o.transform;
 
-        if (!t.FindChild(s))
+        if (!t.FindChild(FireName))
         {
 
             Vector3 tp = t.position;
@@ -25,7 +25,7 @@ public class ParticleCollisionUpdate : MonoBehaviour
             {
                 Transform fireT = (Instantiate(Main.SmallFirePrefab) as GameObject).transform;
 
-                fireT.name = s;
+                fireT.name = FireName;
                 fireT.position = hit.point;
                 fireT.parent = t;
 

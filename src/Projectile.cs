@@ -43,12 +43,12 @@ public class Projectile : MonoBehaviour
         }
     }
 
-    void Explode(Transform s = null)
+    void Explode(Transform parent = null)
     {
-        Transform i = (Instantiate(explosion, t.position, t.rotation) as GameObject).transform;
-        if (s)
+        Transform explosionTransform = (Instantiate(explosion, t.position, t.rotation) as GameObject).transform;
+        if (parent)
         {
-            i.parent = s;
+            explosionTransform.parent = parent;
         }
         Destroy(gameObject);
     }

@@ -2,16 +2,16 @@ using UnityEngine;
 
 public class SniperScope : MonoBehaviour
 {
-    public InterfaceHelpers.InterfacePlane t { get; set; }
-    public Material m { get; set; }
+    public InterfaceHelpers.InterfacePlane ScopePlane { get; set; }
+    public Material ScopeMaterial { get; set; }
 
     public GameObject[] objectsToDeactivate;
     void Start()
     {
         weapScript = gameObject.GetComponent<WeaponScript>();
-        t = InterfaceHelpers.InstantiateInterfacePlane("SniperScope", Resources.Load("Materials/Interface/SniperScope") as Material, false, new Color(0, 0, 0, 1), new Color(1, 1, 1, 1), false);
-        m = t.tMaterial;
-        m.shader = Shader.Find("SniperScope");
+        ScopePlane = InterfaceHelpers.InstantiateInterfacePlane("SniperScope", Resources.Load("Materials/Interface/SniperScope") as Material, false, new Color(0, 0, 0, 1), new Color(1, 1, 1, 1), false);
+        ScopeMaterial = ScopePlane.tMaterial;
+        ScopeMaterial.shader = Shader.Find("SniperScope");
     }
     WeaponScript weapScript;
     bool lastAimed = true;
@@ -21,7 +21,7 @@ public class SniperScope : MonoBehaviour
         {
             if(weapScript.aimed)
             {
-                t.tPlane.gameObject.SetActive(true);
+                ScopePlane.tPlane.gameObject.SetActive(true);
                 for(int i = 0; i < objectsToDeactivate.Length; i++)
                 {
                     objectsToDeactivate[i].SetActive(false);
@@ -29,7 +29,7 @@ public class SniperScope : MonoBehaviour
             }
             else
             {
-                t.tPlane.gameObject.SetActive(false);
+                ScopePlane.tPlane.gameObject.SetActive(false);
                 for (int i = 0; i < objectsToDeactivate.Length; i++)
                 {
                     objectsToDeactivate[i].SetActive(true);
@@ -38,8 +38,8 @@ public class SniperScope : MonoBehaviour
         }
         if (weapScript.aimed)
         {
-            InterfaceHelpers.UpdateInterfacePlane(t.tPlane, new Vector2(0.5f, 0.5f), new Vector2(1, 1), 10f);
-            m.SetFloat("ResolutionAspect", Interface.ResolutionAspect);
+            InterfaceHelpers.UpdateInterfacePlane(ScopePlane.tPlane, new Vector2(0.5f, 0.5f), new Vector2(1, 1), 10f);
+            ScopeMaterial.SetFloat("ResolutionAspect", Interface.ResolutionAspect);
         }
     }
 }

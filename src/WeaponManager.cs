@@ -45,10 +45,10 @@ public class WeaponManager : MonoBehaviour {
             // Cycling wraps: with Main.Level 2, next from 2 goes to 0 and previous from 0 goes to
             // 2. The coroutine starts before index changes, and its code up to the first yield
             // runs at once, so its index check still sees the old value.
-            var mn = Main.Level;
+            var maxIndex = Main.Level;
             if (next)
             {
-                if (index < mn)
+                if (index < maxIndex)
                 {
                     StartCoroutine(SwitchWeapons(index + 1));
                     index++;
@@ -68,8 +68,8 @@ public class WeaponManager : MonoBehaviour {
                 }
                 else
                 {
-                    StartCoroutine(SwitchWeapons(mn));
-                    index = mn;
+                    StartCoroutine(SwitchWeapons(maxIndex));
+                    index = maxIndex;
                 }
             }
         }
@@ -91,33 +91,33 @@ public class WeaponManager : MonoBehaviour {
         }
     }
 
-    public IEnumerator SwitchWeapons(int nn)
+    public IEnumerator SwitchWeapons(int newIndex)
     {
-        if (Main.wm.index != nn)
+        if (Main.wm.index != newIndex)
         {
             canSwitch = false;
-            GameObject nextWeapon = Main.wm.allWeapons[nn].gameObject;
+            GameObject nextWeapon = Main.wm.allWeapons[newIndex].gameObject;
             for (int i = 0; i < allWeapons.Count; i++)
             {
-                GameObject temp2 = allWeapons[i].gameObject;
-                if (temp2.activeSelf)
+                GameObject weapon = allWeapons[i].gameObject;
+                if (weapon.activeSelf)
                 {
-                    temp2.SendMessage("deselectWeapon");
+                    weapon.SendMessage("deselectWeapon");
                 }
             }
             // Deselect messages go out before the wait, and the weapons are only deactivated after
             // it.
             yield return new WaitForSeconds(SwitchTime);
-            Main.wm.index = nn;
+            Main.wm.index = newIndex;
             audio.clip = takeInAudio;
             Helpers.PlaySoundWithRandomPitch(audio);
 
             for (int i = 0; i < allWeapons.Count; i++)
             {
-                GameObject temp = allWeapons[i].gameObject;
-                if (temp.activeSelf)
+                GameObject weapon = allWeapons[i].gameObject;
+                if (weapon.activeSelf)
                 {
-                    temp.SetActive(false);
+                    weapon.SetActive(false);
                 }
             }
 
@@ -125,7 +125,7 @@ public class WeaponManager : MonoBehaviour {
             nextWeapon.SendMessage("selectWeapon");
             canSwitch = true;
 
-            Main.WeaponNumber = nn;
+            Main.WeaponNumber = newIndex;
             PlayerPrefs.SetInt(Main.WeaponNumberKey, Main.WeaponNumber);
             Invisibility.SetCharacterInvisible(Invisibility.InvisibilityState, false);
         }

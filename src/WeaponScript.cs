@@ -221,14 +221,14 @@ public class WeaponScript : MonoBehaviour {
 				ChargerSoundPlayed = false;
 			if (weaponAnimation){
 				bool UsesReloadMiddle = weaponAnimation.UsesReloadMiddle && GunType == gunType.MACHINE_GUN;
-				int bulletsLeftSure=0;
-				float reloadTimeSure=reloadTime;
+				int reloadRounds=0;
+				float reloadDuration=reloadTime;
 				if (UsesReloadMiddle){
-					int tmp = bulletsPerClip - bulletsLeft;
-					bulletsLeftSure = tmp;
-					reloadTimeSure = reloadTime * tmp;
+					int missingBullets = bulletsPerClip - bulletsLeft;
+					reloadRounds = missingBullets;
+					reloadDuration = reloadTime * missingBullets;
 				}
-				weaponAnimation.Reloading(reloadTimeSure,bulletsLeftSure);
+				weaponAnimation.Reloading(reloadDuration,reloadRounds);
 			}
 		}
 	}
@@ -375,11 +375,11 @@ public class WeaponScript : MonoBehaviour {
 				//if reload timer tells that it's time to stop reloading
 				//cleaning of the magazine
 				if ((UsesClips) && (clips > 0)){
-					int ActualBulletsLeft = bulletsPerClip - bulletsLeft;
-					if (clips > ActualBulletsLeft)
+					int MissingBullets = bulletsPerClip - bulletsLeft;
+					if (clips > MissingBullets)
 					{
-						bulletsLeft = bulletsLeft + ActualBulletsLeft;
-						clips = clips - ActualBulletsLeft;
+						bulletsLeft = bulletsLeft + MissingBullets;
+						clips = clips - MissingBullets;
 					} else {
 						bulletsLeft = bulletsLeft + clips;
 						clips = 0;
@@ -419,8 +419,8 @@ public class WeaponScript : MonoBehaviour {
 		bool ReloadTimeOvertaken=false;
 		//returns true if it's time to stop reloading
 		reloadTimer += Time.deltaTime;
-		int ActualBulletsLeft = bulletsPerClip - bulletsLeft;
-		float ReloadDuration=weaponAnimation && weaponAnimation.UsesReloadMiddle && GunType == gunType.MACHINE_GUN ? reloadTime * ActualBulletsLeft : reloadTime;
+		int MissingBullets = bulletsPerClip - bulletsLeft;
+		float ReloadDuration=weaponAnimation && weaponAnimation.UsesReloadMiddle && GunType == gunType.MACHINE_GUN ? reloadTime * MissingBullets : reloadTime;
 		if (reloadTimer > ReloadDuration){
 			reloadTimer = 0;
 			ReloadTimeOvertaken = true;
