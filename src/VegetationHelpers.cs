@@ -408,9 +408,9 @@ public class VegetationHelpers : MonoBehaviour
 	public static GameObject GetBranchLeaf(string gName, Mesh BranchLeafMesh, float Length, float DirectionK, int XSegmentsCount, int YSegmentsCount, float AdditionalCurvatureK, float CurvatureYK)
 	{
 		var BranchLeaf = new GameObject(gName);
-		var parameters = BranchLeaf.AddComponent<MeshFilter>();
+		var meshFilter = BranchLeaf.AddComponent<MeshFilter>();
 		BranchLeaf.AddComponent<MeshRenderer>();
-		parameters.sharedMesh = BranchLeafMesh;
+		meshFilter.sharedMesh = BranchLeafMesh;
 
 		CurveBranchMesh(BranchLeafMesh, XSegmentsCount, YSegmentsCount, Length, DirectionK, true, AdditionalCurvatureK, CurvatureYK);
 		return BranchLeaf;
