@@ -24,21 +24,16 @@ public class TextureHelpers : MonoBehaviour
         float ratioX = (float)width / (float)newWidth;
         float ratioY = (float)height / (float)newHeight;
 
-
-        int w = width;
-
-        int w2 = newWidth;
-
         for (int y = 0, len = newHeight; y < len; y++)
         {
             // Start index of the source row. Shrinking 4x4 to 2x2 gives ratio 2, so target row 1
             // reads source row 2 at index 8, and target column 1 then reads index 8 + floor(2 * 1)
             // = 10.
-            int colourIndex = Mathf.FloorToInt(ratioY * y) * w;
+            int colourIndex = Mathf.FloorToInt(ratioY * y) * width;
 
-            int YW = y * w2;
+            int YW = y * newWidth;
 
-            for (int x = 0; x < w2; x++)
+            for (int x = 0; x < newWidth; x++)
             {
                 newColors[YW + x] = c[colourIndex + Mathf.FloorToInt(ratioX * x)];
             }
