@@ -48,12 +48,12 @@ public class Bullet : MonoBehaviour
 
     static GameObject GetImpact(int layer)
     {
-        if (layer == Layers.WoodLayerMask)
+        if (layer == Layers.WoodLayer)
             return Main.WoodImpact;
-        if (layer == Layers.StoneLayerMask || layer == Layers.RocksLayerMask)
+        if (layer == Layers.StoneLayer || layer == Layers.RocksLayer)
             return Main.StoneImpact;
-        if (layer == Layers.MetalLayerMask)
+        if (layer == Layers.MetalLayer)
             return Main.MetalImpact;
-        return layer == Layers.CreatureLayerMask ? null : Main.DirtImpact;
+        return layer == Layers.CreatureLayer ? null : Main.DirtImpact;
     }
 }

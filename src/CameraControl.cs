@@ -6,7 +6,7 @@ public class CameraControl : MonoBehaviour
 
     public static void SetupCamera()
     {               
-		Camera.main.cullingMask = ~((1 << (int)Layers.InterfaceLayerMask) | (1 << (int)Layers.WeaponLayerMask));
+		Camera.main.cullingMask = ~((1 << Layers.InterfaceLayer) | (1 << Layers.WeaponLayer));
 		Camera.main.backgroundColor = new Color(175.0f / 255.0f, 215.0f / 255.0f, 1.0f, 0);
         Camera.main.clearFlags=CameraClearFlags.SolidColor;
         Camera.main.fieldOfView = 40;

@@ -45,7 +45,7 @@ public class CameraShake : MonoBehaviour
     {
         WeaponScript ws = Main.wm.allWeapons[Main.wsn];        
         int collided = Main.cCharacterCollisionUpdate.Collided;
-        if ((collided == -1) || (collided==(int)Layers.TerrainLayerMask)) MoveK = CharacterMovement.GetCurrentSummaryMovementKAmplitude();
+        if ((collided == -1) || (collided==Layers.TerrainLayer)) MoveK = CharacterMovement.GetCurrentSummaryMovementKAmplitude();
         else MoveK = 0;                
         if (ws.aimed)
         {

@@ -93,7 +93,7 @@ public class CharacterMovement : MonoBehaviour
 					// After a non-terrain collision the pivot is re-aimed through the body's
 					// current position, so turning resumes from where physics left the player
 					// rather than where the pivot had drifted.
-					if (collidedLayer != -1 && collidedLayer != (int)Layers.TerrainLayerMask)//Если произошлы столкновения, и это столкновения не с ландшафтом(например, столкновения со случайно поставленным объектом)
+					if (collidedLayer != -1 && collidedLayer != Layers.TerrainLayer)//Если произошлы столкновения, и это столкновения не с ландшафтом(например, столкновения со случайно поставленным объектом)
 					{
 						//Установить такое положение, чтобы вращения начинались из вертикального положения
 						Vector3 CharacterPositionNormalized = tr.position.normalized;

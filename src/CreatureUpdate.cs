@@ -202,7 +202,7 @@ public class CreatureUpdate : MonoBehaviour {
             Vector3 BatchPosition = BatchTransform.position;
 
             if(Walk) {
-                if(Collided != -1 && Collided != Layers.TerrainLayerMask && DirectionChangeAfterCollisionTime <= 0) {
+                if(Collided != -1 && Collided != Layers.TerrainLayer && DirectionChangeAfterCollisionTime <= 0) {
                     DirectionChangeAfterCollisionTime = DirectionChangeAfterCollisionTimePeriod;
                     int RandNum=Random.Range(0,3);
                     Vector3 Disp = -CreatureTransform.forward;
@@ -219,7 +219,7 @@ public class CreatureUpdate : MonoBehaviour {
                 }
 
                 if(Helpers.TimerUpdated(ref CreatureWalkTime, CreatureWalkTimePeriod)) {
-                    if(Collided == -1 || Collided == Layers.TerrainLayerMask) {
+                    if(Collided == -1 || Collided == Layers.TerrainLayer) {
                         CreatureWalkNextPosition = Vector3.Lerp(CreatureWalkNextPosition, (Random.insideUnitSphere * Creatures.BatchWidthHalf + BatchPosition), 0.5f).normalized * Settings.worldRadius;
                     }
                 }

@@ -32,7 +32,7 @@ public class Explosion : MonoBehaviour
     float baseDamage = power * explosionRadius;
 
     Vector3 explosionPos = t.position;
-    Collider[] colliders = Physics.OverlapSphere(explosionPos, explosionRadius, ~(1 << Layers.WeaponLayerMask | 1 << Layers.BulletLayerMask));
+    Collider[] colliders = Physics.OverlapSphere(explosionPos, explosionRadius, ~(1 << Layers.WeaponLayer | 1 << Layers.BulletLayer));
 
     float minDist = float.PositiveInfinity;
     int minColliderId = 0;

@@ -207,7 +207,7 @@ public class InterfaceHelpers : MonoBehaviour
 		MeshRenderer MR = tGO.gameObject.AddComponent<MeshRenderer>();
 		
 		MF.mesh = Interface.InterfacePlaneMesh;
-		tGO.layer = (int)Layers.InterfaceLayerMask;
+		tGO.layer = Layers.InterfaceLayer;
 
 		/* Material */
 		if (m != null)

@@ -2,32 +2,32 @@ using UnityEngine;
 
 public class Layers : MonoBehaviour
 {
-	public static LayerMask CharacterLayerMask;
-	public static LayerMask TerrainLayerMask;
-	public static LayerMask InterfaceLayerMask;
-	public static LayerMask WeaponLayerMask;
-	public static LayerMask BulletLayerMask;
-	public static LayerMask CreatureLayerMask;
-	public static LayerMask WoodLayerMask;
-	public static LayerMask GrassLayerMask;
-	public static LayerMask BushLayerMask;
-	public static LayerMask RocksLayerMask;
-	public static LayerMask StoneLayerMask;
-	public static LayerMask MetalLayerMask;
+	public static LayerMask CharacterLayer;
+	public static LayerMask TerrainLayer;
+	public static LayerMask InterfaceLayer;
+	public static LayerMask WeaponLayer;
+	public static LayerMask BulletLayer;
+	public static LayerMask CreatureLayer;
+	public static LayerMask WoodLayer;
+	public static LayerMask GrassLayer;
+	public static LayerMask BushLayer;
+	public static LayerMask RocksLayer;
+	public static LayerMask StoneLayer;
+	public static LayerMask MetalLayer;
 
 	public static void LoadLayersData()
 	{
-		CharacterLayerMask = LayerMask.NameToLayer("Character");
-		TerrainLayerMask = LayerMask.NameToLayer("Terrain");
-		InterfaceLayerMask = LayerMask.NameToLayer("Interface");
-		WeaponLayerMask = LayerMask.NameToLayer("Weapon");
-		BulletLayerMask = LayerMask.NameToLayer("Bullet");
-		CreatureLayerMask = LayerMask.NameToLayer("Creature");
-		WoodLayerMask = LayerMask.NameToLayer("Wood");
-		GrassLayerMask = LayerMask.NameToLayer("Grass");
-		BushLayerMask = LayerMask.NameToLayer("Bush");
-		RocksLayerMask = LayerMask.NameToLayer("Rocks");
-		StoneLayerMask = LayerMask.NameToLayer("Stone");
-		MetalLayerMask = LayerMask.NameToLayer("Metal");
+		CharacterLayer = LayerMask.NameToLayer("Character");
+		TerrainLayer = LayerMask.NameToLayer("Terrain");
+		InterfaceLayer = LayerMask.NameToLayer("Interface");
+		WeaponLayer = LayerMask.NameToLayer("Weapon");
+		BulletLayer = LayerMask.NameToLayer("Bullet");
+		CreatureLayer = LayerMask.NameToLayer("Creature");
+		WoodLayer = LayerMask.NameToLayer("Wood");
+		GrassLayer = LayerMask.NameToLayer("Grass");
+		BushLayer = LayerMask.NameToLayer("Bush");
+		RocksLayer = LayerMask.NameToLayer("Rocks");
+		StoneLayer = LayerMask.NameToLayer("Stone");
+		MetalLayer = LayerMask.NameToLayer("Metal");
 	}
 }

@@ -177,7 +177,7 @@ public class Main : MonoBehaviour
 
         BirdsPrefab = Resources.Load("Prefabs/Particles/Birds") as GameObject;
 
-        BulletsAndProjectilesRaycastLayers = ~(1 << Layers.BulletLayerMask | 1 << Layers.WeaponLayerMask | 1 << Layers.CharacterLayerMask);
+        BulletsAndProjectilesRaycastLayers = ~(1 << Layers.BulletLayer | 1 << Layers.WeaponLayer | 1 << Layers.CharacterLayer);
 
         UpdateLevelNumber();
 

@@ -38,7 +38,7 @@ public class PropellerUpdate : MonoBehaviour
                 r1.origin = t.position;
                 r1.direction = -t.right;
 
-                LayerMask l = 1 << Layers.TerrainLayerMask | 1 << Layers.WoodLayerMask;
+                LayerMask l = 1 << Layers.TerrainLayer | 1 << Layers.WoodLayer;
 
                 bool col1 = Physics.Raycast(r0, PropellerLengthHalf, l);
                 bool col2 = Physics.Raycast(r1, PropellerLengthHalf, l);
